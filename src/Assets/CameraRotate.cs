@@ -1,0 +1,35 @@
+using UnityEngine;
+
+public class CameraRotate : MonoBehaviour 
+{
+    Transform selfTrans;
+    float startRotation;
+
+    int rotateDir = 1;
+
+    void Awake()
+    {
+        ResetQuaternion();
+    }
+
+    void Update()
+    {
+        Quaternion temp = selfTrans.rotation;
+        if (temp.eulerAngles.y > startRotation + 10)
+        {
+            rotateDir = -1;
+        }
+        else if (selfTrans.rotation.eulerAngles.y < startRotation - 10)
+        {
+            rotateDir = 1;
+        }
+
+        selfTrans.Rotate(Vector3.up * Time.deltaTime * (float)(rotateDir) * 2f);
+    }
+
+    public void ResetQuaternion()
+    {
+        selfTrans = transform;
+        startRotation = selfTrans.rotation.eulerAngles.y;
+    }
+}

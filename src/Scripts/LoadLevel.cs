@@ -1,0 +1,10 @@
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+public class LoadLevel : MonoBehaviour
+{
+	void Start()
+    {
+        SceneManager.LoadScene("Lab");
+	}
+}

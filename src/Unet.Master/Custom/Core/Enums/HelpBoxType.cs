@@ -1,0 +1,10 @@
+/// <summary>
+/// Use this to specify what type of help box you want
+/// </summary>
+public enum HelpBoxType
+{
+    None,
+    Info,
+    Warning,
+    Error
+}

@@ -75,7 +75,7 @@ public class Chainwave : MonoBehaviour
                 targetEnemyState = targetObj.GetComponent<EnemyState>();
 
                 //判断是否为特殊僵尸====
-                if (targetEnemyState.enemyType == EnemyType.ZNormal)
+                if (targetEnemyState.enemyType == EnemyState.EnemyType.Normal)
                 {
                     isSpecialZ = false;
                 }

@@ -807,4 +807,14 @@ public class GroupData : NetworkBehaviour
 		}
 	}
 
+	public void CallRpcSetNetID(NetworkInstanceId netID)
+	{
+		SendRPCInternal(() => RpcSetNetID(netID));
+	}
+
+	public bool NetworkgroupAI
+	{
+		get { return groupAI; }
+		set { SetSyncVar(value, ref groupAI, 16u); }
+	}
 }

@@ -91,7 +91,7 @@ public class ObjectDestory : MonoBehaviour {
 							enemyGroup = Physics.OverlapSphere(gameObject.transform.position, 10f, 1 << 9);
 							for(int i = 0; i < enemyGroup.Length; i++) {
 								enemyState = enemyGroup[i].GetComponent<EnemyState>();
-								if(enemyState.enemyType == EnemyState.enemyKind.Zombie) { isSpecialZ = false; }
+								if(enemyState.enemyType == EnemyState.EnemyType.Normal) { isSpecialZ = false; }
 								else { isSpecialZ = true; }
 
 								if(enemyState.hp > 0 && (enemyState.hp - grenadeDamage <= 0)) {
@@ -159,7 +159,7 @@ public class ObjectDestory : MonoBehaviour {
 				enemyGroup = Physics.OverlapSphere(gameObject.transform.position, 10f, 1 << 9);
 				for(int i = 0; i < enemyGroup.Length; i++) {
 					enemyState = enemyGroup[i].GetComponent<EnemyState>();
-					if(enemyState.enemyType == EnemyState.enemyKind.Zombie) { isSpecialZ = false; }
+					if(enemyState.enemyType == EnemyState.EnemyType.Normal) { isSpecialZ = false; }
 					else { isSpecialZ = true; }
 
 					if(enemyState.hp > 0 && (enemyState.hp - grenadeDamage <= 0)) {
@@ -234,7 +234,7 @@ public class ObjectDestory : MonoBehaviour {
 		enemyGroup = Physics.OverlapSphere(gameObject.transform.position, 8f, 1 << 9);
 		for(int i = 0; i < enemyGroup.Length; i++) {
 			enemyState = enemyGroup[i].GetComponent<EnemyState>();
-			if(enemyState.enemyType == EnemyState.enemyKind.Zombie) { isSpecialZ = false; }
+			if(enemyState.enemyType == EnemyState.EnemyType.Normal) { isSpecialZ = false; }
 			else { isSpecialZ = true; }
 
 			if(enemyState.hp > 0 && (enemyState.hp - incendiaryDamage <= 0)) {
@@ -267,7 +267,7 @@ public class ObjectDestory : MonoBehaviour {
 						return;
 				enemyState = other.gameObject.GetComponent<RagdollPart>().enemyState;
 
-				if(enemyState.enemyType == EnemyState.enemyKind.Zombie) { isSpecialZ = false; }
+				if(enemyState.enemyType == EnemyState.EnemyType.Normal) { isSpecialZ = false; }
 				else { isSpecialZ = true; }
 
 				if(enemyState.hp > 0 && (enemyState.hp - weaponDamage <= 0)) {
@@ -300,7 +300,7 @@ public class ObjectDestory : MonoBehaviour {
 						return;
 				enemyState = other.gameObject.GetComponent<RagdollPart>().enemyState;
 
-				if(enemyState.enemyType == EnemyState.enemyKind.Zombie) { isSpecialZ = false; }
+				if(enemyState.enemyType == EnemyState.EnemyType.Normal) { isSpecialZ = false; }
 				else { isSpecialZ = true; }
 
 				if(enemyState.hp > 0 && (enemyState.hp - weaponDamage <= 0)) {
@@ -354,7 +354,7 @@ public class ObjectDestory : MonoBehaviour {
 				enemyGroup = Physics.OverlapSphere(gameObject.transform.position, 6f, 1 << 9);
 				for(int i = 0; i < enemyGroup.Length; i++) {
 					enemyState = enemyGroup[i].GetComponent<EnemyState>();
-					if(enemyState.enemyType == EnemyState.enemyKind.Zombie) { isSpecialZ = false; }
+					if(enemyState.enemyType == EnemyState.EnemyType.Normal) { isSpecialZ = false; }
 					else { isSpecialZ = true; }
 
 					if(enemyState.hp > 0 && (enemyState.hp - weaponDamage <= 0)) {
@@ -380,7 +380,7 @@ public class ObjectDestory : MonoBehaviour {
 				if(other.gameObject.layer == 15) {
 					enemyState = other.gameObject.GetComponent<RagdollPart>().enemyState;
 
-					if(enemyState.enemyType == EnemyState.enemyKind.Zombie) { isSpecialZ = false; }
+					if(enemyState.enemyType == EnemyState.EnemyType.Normal) { isSpecialZ = false; }
 					else { isSpecialZ = true; }
 
 					if(enemyState.hp > 0 && (enemyState.hp - weaponDamage <= 0)) {
@@ -420,7 +420,7 @@ public class ObjectDestory : MonoBehaviour {
 			enemyGroup = Physics.OverlapSphere(gameObject.transform.position, 6f, 1 << 9);
 			for(int i = 0; i < enemyGroup.Length; i++) {
 				enemyState = enemyGroup[i].GetComponent<EnemyState>();
-				if(enemyState.enemyType == EnemyState.enemyKind.Zombie) { isSpecialZ = false; }
+				if(enemyState.enemyType == EnemyState.EnemyType.Normal) { isSpecialZ = false; }
 				else { isSpecialZ = true; }
 
 				if(enemyState.hp > 0 && (enemyState.hp - weaponDamage <= 0)) {
@@ -451,7 +451,7 @@ public class ObjectDestory : MonoBehaviour {
 				enemyGroup = Physics.OverlapSphere(gameObject.transform.position, 6f, 1 << 9);
 				for(int i = 0; i < enemyGroup.Length; i++) {
 					enemyState = enemyGroup[i].GetComponent<EnemyState>();
-					if(enemyState.enemyType == EnemyState.enemyKind.Zombie) { isSpecialZ = false; }
+					if(enemyState.enemyType == EnemyState.EnemyType.Normal) { isSpecialZ = false; }
 					else { isSpecialZ = true; }
 
 					if(enemyState.hp > 0 && (enemyState.hp - weaponDamage <= 0)) {
@@ -479,7 +479,7 @@ public class ObjectDestory : MonoBehaviour {
 				if(other.gameObject.layer == 15) {
 					enemyState = other.gameObject.GetComponent<RagdollPart>().enemyState;
 
-					if(enemyState.enemyType == EnemyState.enemyKind.Zombie) { isSpecialZ = false; }
+					if(enemyState.enemyType == EnemyState.EnemyType.Normal) { isSpecialZ = false; }
 					else { isSpecialZ = true; }
 
 					if(enemyState.hp > 0 && (enemyState.hp - weaponDamage <= 0)) {
@@ -543,7 +543,7 @@ public class ObjectDestory : MonoBehaviour {
 			}
 			for(int i = 0; i < enemyGroup.Length; i++) {
 				enemyState = enemyGroup[i].GetComponent<EnemyState>();
-				if(enemyState.enemyType == EnemyState.enemyKind.Zombie) { isSpecialZ = false; }
+				if(enemyState.enemyType == EnemyState.EnemyType.Normal) { isSpecialZ = false; }
 				else { isSpecialZ = true; }
 
 				if(enemyState.hp > 0 && (enemyState.hp - weaponDamage <= 0)) {
@@ -577,7 +577,7 @@ public class ObjectDestory : MonoBehaviour {
 		enemyGroup = Physics.OverlapSphere(gameObject.transform.position, 6f, 1 << 9);
 		for(int i = 0; i < enemyGroup.Length; i++) {
 			enemyState = enemyGroup[i].GetComponent<EnemyState>();
-			if(enemyState.enemyType == EnemyState.enemyKind.Zombie) { isSpecialZ = false; }
+			if(enemyState.enemyType == EnemyState.EnemyType.Normal) { isSpecialZ = false; }
 			else { isSpecialZ = true; }
 
 			if(enemyState.hp > 0 && (enemyState.hp - weaponDamage <= 0)) {
@@ -601,7 +601,7 @@ public class ObjectDestory : MonoBehaviour {
 		enemyGroup = Physics.OverlapSphere(selfTrans.position, 4f, 1 << 9);
 		for(int i = 0; i < enemyGroup.Length; i++) {
 			enemyState = enemyGroup[i].GetComponent<EnemyState>();
-			if(enemyState.enemyType == EnemyState.enemyKind.Zombie) { isSpecialZ = false; }
+			if(enemyState.enemyType == EnemyState.EnemyType.Normal) { isSpecialZ = false; }
 			else { isSpecialZ = true; }
 
 			if(enemyState.hp > 0 && (enemyState.hp - weaponDamage <= 0)) {

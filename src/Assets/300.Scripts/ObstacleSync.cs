@@ -134,4 +134,26 @@ public class ObstacleSync : NetworkBehaviour
             sentryGun.FireSecondaryVisual();
         }
     }
+
+    public void CallRpcVisualizeFire(Vector3 _hitPos, Vector3 _hitNor, byte _hitType)
+    {
+        SendRPCInternal(() => RpcVisualizeFire(_hitPos, _hitNor, _hitType));
+    }
+
+    public void CallRpcVisualizeFireSecondary()
+    {
+        SendRPCInternal(() => RpcVisualizeFireSecondary());
+    }
+
+    public Quaternion Networksentry1Rot
+    {
+        get { return sentry1Rot; }
+        set { SetSyncVar(value, ref sentry1Rot, 8u); }
+    }
+
+    public Quaternion Networksentry2Rot
+    {
+        get { return sentry2Rot; }
+        set { SetSyncVar(value, ref sentry2Rot, 16u); }
+    }
 }

@@ -646,7 +646,7 @@ public class Guns: MonoBehaviour
                                     }
 
                                     //reward
-                                    if (enemyState.enemyType == EnemyState.EnemyType.normalZombie)
+                                    if (enemyState.enemyType == EnemyState.EnemyType.Normal)
                                         isSpecialZ = false;
                                     else
                                         isSpecialZ = true;
@@ -801,7 +801,7 @@ public class Guns: MonoBehaviour
                                     }
 
                                     //reward
-                                    if (headCollider.enemyState.enemyType == EnemyState.EnemyType.normalZombie)
+                                    if (headCollider.enemyState.enemyType == EnemyState.EnemyType.Normal)
                                         isSpecialZ = false;
                                     else
                                         isSpecialZ = true;
@@ -1058,7 +1058,7 @@ public class Guns: MonoBehaviour
                                         }
 
                                         //reward
-                                        if (enemyState.enemyType == EnemyState.EnemyType.normalZombie)
+                                        if (enemyState.enemyType == EnemyState.EnemyType.Normal)
                                             isSpecialZ = false;
                                         else
                                             isSpecialZ = true;
@@ -1210,7 +1210,7 @@ public class Guns: MonoBehaviour
                                         }
 
                                         //reward
-                                        if (headCollider.enemyState.enemyType == EnemyState.EnemyType.normalZombie)
+                                        if (headCollider.enemyState.enemyType == EnemyState.EnemyType.Normal)
                                             isSpecialZ = false;
                                         else
                                             isSpecialZ = true;

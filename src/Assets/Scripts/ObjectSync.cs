@@ -451,4 +451,14 @@ public class ObjectSync : NetworkBehaviour
 		this.weaponKnockback = knockBack;
 		this.weaponStun = stun;
 	}
+
+	public void CallRpcCreatEffect(string effectName, Vector3 pos, bool willDestroy, bool hasForce)
+	{
+		SendRPCInternal(() => RpcCreatEffect(effectName, pos, willDestroy, hasForce));
+	}
+
+	public void CallRpcReciveServerType(ObjectType grenadTp, Vector3 position)
+	{
+		SendRPCInternal(() => RpcReciveServerType(grenadTp, position));
+	}
 }

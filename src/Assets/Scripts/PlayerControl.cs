@@ -809,7 +809,7 @@ public class PlayerControl : MonoBehaviour {
 							enemyHpDisplay.text = ragdollPart.enemyState.hp.ToString();
 							enemyHpImage.enabled = true;
 					enemyTypeDisplay.enabled = true;
-					if (ragdollPart.enemyState.enemyType == EnemyState.EnemyType.Zombie) {
+					if (ragdollPart.enemyState.enemyType == EnemyState.EnemyType.Normal) {
                             if (DataBase.dataBaseScript.language == 0)
                             {
                                 enemyTypeDisplay.text = "Mutant";
@@ -842,7 +842,7 @@ public class PlayerControl : MonoBehaviour {
 					enemyHpDisplay.text = ragdollPart.enemyState.hp.ToString();
 							enemyHpImage.enabled = true;
                     enemyTypeDisplay.enabled = true;
-                    if (ragdollPart.enemyState.enemyType == EnemyState.EnemyType.Zombie)
+                    if (ragdollPart.enemyState.enemyType == EnemyState.EnemyType.Normal)
                     {
                         if (DataBase.dataBaseScript.language == 0)
                         {

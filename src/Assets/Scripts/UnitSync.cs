@@ -790,4 +790,265 @@ public class UnitSync : NetworkBehaviour {
         if (playerState)
             playerState.HealEffect();
     }
+
+    public void CallRpcCreatBloodEffect()
+    {
+        SendRPCInternal(() => RpcCreatBloodEffect());
+    }
+
+    public void CallRpcHealEffect()
+    {
+        SendRPCInternal(() => RpcHealEffect());
+    }
+
+    public void CallRpcLightUpZombie(NetworkInstanceId _lightUpId)
+    {
+        SendRPCInternal(() => RpcLightUpZombie(_lightUpId));
+    }
+
+    public void CallRpcReplaceWeapon(string _replaceTarget)
+    {
+        SendRPCInternal(() => RpcReplaceWeapon(_replaceTarget));
+    }
+
+    public void CallRpcSendCatchingEnemyPos(Vector3 _pos,Vector3 _pos2)
+    {
+        SendRPCInternal(() => RpcSendCatchingEnemyPos(_pos, _pos2));
+    }
+
+    public void CallRpcSendStartRotation(Quaternion _startRotation)
+    {
+        SendRPCInternal(() => RpcSendStartRotation(_startRotation));
+    }
+
+    public void CallRpcServerSendHitMsg(string hitTag, Vector3 hitPos, Vector3 hitNor, byte bullet, byte _roundType)
+    {
+        SendRPCInternal(() => RpcServerSendHitMsg(hitTag, hitPos, hitNor, bullet, _roundType));
+    }
+
+    public void CallRpcServerSyncForce(string ragDollName, Vector3 knockBackDir)
+    {
+        SendRPCInternal(() => RpcServerSyncForce(ragDollName, knockBackDir));
+    }
+
+    public void CallRpcServerSyncGrenadeForce(Vector3 knockBackDir)
+    {
+        SendRPCInternal(() => RpcServerSyncGrenadeForce(knockBackDir));
+    }
+
+    public void CallRpcSetNetID(NetworkInstanceId netID)
+    {
+        SendRPCInternal(() => RpcSetNetID(netID));
+    }
+
+    public void CallRpcSetPerkFactor(int _perkFactor)
+    {
+        SendRPCInternal(() => RpcSetPerkFactor(_perkFactor));
+    }
+
+    public void CallRpcSetStartPos(Vector3 StartP)
+    {
+        SendRPCInternal(() => RpcSetStartPos(StartP));
+    }
+
+    public void CallRpcStartPlayerControl(NetworkInstanceId _controllerId)
+    {
+        SendRPCInternal(() => RpcStartPlayerControl(_controllerId));
+    }
+
+    public void CallRpcSyncCurrentSelectGun(byte _currentGun)
+    {
+        SendRPCInternal(() => RpcSyncCurrentSelectGun(_currentGun));
+    }
+
+    public void CallRpcZbHeadShotMsg()
+    {
+        SendRPCInternal(() => RpcZbHeadShotMsg());
+    }
+
+    public int NetworkammoSync
+    {
+        get { return ammoSync; }
+        set { SetSyncVar(value, ref ammoSync, 64u); }
+    }
+
+    public bool NetworkanimAimming
+    {
+        get { return animAimming; }
+        set { SetSyncVar(value, ref animAimming, 65536u); }
+    }
+
+    public bool NetworkanimDead
+    {
+        get { return animDead; }
+        set { SetSyncVar(value, ref animDead, 16384u); }
+    }
+
+    public bool NetworkanimIdleAim
+    {
+        get { return animIdleAim; }
+        set { SetSyncVar(value, ref animIdleAim, 524288u); }
+    }
+
+    public bool NetworkanimIdleCheck
+    {
+        get { return animIdleCheck; }
+        set { SetSyncVar(value, ref animIdleCheck, 262144u); }
+    }
+
+    public float NetworkanimLookDir
+    {
+        get { return animLookDir; }
+        set { SetSyncVar(value, ref animLookDir, 16u); }
+    }
+
+    public bool NetworkanimMelee
+    {
+        get { return animMelee; }
+        set { SetSyncVar(value, ref animMelee, 131072u); }
+    }
+
+    public bool NetworkanimReload
+    {
+        get { return animReload; }
+        set { SetSyncVar(value, ref animReload, 8192u); }
+    }
+
+    public bool NetworkanimRun
+    {
+        get { return animRun; }
+        set { SetSyncVar(value, ref animRun, 32768u); }
+    }
+
+    public bool NetworkanimWalk
+    {
+        get { return animWalk; }
+        set { SetSyncVar(value, ref animWalk, 256u); }
+    }
+
+    public bool NetworkanimWalkBack
+    {
+        get { return animWalkBack; }
+        set { SetSyncVar(value, ref animWalkBack, 2048u); }
+    }
+
+    public bool NetworkanimWalkLeft
+    {
+        get { return animWalkLeft; }
+        set { SetSyncVar(value, ref animWalkLeft, 512u); }
+    }
+
+    public bool NetworkanimWalkRight
+    {
+        get { return animWalkRight; }
+        set { SetSyncVar(value, ref animWalkRight, 1024u); }
+    }
+
+    public bool NetworkanimWalkShake
+    {
+        get { return animWalkShake; }
+        set { SetSyncVar(value, ref animWalkShake, 4096u); }
+    }
+
+    public float NetworkhpSync
+    {
+        get { return hpSync; }
+        set { SetSyncVar(value, ref hpSync, 32u); }
+    }
+
+    public bool NetworkisPlayerObj
+    {
+        get { return isPlayerObj; }
+        set { SetSyncVar(value, ref isPlayerObj, 134217728u); }
+    }
+
+    public bool NetworkisReloading
+    {
+        get { return isReloading; }
+        set { SetSyncVar(value, ref isReloading, 128u); }
+    }
+
+    public string NetworkmutantType
+    {
+        get { return mutantType; }
+        set { SetSyncVar(value, ref mutantType, 536870912u); }
+    }
+
+    public string NetworkplayerName
+    {
+        get { return playerName; }
+        set { SetSyncVar(value, ref playerName, 268435456u); }
+    }
+
+    public string NetworksecondaryGun
+    {
+        get { return secondaryGun; }
+        set { SetSyncVar(value, ref secondaryGun, 8u); }
+    }
+
+    public string NetworkselectedGun
+    {
+        get { return selectedGun; }
+        set { SetSyncVar(value, ref selectedGun, 4u); }
+    }
+
+    public byte Networkspecificity
+    {
+        get { return specificity; }
+        set { SetSyncVar(value, ref specificity, 1073741824u); }
+    }
+
+    public Vector3 NetworkunitPos
+    {
+        get { return unitPos; }
+        set { SetSyncVar(value, ref unitPos, 1u); }
+    }
+
+    public Quaternion NetworkunitRot
+    {
+        get { return unitRot; }
+        set { SetSyncVar(value, ref unitRot, 2u); }
+    }
+
+    public float NetworkzbAnimSpeed
+    {
+        get { return zbAnimSpeed; }
+        set { SetSyncVar(value, ref zbAnimSpeed, 33554432u); }
+    }
+
+    public bool NetworkzbAttack
+    {
+        get { return zbAttack; }
+        set { SetSyncVar(value, ref zbAttack, 1048576u); }
+    }
+
+    public bool NetworkzbAttacked
+    {
+        get { return zbAttacked; }
+        set { SetSyncVar(value, ref zbAttacked, 2097152u); }
+    }
+
+    public bool NetworkzbDeath
+    {
+        get { return zbDeath; }
+        set { SetSyncVar(value, ref zbDeath, 8388608u); }
+    }
+
+    public bool NetworkzbKnockback
+    {
+        get { return zbKnockback; }
+        set { SetSyncVar(value, ref zbKnockback, 16777216u); }
+    }
+
+    public float NetworkzbMoveSpeedAnim
+    {
+        get { return zbMoveSpeedAnim; }
+        set { SetSyncVar(value, ref zbMoveSpeedAnim, 67108864u); }
+    }
+
+    public bool NetworkzbRun
+    {
+        get { return zbRun; }
+        set { SetSyncVar(value, ref zbRun, 4194304u); }
+    }
 }

@@ -980,7 +980,7 @@ public class NetworkPlayerCtrl : NetworkBehaviour
     }
 
     [Serializable]
-    class PlayerVerification
+    public class PlayerVerification
     {
         public string version = "1.0.0";
     }
@@ -1404,4 +1404,294 @@ public class NetworkPlayerCtrl : NetworkBehaviour
         }
     }
     
+
+    public void CallCmdClientChangeGroupAI(string groupName2, bool isOn)
+    {
+        CmdClientChangeGroupAI(groupName2, isOn);
+    }
+
+    public void CallCmdClientPlayerFire(Vector3 cameraPos1, Vector3 cameraPos2, float shakeValue, byte roundType, NetworkInstanceId clientHitNetId, Vector3 clientHitLocalPoint)
+    {
+        CmdClientPlayerFire(cameraPos1, cameraPos2, shakeValue, roundType, clientHitNetId, clientHitLocalPoint);
+    }
+
+    public void CallCmdClientPlayerMelee()
+    {
+        CmdClientPlayerMelee();
+    }
+
+    public void CallCmdClientPlayerReload()
+    {
+        CmdClientPlayerReload();
+    }
+
+    public void CallCmdClientPlayerSyncAim(bool aim)
+    {
+        CmdClientPlayerSyncAim(aim);
+    }
+
+    public void CallCmdClientPlayerSyncLD(float dir)
+    {
+        CmdClientPlayerSyncLD(dir);
+    }
+
+    public void CallCmdClientPlayerSyncMelee(bool mE)
+    {
+        CmdClientPlayerSyncMelee(mE);
+    }
+
+    public void CallCmdClientPlayerSyncPos(Vector3 pos)
+    {
+        CmdClientPlayerSyncPos(pos);
+    }
+
+    public void CallCmdClientPlayerSyncRot(Quaternion rot)
+    {
+        CmdClientPlayerSyncRot(rot);
+    }
+
+    public void CallCmdClientPlayerSyncRun(bool rU)
+    {
+        CmdClientPlayerSyncRun(rU);
+    }
+
+    public void CallCmdClientPlayerSyncW(bool w)
+    {
+        CmdClientPlayerSyncW(w);
+    }
+
+    public void CallCmdClientPlayerSyncWB(bool wB)
+    {
+        CmdClientPlayerSyncWB(wB);
+    }
+
+    public void CallCmdClientPlayerSyncWL(bool wL)
+    {
+        CmdClientPlayerSyncWL(wL);
+    }
+
+    public void CallCmdClientPlayerSyncWR(bool wR)
+    {
+        CmdClientPlayerSyncWR(wR);
+    }
+
+    public void CallCmdClientThrowGrenade(Vector3 startPos, Vector3 startRot, Vector3 cameraPos, Quaternion cameraRot, string grenadeType, NetworkInstanceId unitNetID)
+    {
+        CmdClientThrowGrenade(startPos, startRot, cameraPos, cameraRot, grenadeType, unitNetID);
+    }
+
+    public void CallCmdCreatGroup(Vector3 targetPos, int buildAmount, int[] buildings, byte controller, float resistance, byte specificity, string secondaryTemp)
+    {
+        CmdCreatGroup(targetPos, buildAmount, buildings, controller, resistance, specificity, secondaryTemp);
+    }
+
+    public void CallCmdCreatPlayerID()
+    {
+        CmdCreatPlayerID();
+    }
+
+    public void CallCmdCreatPlayerStats(string _playerName)
+    {
+        CmdCreatPlayerStats(_playerName);
+    }
+
+    public void CallCmdGetCurrentWaveCount()
+    {
+        CmdGetCurrentWaveCount();
+    }
+
+    public void CallCmdGetSoldierPosition(NetworkInstanceId _netID)
+    {
+        CmdGetSoldierPosition(_netID);
+    }
+
+    public void CallCmdMoveGroup(string groupName1, Vector3 groupTargetPos)
+    {
+        CmdMoveGroup(groupName1, groupTargetPos);
+    }
+
+    public void CallCmdMvpPlaceObstacle(NetworkInstanceId _netID, Vector3 _pos, Quaternion _rot)
+    {
+        CmdMvpPlaceObstacle(_netID, _pos, _rot);
+    }
+
+    public void CallCmdPlayerReplaceAIRequest(NetworkInstanceId networkID)
+    {
+        CmdPlayerReplaceAIRequest(networkID);
+    }
+
+    public void CallCmdPlayerReplaceZombieRequest(NetworkInstanceId networkID)
+    {
+        CmdPlayerReplaceZombieRequest(networkID);
+    }
+
+    public void CallCmdPlayerSendChatMessage(string _playerName, string _msg)
+    {
+        CmdPlayerSendChatMessage(_playerName, _msg);
+    }
+
+    public void CallCmdPlayerSetZombieAttack()
+    {
+        CmdPlayerSetZombieAttack();
+    }
+
+    public void CallCmdPlayerSetZombieSpit(Vector3 _spitTargetPos)
+    {
+        CmdPlayerSetZombieSpit(_spitTargetPos);
+    }
+
+    public void CallCmdPlayerSetZombieTargetPos(Vector3 _playerCtlTargetPos)
+    {
+        CmdPlayerSetZombieTargetPos(_playerCtlTargetPos);
+    }
+
+    public void CallCmdPlayerSpawnSoldierRequest()
+    {
+        CmdPlayerSpawnSoldierRequest();
+    }
+
+    public void CallCmdPlayerSwitchWeapon(byte weaponType)
+    {
+        CmdPlayerSwitchWeapon(weaponType);
+    }
+
+    public void CallCmdReplaceWeapon(string _replaceTarget)
+    {
+        CmdReplaceWeapon(_replaceTarget);
+    }
+
+    public void CallCmdSendLoadedMsg(NetworkInstanceId netID)
+    {
+        CmdSendLoadedMsg(netID);
+    }
+
+    public void CallCmdSendPlayerVerificationToServer(PlayerVerification _playerVerification)
+    {
+        CmdSendPlayerVerificationToServer(_playerVerification);
+    }
+
+    public void CallCmdSetPlayerPosition(NetworkInstanceId playerID, Vector3 playerPos)
+    {
+        CmdSetPlayerPosition(playerID, playerPos);
+    }
+
+    public void CallCmdSpeedHackCheck(NetworkInstanceId _netID)
+    {
+        CmdSpeedHackCheck(_netID);
+    }
+
+    public void CallCmdStartTpsPlayer(string selectedGun, string secondaryGun, Vector3 spawnPos, string playerName, float _resistance, byte _specificity, int _perkFactor)
+    {
+        CmdStartTpsPlayer(selectedGun, secondaryGun, spawnPos, playerName, _resistance, _specificity, _perkFactor);
+    }
+
+    public void CallRpcCreatInfectionEffect(Vector3 pos)
+    {
+        SendRPCInternal(() => RpcCreatInfectionEffect(pos));
+    }
+
+    public void CallRpcNoMoreUnitMsg(NetworkInstanceId instanceId, bool isHuman)
+    {
+        SendRPCInternal(() => RpcNoMoreUnitMsg(instanceId, isHuman));
+    }
+
+    public void CallRpcPlayerSpawnSoldierRequestCallback(bool allow, NetworkInstanceId instanceId)
+    {
+        SendRPCInternal(() => RpcPlayerSpawnSoldierRequestCallback(allow, instanceId));
+    }
+
+    public void CallRpcSendCurrentWaveCount(NetworkInstanceId clientID, int _waveCurrent)
+    {
+        SendRPCInternal(() => RpcSendCurrentWaveCount(clientID, _waveCurrent));
+    }
+
+    public void CallRpcSendSoldierPosition(NetworkInstanceId _netID, Vector3 _pos)
+    {
+        SendRPCInternal(() => RpcSendSoldierPosition(_netID, _pos));
+    }
+
+    public void CallRpcServerAlready()
+    {
+        SendRPCInternal(() => RpcServerAlready());
+    }
+
+    public void CallRpcServerPlayerInfoCallBack(string[] playerName, int[] deadTimes, int[] income)
+    {
+        SendRPCInternal(() => RpcServerPlayerInfoCallBack(playerName, deadTimes, income));
+    }
+
+    public void CallRpcServerReplaceAICallback(NetworkInstanceId networkID, Vector3 startPos, float resistance, byte specificity, string primaryW, string secondaryW)
+    {
+        SendRPCInternal(() => RpcServerReplaceAICallback(networkID, startPos, resistance, specificity, primaryW, secondaryW));
+    }
+
+    public void CallRpcServerSendGameOverMsg()
+    {
+        SendRPCInternal(() => RpcServerSendGameOverMsg());
+    }
+
+    public void CallRpcServerSyncChatMessage(string _playerName, string _msg)
+    {
+        SendRPCInternal(() => RpcServerSyncChatMessage(_playerName, _msg));
+    }
+
+    public void CallRpcServerTimeCallBack(int time, int totalTime)
+    {
+        SendRPCInternal(() => RpcServerTimeCallBack(time, totalTime));
+    }
+
+    public void CallRpcSyncAISoldierAmount(int amount)
+    {
+        SendRPCInternal(() => RpcSyncAISoldierAmount(amount));
+    }
+
+    public void CallRpcSyncEvacuationObstaclesStates(bool isActive)
+    {
+        SendRPCInternal(() => RpcSyncEvacuationObstaclesStates(isActive));
+    }
+
+    public void CallRpcSyncMvpTag(bool _isMVP, NetworkInstanceId _mvpID)
+    {
+        SendRPCInternal(() => RpcSyncMvpTag(_isMVP, _mvpID));
+    }
+
+    public void CallRpcSyncObstaclesStates(bool isActive)
+    {
+        SendRPCInternal(() => RpcSyncObstaclesStates(isActive));
+    }
+
+    public void CallRpcSyncPlayerStats(DataTemp.PlayerStats[] _playerStatsArray)
+    {
+        SendRPCInternal(() => RpcSyncPlayerStats(_playerStatsArray));
+    }
+
+    public void CallRpcSyncRecordBoardInfo(bool _allowChangeRules, int _gameMode, int _gameDifficulty, int _gameMap, int _wavesVictory)
+    {
+        SendRPCInternal(() => RpcSyncRecordBoardInfo(_allowChangeRules, _gameMode, _gameDifficulty, _gameMap, _wavesVictory));
+    }
+
+    public void CallRpcSyncRulesData(bool _infection, byte _timeover, bool _showHp, int _weightGrow)
+    {
+        SendRPCInternal(() => RpcSyncRulesData(_infection, _timeover, _showHp, _weightGrow));
+    }
+
+    public void CallRpcSyncUnitsAmount(int huAmount, int zbAmount)
+    {
+        SendRPCInternal(() => RpcSyncUnitsAmount(huAmount, zbAmount));
+    }
+
+    public void CallRpcSyncWaveCompleteUI(int value)
+    {
+        SendRPCInternal(() => RpcSyncWaveCompleteUI(value));
+    }
+
+    public void CallRpcSyncWaveStartUI(int wave)
+    {
+        SendRPCInternal(() => RpcSyncWaveStartUI(wave));
+    }
+
+    public void CallRpcUnitsReachedMaxMsg(NetworkInstanceId instanceId)
+    {
+        SendRPCInternal(() => RpcUnitsReachedMaxMsg(instanceId));
+    }
 }

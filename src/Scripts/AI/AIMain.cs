@@ -162,7 +162,7 @@ public class AIMain : MonoBehaviour
             {
                 for (int i = 0; i < RulesMenu.singleton.victoryTrigger.Count; i++)
                 {
-                    if (RulesMenu.singleton.victoryTrigger[i] == RulesMenu.Trigger.Zero)
+                    if (RulesMenu.singleton.victoryTrigger[i] == RulesMenu.VictoryT.ZbWipedOut)
                     {
                         NetworkPlayerCtrl.networkCtrl.CallRpcSyncWaveCompleteUI(1);//Zombie Complete Wave
                     }
@@ -223,7 +223,7 @@ public class AIMain : MonoBehaviour
             {
                 for (int i = 0; i < RulesMenu.singleton.defeatTrigger.Count; i++)
                 {
-                    if (RulesMenu.singleton.defeatTrigger[i] == RulesMenu.Trigger.Zero)
+                    if (RulesMenu.singleton.defeatTrigger[i] == RulesMenu.DefeatT.HuWipedOut)
                     {
                         NetworkPlayerCtrl.networkCtrl.CallRpcSyncWaveCompleteUI(2);//Human Complete Wave
                     }

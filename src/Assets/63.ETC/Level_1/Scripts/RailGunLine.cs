@@ -62,4 +62,16 @@ public class RailGunLine : NetworkBehaviour {
 			NetworkServer.Destroy (gameObject);
 		}
 	}
+
+	public Vector3 NetworkendPos
+	{
+		get { return endPos; }
+		set { SetSyncVar(value, ref endPos, 2u); }
+	}
+
+	public Vector3 NetworkstartPos
+	{
+		get { return startPos; }
+		set { SetSyncVar(value, ref startPos, 1u); }
+	}
 }

@@ -1,0 +1,105 @@
+// Stand-in for Unity's Input (UnityEngine): keys, axes, mouse and touches set by the start or a test. Not the engine.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public static class Input
+    {
+        private static HashSet<KeyCode> s_Down = new HashSet<KeyCode>();
+        private static HashSet<KeyCode> s_Up = new HashSet<KeyCode>();
+        private static readonly Dictionary<string, float> s_Axes = new Dictionary<string, float>();
+        private static Vector3 s_MousePosition;
+        private static Touch[] s_Touches = new Touch[0];
+
+        // A pressed key is held for one frame: down and held during it, up during the frame after.
+        public static bool GetKey(KeyCode key) { return s_Down.Contains(key); }
+        public static bool GetKeyDown(KeyCode key) { return s_Down.Contains(key); }
+        public static bool GetKeyUp(KeyCode key) { return s_Up.Contains(key); }
+
+        public static bool GetMouseButton(int button) { return GetKey(MouseKey(button)); }
+        public static bool GetMouseButtonDown(int button) { return GetKeyDown(MouseKey(button)); }
+        public static bool GetMouseButtonUp(int button) { return GetKeyUp(MouseKey(button)); }
+
+        private static KeyCode MouseKey(int button)
+        {
+            if (button < 0 || button > 6)
+            {
+                throw new ArgumentException("Invalid mouse button index.");
+            }
+            return KeyCode.Mouse0 + button;
+        }
+
+        // An axis nobody set reads 0.
+        public static float GetAxis(string axisName)
+        {
+            float value;
+            return s_Axes.TryGetValue(axisName, out value) ? value : 0f;
+        }
+
+        public static float GetAxisRaw(string axisName)
+        {
+            return GetAxis(axisName);
+        }
+
+        public static Vector3 mousePosition
+        {
+            get { return s_MousePosition; }
+        }
+
+        public static int touchCount
+        {
+            get { return s_Touches.Length; }
+        }
+
+        public static Touch GetTouch(int index)
+        {
+            if (index < 0 || index >= s_Touches.Length)
+            {
+                throw new ArgumentException("Index out of bounds.");
+            }
+            return s_Touches[index];
+        }
+
+        public static Touch[] touches
+        {
+            get { return (Touch[])s_Touches.Clone(); }
+        }
+
+        internal static void PressKey(KeyCode key)
+        {
+            s_Down.Add(key);
+        }
+
+        internal static void SetAxis(string name, float value)
+        {
+            s_Axes[name] = value;
+        }
+
+        internal static void SetMousePosition(Vector3 position)
+        {
+            s_MousePosition = position;
+        }
+
+        internal static void SetTouches(Touch[] touches)
+        {
+            s_Touches = touches == null ? new Touch[0] : (Touch[])touches.Clone();
+        }
+
+        // End of a frame: the keys pressed for it are released.
+        internal static void EndFrame()
+        {
+            s_Up = s_Down;
+            s_Down = new HashSet<KeyCode>();
+        }
+
+        internal static void Clear()
+        {
+            s_Down = new HashSet<KeyCode>();
+            s_Up = new HashSet<KeyCode>();
+            s_Axes.Clear();
+            s_MousePosition = Vector3.zero;
+            s_Touches = new Touch[0];
+        }
+    }
+}

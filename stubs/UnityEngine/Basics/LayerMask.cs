@@ -1,0 +1,99 @@
+// Stand-in for Unity's LayerMask (UnityEngine): a 32-bit layer mask and the project's layer names. Not the engine.
+using System;
+
+namespace UnityEngine
+{
+    public struct LayerMask
+    {
+        private static readonly string[] s_Names = new string[32];
+
+        private int m_Mask;
+
+        static LayerMask()
+        {
+            Clear();
+        }
+
+        public int value
+        {
+            get { return m_Mask; }
+            set { m_Mask = value; }
+        }
+
+        public static implicit operator int(LayerMask mask)
+        {
+            return mask.m_Mask;
+        }
+
+        public static implicit operator LayerMask(int intVal)
+        {
+            LayerMask mask;
+            mask.m_Mask = intVal;
+            return mask;
+        }
+
+        public static string LayerToName(int layer)
+        {
+            if (layer < 0 || layer >= 32)
+            {
+                return string.Empty;
+            }
+            return s_Names[layer] ?? string.Empty;
+        }
+
+        public static int NameToLayer(string layerName)
+        {
+            if (string.IsNullOrEmpty(layerName))
+            {
+                return -1;
+            }
+            for (int i = 0; i < 32; i++)
+            {
+                if (s_Names[i] == layerName)
+                {
+                    return i;
+                }
+            }
+            return -1;
+        }
+
+        // Unknown names are skipped.
+        public static int GetMask(params string[] layerNames)
+        {
+            if (layerNames == null)
+            {
+                throw new ArgumentNullException("layerNames");
+            }
+            int mask = 0;
+            foreach (string name in layerNames)
+            {
+                int layer = NameToLayer(name);
+                if (layer != -1)
+                {
+                    mask |= 1 << layer;
+                }
+            }
+            return mask;
+        }
+
+        internal static void SetLayerName(int layer, string name)
+        {
+            if (layer < 0 || layer >= 32)
+            {
+                throw new ArgumentOutOfRangeException("layer");
+            }
+            s_Names[layer] = name;
+        }
+
+        // Back to Unity's built-in layers only.
+        internal static void Clear()
+        {
+            Array.Clear(s_Names, 0, s_Names.Length);
+            s_Names[0] = "Default";
+            s_Names[1] = "TransparentFX";
+            s_Names[2] = "Ignore Raycast";
+            s_Names[4] = "Water";
+            s_Names[5] = "UI";
+        }
+    }
+}

@@ -1,0 +1,107 @@
+// Stand-in for Unity's RectTransform (UnityEngine): a Transform with plain layout values. Not the engine.
+namespace UnityEngine
+{
+    public sealed class RectTransform : Transform
+    {
+        [NotCloned] internal Vector2 m_anchorMin = new Vector2(0.5f, 0.5f);
+        [NotCloned] internal Vector2 m_anchorMax = new Vector2(0.5f, 0.5f);
+        [NotCloned] internal Vector2 m_anchoredPosition;
+        [NotCloned] internal Vector2 m_sizeDelta = new Vector2(100f, 100f);
+        [NotCloned] internal Vector2 m_pivot = new Vector2(0.5f, 0.5f);
+
+        internal RectTransform()
+        {
+        }
+
+        public Vector2 anchorMin
+        {
+            get { return m_anchorMin; }
+            set { m_anchorMin = value; }
+        }
+
+        public Vector2 anchorMax
+        {
+            get { return m_anchorMax; }
+            set { m_anchorMax = value; }
+        }
+
+        public Vector2 anchoredPosition
+        {
+            get { return m_anchoredPosition; }
+            set { m_anchoredPosition = value; }
+        }
+
+        public Vector2 sizeDelta
+        {
+            get { return m_sizeDelta; }
+            set { m_sizeDelta = value; }
+        }
+
+        public Vector2 pivot
+        {
+            get { return m_pivot; }
+            set { m_pivot = value; }
+        }
+
+        public Vector2 offsetMin
+        {
+            get
+            {
+                return new Vector2(
+                    m_anchoredPosition.x - m_sizeDelta.x * m_pivot.x,
+                    m_anchoredPosition.y - m_sizeDelta.y * m_pivot.y);
+            }
+            set
+            {
+                Vector2 current = offsetMin;
+                float dx = value.x - current.x;
+                float dy = value.y - current.y;
+                m_sizeDelta = new Vector2(m_sizeDelta.x - dx, m_sizeDelta.y - dy);
+                m_anchoredPosition = new Vector2(
+                    m_anchoredPosition.x + dx * (1f - m_pivot.x),
+                    m_anchoredPosition.y + dy * (1f - m_pivot.y));
+            }
+        }
+
+        public Vector2 offsetMax
+        {
+            get
+            {
+                return new Vector2(
+                    m_anchoredPosition.x + m_sizeDelta.x * (1f - m_pivot.x),
+                    m_anchoredPosition.y + m_sizeDelta.y * (1f - m_pivot.y));
+            }
+            set
+            {
+                Vector2 current = offsetMax;
+                float dx = value.x - current.x;
+                float dy = value.y - current.y;
+                m_sizeDelta = new Vector2(m_sizeDelta.x + dx, m_sizeDelta.y + dy);
+                m_anchoredPosition = new Vector2(
+                    m_anchoredPosition.x + dx * m_pivot.x,
+                    m_anchoredPosition.y + dy * m_pivot.y);
+            }
+        }
+
+        public Rect rect
+        {
+            get
+            {
+                return new Rect(-m_pivot.x * m_sizeDelta.x, -m_pivot.y * m_sizeDelta.y, m_sizeDelta.x, m_sizeDelta.y);
+            }
+        }
+
+        internal override void CopyLocalValues(Transform source)
+        {
+            base.CopyLocalValues(source);
+            if (source is RectTransform other)
+            {
+                m_anchorMin = other.m_anchorMin;
+                m_anchorMax = other.m_anchorMax;
+                m_anchoredPosition = other.m_anchoredPosition;
+                m_sizeDelta = other.m_sizeDelta;
+                m_pivot = other.m_pivot;
+            }
+        }
+    }
+}

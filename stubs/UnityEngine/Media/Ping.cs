@@ -1,0 +1,50 @@
+// Stand-in for Unity's Ping (UnityEngine): a real ICMP echo through System.Net.NetworkInformation, sent at once in the constructor (1000 ms timeout). Not the engine.
+using System;
+using System.Net.NetworkInformation;
+
+namespace UnityEngine
+{
+    public sealed class Ping
+    {
+        private const int TimeoutMilliseconds = 1000;
+
+        private readonly string address;
+        private readonly int roundTrip = -1;
+
+        public Ping(string address)
+        {
+            this.address = address;
+            try
+            {
+                using (System.Net.NetworkInformation.Ping sender = new System.Net.NetworkInformation.Ping())
+                {
+                    PingReply reply = sender.Send(address, TimeoutMilliseconds);
+                    if (reply.Status == IPStatus.Success)
+                    {
+                        roundTrip = (int)reply.RoundtripTime;
+                    }
+                }
+            }
+            catch (Exception)
+            {
+                roundTrip = -1;
+            }
+        }
+
+        public bool isDone
+        {
+            get { return true; }
+        }
+
+        // Round trip in milliseconds, -1 when the host did not answer.
+        public int time
+        {
+            get { return roundTrip; }
+        }
+
+        public string ip
+        {
+            get { return address; }
+        }
+    }
+}

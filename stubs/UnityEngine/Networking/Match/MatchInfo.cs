@@ -1,0 +1,9 @@
+// Stand-in for Unity's MatchInfo (UnityEngine.Networking.Match): a plain record; there is no matchmaker here. Not the engine.
+namespace UnityEngine.Networking.Match
+{
+    public class MatchInfo
+    {
+        public string address { get; private set; }
+        public int port { get; private set; }
+    }
+}

@@ -1,0 +1,190 @@
+// Stand-in for Unity's NetworkIdentity (UnityEngine.Networking): the spawned state of a networked object and its behaviours' start calls. Not the engine.
+using System;
+
+namespace UnityEngine.Networking
+{
+    public sealed class NetworkIdentity : MonoBehaviour
+    {
+        [SerializeField]
+        private bool m_ServerOnly;
+        [SerializeField]
+        private bool m_LocalPlayerAuthority;
+
+        // Runtime state, not copied by Instantiate (a clone of a spawned object is not spawned).
+        private sealed class SpawnState
+        {
+            public NetworkInstanceId netId;
+            public bool isServer;
+            public bool isClient;
+            public bool isLocalPlayer;
+            public bool hasAuthority;
+            public short playerControllerId = -1;
+            public NetworkConnection connectionToClient;
+            public NetworkConnection connectionToServer;
+        }
+
+        [NotCloned]
+        private SpawnState m_State;
+
+        public bool serverOnly
+        {
+            get { return m_ServerOnly; }
+            set { m_ServerOnly = value; }
+        }
+
+        public bool localPlayerAuthority
+        {
+            get { return m_LocalPlayerAuthority; }
+            set { m_LocalPlayerAuthority = value; }
+        }
+
+        public NetworkInstanceId netId
+        {
+            get { SpawnState s = m_State; return s != null ? s.netId : NetworkInstanceId.Zero; }
+        }
+
+        public bool isServer
+        {
+            get { SpawnState s = m_State; return s != null && s.isServer && NetworkServer.active; }
+        }
+
+        public bool isClient
+        {
+            get { SpawnState s = m_State; return s != null && s.isClient; }
+        }
+
+        public bool isLocalPlayer
+        {
+            get { SpawnState s = m_State; return s != null && s.isLocalPlayer; }
+        }
+
+        public bool hasAuthority
+        {
+            get { SpawnState s = m_State; return s != null && s.hasAuthority; }
+        }
+
+        public short playerControllerId
+        {
+            get { SpawnState s = m_State; return s != null ? s.playerControllerId : (short)-1; }
+        }
+
+        public NetworkConnection connectionToClient
+        {
+            get { SpawnState s = m_State; return s != null ? s.connectionToClient : null; }
+        }
+
+        public NetworkConnection connectionToServer
+        {
+            get { SpawnState s = m_State; return s != null ? s.connectionToServer : null; }
+        }
+
+        internal void StartOnServer(NetworkInstanceId id)
+        {
+            m_State = new SpawnState();
+            m_State.netId = id;
+            m_State.isServer = true;
+            m_State.hasAuthority = !m_LocalPlayerAuthority;
+        }
+
+        internal void StartOnClient()
+        {
+            m_State.isClient = true;
+        }
+
+        internal void SetOwner(NetworkConnection conn, short controllerId)
+        {
+            m_State.connectionToClient = conn;
+            m_State.playerControllerId = controllerId;
+        }
+
+        // On the host's own connection the player is the local player (UNet's SetLocalPlayer).
+        internal void SetPlayer(NetworkConnection conn, short controllerId)
+        {
+            SpawnState s = m_State;
+            if (s == null)
+            {
+                return;
+            }
+            s.connectionToClient = conn;
+            s.playerControllerId = controllerId;
+            if (!ReferenceEquals(conn, NetworkServer.localConnection) || !NetworkClient.active)
+            {
+                return;
+            }
+            NetworkManager manager = NetworkManager.singleton;
+            s.connectionToServer = manager != null && manager.client != null ? manager.client.connection : null;
+            bool hadAuthority = s.hasAuthority;
+            s.isLocalPlayer = true;
+            s.hasAuthority = true;
+            foreach (NetworkBehaviour behaviour in GetComponents<NetworkBehaviour>())
+            {
+                Call(behaviour, "OnStartLocalPlayer", behaviour.OnStartLocalPlayer);
+                if (m_LocalPlayerAuthority && !hadAuthority)
+                {
+                    Call(behaviour, "OnStartAuthority", behaviour.OnStartAuthority);
+                }
+            }
+        }
+
+        internal void ClearLocalPlayer()
+        {
+            SpawnState s = m_State;
+            if (s != null)
+            {
+                s.isLocalPlayer = false;
+            }
+        }
+
+        internal void CallOnStartServer()
+        {
+            foreach (NetworkBehaviour behaviour in GetComponents<NetworkBehaviour>())
+            {
+                Call(behaviour, "OnStartServer", behaviour.OnStartServer);
+            }
+        }
+
+        internal void CallOnStartClient()
+        {
+            foreach (NetworkBehaviour behaviour in GetComponents<NetworkBehaviour>())
+            {
+                Call(behaviour, "OnStartClient", behaviour.OnStartClient);
+            }
+        }
+
+        internal void CallOnStartAuthority()
+        {
+            foreach (NetworkBehaviour behaviour in GetComponents<NetworkBehaviour>())
+            {
+                Call(behaviour, "OnStartAuthority", behaviour.OnStartAuthority);
+            }
+        }
+
+        internal void OnNetworkDestroy()
+        {
+            foreach (NetworkBehaviour behaviour in GetComponents<NetworkBehaviour>())
+            {
+                Call(behaviour, "OnNetworkDestroy", behaviour.OnNetworkDestroy);
+            }
+        }
+
+        private static void Call(NetworkBehaviour behaviour, string name, Action callback)
+        {
+            try
+            {
+                callback();
+            }
+            catch (Exception e)
+            {
+                Debug.LogError("Exception in " + name + ":" + e.Message + " " + e.StackTrace);
+            }
+        }
+
+        private void OnDestroy()
+        {
+            if (m_State != null)
+            {
+                NetworkServer.Unregister(this);
+            }
+        }
+    }
+}

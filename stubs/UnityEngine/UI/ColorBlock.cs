@@ -1,0 +1,34 @@
+// Stand-in for Unity's ColorBlock (UnityEngine.UI): the tint colors of a Selectable's states, as plain values.
+namespace UnityEngine.UI
+{
+    public struct ColorBlock
+    {
+        public Color normalColor { get; set; }
+
+        public Color highlightedColor { get; set; }
+
+        public Color pressedColor { get; set; }
+
+        public Color disabledColor { get; set; }
+
+        public float colorMultiplier { get; set; }
+
+        public float fadeDuration { get; set; }
+
+        public static ColorBlock defaultColorBlock
+        {
+            get
+            {
+                return new ColorBlock
+                {
+                    normalColor = new Color(1f, 1f, 1f, 1f),
+                    highlightedColor = new Color(245f / 255f, 245f / 255f, 245f / 255f, 1f),
+                    pressedColor = new Color(200f / 255f, 200f / 255f, 200f / 255f, 1f),
+                    disabledColor = new Color(200f / 255f, 200f / 255f, 200f / 255f, 128f / 255f),
+                    colorMultiplier = 1f,
+                    fadeDuration = 0.1f
+                };
+            }
+        }
+    }
+}

@@ -1,0 +1,27 @@
+// Stand-in for Unity's UnityEvent (UnityEngine.Events): AddListener, RemoveListener and Invoke without an argument.
+using System;
+
+namespace UnityEngine.Events
+{
+    [Serializable]
+    public class UnityEvent : UnityEventBase
+    {
+        public void AddListener(UnityAction call)
+        {
+            AddCall(call);
+        }
+
+        public void RemoveListener(UnityAction call)
+        {
+            RemoveCall(call);
+        }
+
+        public void Invoke()
+        {
+            foreach (Delegate call in GetCalls())
+            {
+                ((UnityAction)call)();
+            }
+        }
+    }
+}

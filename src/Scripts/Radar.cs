@@ -7,8 +7,6 @@ public class Radar : MonoBehaviour
 
     public ObjectPool radarUnitPool;
     public Transform cameraTransform;
-    public Color humanColor = new Color(0.2f, 0.8f, 1f, 1f);
-    public Color zombieColor = new Color(1f, 0.2f, 0.2f, 1f);
 
     void Awake()
     {
@@ -26,9 +24,7 @@ public class Radar : MonoBehaviour
         obj.transform.SetParent(transform, false);
 
         // Hidden until RadarUnit places it (its first sync is 2 s later).
-        Image unitImage = obj.GetComponent<Image>();
-        unitImage.color = isHuman ? humanColor : zombieColor;
-        unitImage.enabled = false;
+        obj.GetComponent<Image>().enabled = false;
 
         obj.SetActive(true);
         obj.GetComponent<RadarUnit>().Inital(unit, isHuman, cameraTransform);

@@ -195,21 +195,17 @@ public class DataTemp : MonoBehaviour
     }
 
     //-----------------------------ROUND
-    //The round's values go onto the stacks. MVP: the best score as RecordBoard counts it (round + stack).
+    //The round's values go onto the stacks. MVP: the best score (the HUD's score, money) of all rounds so far.
     public void ResetPlayerStats()
     {
         int _topScore = 0;
         mvpNetID = new NetworkInstanceId();
-
         for (int i = 0; i < playerStats.Count; i++)
         {
             PlayerStats _stats = playerStats[i];
-
-            int _score = Score(_stats.kill, _stats.heal, _stats.damage, _stats.stun, _stats.headShot, _stats.specialZombie) +
-                Score(_stats.killStack, _stats.healStack, _stats.damageStack, _stats.stunStack, _stats.headShotStack, _stats.specialZombieStack);
-            if (_score > _topScore)
+            if (_stats.money + _stats.moneyStack > _topScore)
             {
-                _topScore = _score;
+                _topScore = _stats.money + _stats.moneyStack;
                 mvpNetID = _stats.networkID;
             }
 
@@ -231,12 +227,6 @@ public class DataTemp : MonoBehaviour
             _stats.specialZombie = 0;
             _stats.heal = 0;
         }
-    }
-
-    //same formula as RecordBoard.RefreshRecordBoard
-    static int Score(int kill, int heal, float damage, float stun, int headShot, int specialZombie)
-    {
-        return (int)(kill + (heal * 0.5f) + (damage * 0.001f) + (stun * 0.2f) + (headShot * 0.1f) + (specialZombie * 10));
     }
 
     public void RemoveAllUnits()

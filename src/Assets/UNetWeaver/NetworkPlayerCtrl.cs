@@ -1617,7 +1617,12 @@ public class NetworkPlayerCtrl : NetworkBehaviour
 
     public void CallRpcServerPlayerInfoCallBack(string[] playerName, int[] deadTimes, int[] income)
     {
-        SendRPCInternal(() => RpcServerPlayerInfoCallBack(playerName, deadTimes, income));
+        NetworkWriter writer = new NetworkWriter();
+        Unity.GeneratedNetworkCode._WriteArrayString_None(writer, playerName);
+        Unity.GeneratedNetworkCode._WriteArrayInt32_None(writer, deadTimes);
+        Unity.GeneratedNetworkCode._WriteArrayInt32_None(writer, income);
+        NetworkReader reader = new NetworkReader(writer.ToArray());
+        SendRPCInternal(() => RpcServerPlayerInfoCallBack(Unity.GeneratedNetworkCode._ReadArrayString_None(reader), Unity.GeneratedNetworkCode._ReadArrayInt32_None(reader), Unity.GeneratedNetworkCode._ReadArrayInt32_None(reader)));
     }
 
     public void CallRpcServerReplaceAICallback(NetworkInstanceId networkID, Vector3 startPos, float resistance, byte specificity, string primaryW, string secondaryW)
@@ -1662,7 +1667,9 @@ public class NetworkPlayerCtrl : NetworkBehaviour
 
     public void CallRpcSyncPlayerStats(DataTemp.PlayerStats[] _playerStatsArray)
     {
-        SendRPCInternal(() => RpcSyncPlayerStats(_playerStatsArray));
+        NetworkWriter writer = new NetworkWriter();
+        Unity.GeneratedNetworkCode._WriteArrayPlayerStats_None(writer, _playerStatsArray);
+        SendRPCInternal(() => RpcSyncPlayerStats(Unity.GeneratedNetworkCode._ReadArrayPlayerStats_None(new NetworkReader(writer.ToArray()))));
     }
 
     public void CallRpcSyncRecordBoardInfo(bool _allowChangeRules, int _gameMode, int _gameDifficulty, int _gameMap, int _wavesVictory)

@@ -83,6 +83,7 @@ namespace UnityEngine
             Time.Clear();
             Input.Clear();
             LayerMask.Clear();
+            Application.quitRequested = false;
             Raise(OnReset);
         }
 

@@ -31,9 +31,10 @@ namespace UnityEngine
             }
         }
 
+        // As Unity: a ping nobody answers never completes.
         public bool isDone
         {
-            get { return true; }
+            get { return roundTrip >= 0; }
         }
 
         // Round trip in milliseconds, -1 when the host did not answer.

@@ -1,0 +1,176 @@
+// The start's input: what a player clicks, picks, presses and waits, one line each, sent to the handlers that the
+// scenes' controls are wired to, as Unity's event system would.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+
+namespace Player
+{
+    public static class Ui
+    {
+        static readonly Dictionary<string, List<Component>> bindings = new Dictionary<string, List<Component>>();
+
+        // A scene's control wired to a handler: "Type.Method", or "Type.Method value" for a control that passes a fixed value.
+        public static void Bind(string handler, Component control)
+        {
+            if (!bindings.TryGetValue(handler, out List<Component> list))
+            {
+                bindings[handler] = list = new List<Component>();
+            }
+            list.Add(control);
+        }
+
+        // One line of input: "wait SECONDS", "key NAME", "axis NAME VALUE" or "Type.Method [value]".
+        public static bool Run(string line)
+        {
+            string[] parts = line.Split(new[] { ' ' }, 2, StringSplitOptions.RemoveEmptyEntries);
+            string arg = parts.Length > 1 ? parts[1].Trim() : null;
+            switch (parts[0])
+            {
+                case "wait":
+                    StandIn.Play(Number(arg));
+                    return true;
+                case "key":
+                    StandIn.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), arg, true));
+                    StandIn.Frame();
+                    return true;
+                case "axis":
+                    string[] axis = arg.Split(' ');
+                    StandIn.SetAxis(axis[0], Number(axis[1]));
+                    StandIn.Frame();
+                    return true;
+            }
+            bool done = Click(parts[0], arg);
+            StandIn.Frame();
+            return done;
+        }
+
+        static bool Click(string handler, string arg)
+        {
+            Component control = Bound(handler + " " + arg) ?? Bound(handler);
+            if (control != null && (!control.gameObject.activeInHierarchy || !((Selectable)control).interactable))
+            {
+                return false;
+            }
+            if (control is Button button)
+            {
+                button.onClick.Invoke();
+                return true;
+            }
+            if (control is Toggle toggle)
+            {
+                toggle.isOn = Bound(handler + " " + arg) != null || arg == null ? !toggle.isOn : Flag(arg);
+                return true;
+            }
+            if (control is Dropdown dropdown && arg != null)
+            {
+                dropdown.value = int.Parse(arg, CultureInfo.InvariantCulture);
+                return true;
+            }
+            if (control is Slider slider && arg != null)
+            {
+                slider.value = Number(arg);
+                return true;
+            }
+            return Call(handler, arg);
+        }
+
+        // A handler no control is bound to: called on the scene's component of that type, as its button would.
+        static bool Call(string handler, string arg)
+        {
+            int dot = handler.LastIndexOf('.');
+            Type type = dot > 0 ? typeof(StartMenu).Assembly.GetType(handler.Substring(0, dot)) : null;
+            if (type == null)
+            {
+                return false;
+            }
+            UnityEngine.Object[] found = UnityEngine.Object.FindObjectsOfType(type);
+            MethodInfo method = type.GetMethod(handler.Substring(dot + 1), BindingFlags.Public | BindingFlags.Instance);
+            if (found.Length == 0 || method == null || method.GetParameters().Length > 1)
+            {
+                return false;
+            }
+            object[] values = new object[method.GetParameters().Length];
+            if (values.Length == 1)
+            {
+                Type p = method.GetParameters()[0].ParameterType;
+                if (p == typeof(GameObject))
+                {
+                    values[0] = Named(arg);
+                }
+                else if (p == typeof(string))
+                {
+                    values[0] = arg;
+                }
+                else if (p == typeof(bool))
+                {
+                    values[0] = Flag(arg);
+                }
+                else
+                {
+                    values[0] = Convert.ChangeType(Number(arg), p, CultureInfo.InvariantCulture);
+                }
+            }
+            method.Invoke(found[0], values);
+            return true;
+        }
+
+        static Component Bound(string handler)
+        {
+            if (!bindings.TryGetValue(handler, out List<Component> list))
+            {
+                return null;
+            }
+            list.RemoveAll(c => c == null);
+            // of several controls wired to one handler, the one a player can click (shown and interactable)
+            Component usable = list.FindLast(c => c.gameObject.activeInHierarchy && (!(c is Selectable s) || s.interactable));
+            return usable ?? (list.Count > 0 ? list[list.Count - 1] : null);
+        }
+
+        // An object of the scene by name, active or not (a button a handler receives).
+        static GameObject Named(string name)
+        {
+            foreach (GameObject root in SceneManager.GetActiveScene().GetRootGameObjects())
+            {
+                Transform found = root.name == name ? root.transform : Find(root.transform, name);
+                if (found != null)
+                {
+                    return found.gameObject;
+                }
+            }
+            return null;
+        }
+
+        static Transform Find(Transform parent, string name)
+        {
+            foreach (Transform child in parent)
+            {
+                Transform found = child.name == name ? child : Find(child, name);
+                if (found != null)
+                {
+                    return found;
+                }
+            }
+            return null;
+        }
+
+        static float Number(string text)
+        {
+            return float.Parse(text, CultureInfo.InvariantCulture);
+        }
+
+        static bool Flag(string text)
+        {
+            return text == "1" || string.Equals(text, "true", StringComparison.OrdinalIgnoreCase) || string.Equals(text, "on", StringComparison.OrdinalIgnoreCase);
+        }
+
+        public static string PathOf(Transform t)
+        {
+            return t.parent == null ? "/" + t.name : PathOf(t.parent) + "/" + t.name;
+        }
+    }
+}

@@ -2,7 +2,6 @@
 // the objects the match scripts find by name or path, their components and the inspector references they read.
 // Art is a blank placeholder; dropdown options and texts are in their plainest form.
 using System;
-using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.Networking;
@@ -35,11 +34,11 @@ namespace Player
             new Vector3(130f, 0f, 150f),
         };
 
+        // One gate, then the evacuation point (the gates' count-downs are fixed: 60 s, then 120 s each).
         static readonly Vector3[] Gates =
         {
             new Vector3(75f, 0f, 95f),
             new Vector3(110f, 0f, 140f),
-            new Vector3(150f, 0f, 180f),
         };
 
         public static void Build()
@@ -60,6 +59,7 @@ namespace Player
             Kit.Add<EventSystem>("EventSystem");
 
             Hud hud = BuildPlayer(prefabs);
+            hud.objectPool = objectPool.transform;
             BuildAI(prefabs);
             BuildWeapons(prefabs, hud);
             BuildModes(prefabs);
@@ -74,16 +74,35 @@ namespace Player
 
         static void BuildWorld()
         {
-            Box("Ground", null, new Vector3(100f, -0.5f, 100f), new Vector3(400f, 1f, 400f), "Ground");
-            GameObject walls = Kit.Go("Walls");
+            // the map's static world under one root (the commander's click test reads every hit's parent)
+            Transform map = Kit.Go("Map").transform;
+            // the ground's top a little under the NavMesh (y = 0), as a baked mesh lies over it: a sight line to a
+            // unit's feet (EnemyState.Attack) must not end inside the ground
+            Box("Ground", map, new Vector3(100f, -0.55f, 100f), new Vector3(400f, 1f, 400f), "Ground");
+            Transform walls = Kit.Go("Walls", map).transform;
             for (int i = 1; i < WayPoints.Length; i++)
             {
                 // an upright block between the spawner and the start, 10 m from the spawner
                 Vector3 toStart = Start - WayPoints[i];
                 toStart.y = 0f;
                 Vector3 center = WayPoints[i] + toStart.normalized * 10f;
-                Box("Wall" + i, walls.transform, new Vector3(center.x, 5f, center.z), new Vector3(12f, 10f, 12f), "Environment");
+                Box("Wall" + i, walls, new Vector3(center.x, 5f, center.z), new Vector3(12f, 10f, 12f), "Environment");
             }
+
+            // a pair of tunnels: a commander sends the selected group into one and it comes out of the other
+            Transform tunnelA = Tunnel(map, "TunnelA", new Vector3(40f, 0f, 40f));
+            Transform tunnelB = Tunnel(map, "TunnelB", new Vector3(180f, 0f, 100f));
+            tunnelA.GetComponent<TunnelControl>().targetPos = tunnelB.Find("Exit");
+            tunnelB.GetComponent<TunnelControl>().targetPos = tunnelA.Find("Exit");
+        }
+
+        static Transform Tunnel(Transform parent, string name, Vector3 position)
+        {
+            GameObject tunnel = Kit.Go(name, parent, position, 0, "Tunnel");
+            tunnel.AddComponent<TunnelControl>();
+            Box("Entrance", tunnel.transform, position + new Vector3(0f, 1.5f, 0f), new Vector3(3f, 3f, 3f), "Environment");
+            Kit.Go("Exit", tunnel.transform, position + new Vector3(0f, 0f, 4f));
+            return tunnel.transform;
         }
 
         static GameObject Box(string name, Transform parent, Vector3 position, Vector3 size, string tag, int layer = 11)
@@ -99,6 +118,7 @@ namespace Player
         sealed class Hud
         {
             public PlayerControl control;
+            public Transform objectPool;
             public Transform canvas;
             public Transform cameraObj;
             public GameObject exit;
@@ -216,12 +236,8 @@ namespace Player
             gunSelect.commanderBuild = new GameObject[0];
             gunSelect.selectedGun = "UMP45";
 
-            // commander HUD (hidden by PlayerControl for a soldier)
-            Transform commanderUI = Kit.Go("CommanderUI", canvas).transform;
-            GameObject groupCtrlUI = Kit.Go("GroupCtrlUI", commanderUI, false);
-            GameObject baseCtrlUI = Kit.Go("BaseCtrlUI", commanderUI);
-            GameObject consoleUI = Kit.Go("ConsoleUI", commanderUI);
-            Text groupAIText = Kit.Text("GroupAIText", groupCtrlUI.transform, "AI:    On");
+            // the soldier's copy of the commander HUD, hidden by PlayerControl for a soldier
+            Kit.Go("CommanderUI", canvas);
 
             GameObject attention = Kit.Text("Attention", canvas).gameObject;
             attention.AddComponent<CanvasGroup>().alpha = 0f;
@@ -257,10 +273,7 @@ namespace Player
             pc.exit = exit;
             pc.moveUI = moveUI;
             pc.moveLimitUI = moveLimitUI;
-            pc.groupCtrlUI = groupCtrlUI;
-            pc.baseCtrlUI = baseCtrlUI;
-            pc.consoleUI = consoleUI;
-            pc.groupAIText = groupAIText.gameObject;
+            BuildCommanderCanvas(pc);
             pc.damagedUI = damaged;
             pc.mucusedUI = mucused;
             pc.coordinate = coordinate;
@@ -278,7 +291,8 @@ namespace Player
             pc.observerObj = prefabs.observer;
             pc.observerButtons = observerButtons;
             pc.soldierButtons = soldierButtons;
-            pc.cameraMoveRect = new Rect(-40f, -40f, 280f, 280f);
+            // read as x = min x, y = max x, width = min z, height = max z (PlayerControl's commander camera bounds)
+            pc.cameraMoveRect = new Rect(-90f, 290f, -90f, 290f);
             pc.replaceWeaponUI = replaceWeapon;
             pc.humanAmountUI = humanAmount;
             pc.zombieAmountUI = zombieAmount;
@@ -292,6 +306,61 @@ namespace Player
             {
                 board.RecordBoardButtonClick();
             }
+        }
+
+        // The commander's own canvas (/Canvas): used only when DataBase.Commander or CommanderZom is set; a soldier's
+        // game never looks at it.
+        static void BuildCommanderCanvas(PlayerControl pc)
+        {
+            Transform canvas = Kit.Add<Canvas>("Canvas").transform;
+            Kit.Go("SoldierUI", canvas);
+            Transform commanderUI = Kit.Go("CommanderUI", canvas).transform;
+            Kit.Text("Text", Kit.Go("Clock", commanderUI).transform);
+            Kit.Text("Text", Kit.Go("Score", commanderUI).transform);
+            Kit.Go("GroupUI", commanderUI);
+
+            // the selected group's panel: its AI text is found by path (GroupData), its controls shown on selection
+            Transform group = Kit.Go("Group", commanderUI).transform;
+            Text groupAIText = Kit.Text("Text", Kit.Go("AI", group).transform, "AI:    On");
+            GameObject groupCtrl = Kit.Go("GroupCtrl", group, false);
+            Button("GroupAIOn", groupCtrl.transform, "PlayerControl.GroupAIOn", pc.GroupAIOn);
+            Button("GroupAIOff", groupCtrl.transform, "PlayerControl.GroupAIOff", pc.GroupAIOff);
+            Button("Unselect", groupCtrl.transform, "PlayerControl.Unselected", pc.Unselected);
+            Button("Detail", groupCtrl.transform, "PlayerControl.StartDetailControl", pc.StartDetailControl);
+
+            Transform baseUI = Kit.Go("Base", commanderUI).transform;
+            Transform buttons = Kit.Go("Buttons", Kit.Go("BuildMenu", baseUI).transform).transform;
+            for (int i = 0; i < 4; i++)
+            {
+                int buildType = i;
+                GameObject button = Button("Build" + i, buttons, "PlayerControl.CommanderDeployStart " + i, () => pc.CommanderDeployStart(buildType));
+                Cooling cooling = button.AddComponent<Cooling>();
+                cooling.image = Kit.Image("CD", button.transform);
+                cooling.cdTime = 10f;
+                cooling.isCommon = true;
+            }
+            Button("DeployEnter", baseUI, "PlayerControl.CommanderDeployEnter", pc.CommanderDeployEnter);
+            Button("DeployExit", baseUI, "PlayerControl.CommanderDeployExit", pc.CommanderDeployExit);
+            GameObject console = Kit.Go("Console", commanderUI);
+
+            Kit.Go("CmdFxUI", canvas);
+            Kit.Go("CaptainUI", canvas);
+
+            pc.groupCtrlUI = groupCtrl;
+            pc.baseCtrlUI = baseUI.gameObject;
+            pc.consoleUI = console;
+            pc.groupAIText = groupAIText.gameObject;
+
+            // the commander's radio voice
+            RadioSound radio = Kit.Add<RadioSound>("RadioSound");
+            radio.gameObject.AddComponent<AudioSource>();
+            radio.telePort = Resources.Load<AudioClip>("telePort");
+            radio.radioReport = new[] { Resources.Load<AudioClip>("radioReport") };
+            radio.radioMove = new[] { Resources.Load<AudioClip>("radioMove") };
+            radio.cmdTeleport = new[] { Resources.Load<AudioClip>("cmdTeleport") };
+            radio.cmdStandby = new[] { Resources.Load<AudioClip>("cmdStandby") };
+            radio.cmdCD = new[] { Resources.Load<AudioClip>("cmdCD") };
+            radio.cmdNotEnough = new[] { Resources.Load<AudioClip>("cmdNotEnough") };
         }
 
         // ---------------------------------------------------------------- AI, weapons, modes
@@ -655,11 +724,7 @@ namespace Player
         {
             // radar: a pool of radar dots under it, turned with the camera rig
             Radar radar = Kit.Add<Radar>("Radar", hud.canvas);
-            GameObject dot = Kit.Prefab("RadarUnit");
-            dot.AddComponent<Image>();
-            dot.AddComponent<RadarUnit>();
-            ObjectPool dots = Kit.Pool(radar.transform, dot, 60, "RadarUnitPool");
-            radar.radarUnitPool = dots;
+            radar.radarUnitPool = hud.objectPool.Find("RadarUnit").GetComponent<ObjectPool>();
             radar.cameraTransform = hud.cameraObj;
 
             SoundEffects sounds = Kit.Add<SoundEffects>("SoundEffects");

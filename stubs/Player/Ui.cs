@@ -24,7 +24,7 @@ namespace Player
             list.Add(control);
         }
 
-        // One line of input: "wait SECONDS", "key NAME", "axis NAME VALUE" or "Type.Method [value]".
+        // One line of input: "wait SECONDS", "key NAME", "axis NAME VALUE", "mouse X Y", "type FIELD TEXT" or "Type.Method [value]".
         public static bool Run(string line)
         {
             string[] parts = line.Split(new[] { ' ' }, 2, StringSplitOptions.RemoveEmptyEntries);
@@ -39,8 +39,27 @@ namespace Player
                     StandIn.Frame();
                     return true;
                 case "axis":
-                    string[] axis = arg.Split(' ');
-                    StandIn.SetAxis(axis[0], Number(axis[1]));
+                    // the name may hold a space ("Mouse Y"): the value is the last word
+                    int space = arg.LastIndexOf(' ');
+                    StandIn.SetAxis(arg.Substring(0, space), Number(arg.Substring(space + 1)));
+                    StandIn.Frame();
+                    return true;
+                case "mouse":
+                    // "mouse X Y": the pointer moved to that screen position
+                    string[] at = arg.Split(' ');
+                    StandIn.SetMousePosition(new Vector3(Number(at[0]), Number(at[1]), 0f));
+                    StandIn.Frame();
+                    return true;
+                case "type":
+                    // "type FIELD TEXT": the text typed into an input field, shown in its child "Text"
+                    string[] typed = (arg ?? string.Empty).Split(new[] { ' ' }, 2);
+                    GameObject field = Named(typed[0]);
+                    Transform shown = field != null && field.activeInHierarchy ? field.transform.Find("Text") : null;
+                    if (shown == null)
+                    {
+                        return false;
+                    }
+                    shown.GetComponent<Text>().text = typed.Length > 1 ? typed[1] : string.Empty;
                     StandIn.Frame();
                     return true;
             }

@@ -41,6 +41,15 @@ namespace GameTests
             StandIn.Play(1f);
         }
 
+        // A match as host, started from the menu as a player does: the mode and difficulty picked, the map
+        // loaded, the host started and the rules applied; the round has begun when it returns.
+        protected static void Match(int mode = 1, int difficulty = 0)
+        {
+            Menu();
+            Do("StartMenu.StartGameButton", "StartMenu.CreatGame", "StartMenu.ChangeMode " + mode, "StartMenu.ChangeDifficulty " + difficulty, "StartMenu.StartGame");
+            StandIn.Play(2f);
+        }
+
         // A line of input, as the start takes it.
         protected static void Do(params string[] lines)
         {

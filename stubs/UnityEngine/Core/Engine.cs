@@ -779,8 +779,17 @@ namespace UnityEngine
 
         // ---- the frame ----
 
-        // Step 5, first half: Start on every enabled, active behaviour that has not started.
+        // Step 5, first half: Start on every enabled, active behaviour that has not started; as in Unity, one
+        // activated by another's Start starts in the same pass, before any Update reads it.
         internal static void RunStarts()
+        {
+            while (s_startPending.Count > 0)
+            {
+                RunStartsOnce();
+            }
+        }
+
+        private static void RunStartsOnce()
         {
             if (s_startPending.Count == 0)
             {

@@ -34,7 +34,8 @@ namespace UnityEngine
                 Time.Advance(deltaTime);
                 // 3. actions queued for this frame
                 RunNextFrameActions();
-                // 4. physics, FixedUpdate, WaitForFixedUpdate
+                // 4. physics, FixedUpdate, WaitForFixedUpdate (a script enabled since the last frame starts first, as in Unity)
+                Engine.RunStarts();
                 Raise(FixedStep);
                 Engine.Registries[Engine.FixedUpdateSlot].Run();
                 Scheduler.RunFixedWaiters();
@@ -84,6 +85,7 @@ namespace UnityEngine
             Input.Clear();
             LayerMask.Clear();
             Application.quitRequested = false;
+            Random.InitState(0);    // a fresh start draws the same numbers, so a test replays the same game
             Raise(OnReset);
         }
 

@@ -25,7 +25,7 @@ namespace UnityEngine
         public Quaternion localRotation
         {
             get { return m_localRotation; }
-            set { m_localRotation = value; }
+            set { m_localRotation = Quaternion.Normalize(value); }   // as Unity: normalized, (0,0,0,0) → identity
         }
 
         public Vector3 localScale
@@ -68,7 +68,7 @@ namespace UnityEngine
             }
             set
             {
-                m_localRotation = m_parent is null ? value : Quaternion.Inverse(m_parent.rotation) * value;
+                m_localRotation = Quaternion.Normalize(m_parent is null ? value : Quaternion.Inverse(m_parent.rotation) * value);
             }
         }
 

@@ -194,7 +194,7 @@ public class InventoryItem : MonoBehaviour
                 }
                 else if (adsItem)
                 {
-                    DataBase.dataBaseScript.humanSkin = itemIndex;DataBase.dataBaseScript.humanSkinS = itemIndex;
+                    DataBase.dataBaseScript.humanSkin = itemIndex;
                 }
                 break;
             case DataBase.ItemType.Equipment:

@@ -186,6 +186,12 @@ namespace GameTests
             // a fair player: its soldier is named on the screen, its moves at running speed pass
             NetworkPlayerCtrl fair = AnotherPlayer();
             Do("wait 0.5");
+            // its client's requests, the stats' before the id's: the player lists stay index-parallel
+            fair.CallCmdCreatPlayerStats("Fair");
+            fair.CallCmdCreatPlayerID();
+            Assert.Equal(new[] { NetworkPlayerCtrl.networkCtrl.netId, fair.netId }, DataTemp.dataTemp.playerStats.Select(p => p.networkID));
+            Assert.Equal(DataTemp.dataTemp.playerStats.Select(p => p.networkID), DataTemp.dataTemp.playerID);
+            Assert.Equal(2, DataTemp.dataTemp.playerPos.Count);
             fair.CallCmdStartTpsPlayer("UMP45", "M870", start, "Fair", 0f, 0, 0);
             Do("wait 1");
             fair.CallCmdClientPlayerSyncPos(start);

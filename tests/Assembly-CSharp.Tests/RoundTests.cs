@@ -190,5 +190,72 @@ namespace GameTests
             Assert.Equal("Round 4", Shown("/Player/Canvas/WaveStartUI/Text"));
             Assert.Empty(exceptions);
         }
+    
+
+        static DataTemp.PlayerStats MyStats()
+        {
+            return DataTemp.dataTemp.playerStats.Find(p => p.networkID == NetworkPlayerCtrl.networkCtrl.netId);
+        }
+
+        // The soldier aims and shoots zombies stood on its crosshair at head height until it has killed that many more.
+        static void Kill(int more)
+        {
+            int kills = MyStats().kill + more;
+            Do("axis Aim 1", "axis Aim 0", "axis Mouse Y -1", "axis Mouse Y 0");
+            for (int i = 0; i < 200 && MyStats().kill < kills; i++)
+            {
+                EnemyState zombie = DataTemp.dataTemp.zombiePool.Find(z => z.hp > 0);
+                if (zombie)
+                {
+                    Ray ray = Camera.main.ScreenPointToRay(new Vector3(Screen.width * 0.5f, Screen.height * 0.5f, 0f));
+                    Vector3 at = ray.origin + ray.direction * ((ray.origin.y - 1.65f) / -ray.direction.y);
+                    zombie.transform.position = new Vector3(at.x, 0f, at.z);
+                    Do("axis Fire1 1", "wait 0.03", "axis Fire1 0");
+                }
+                Do("wait 0.3");
+            }
+            Assert.Equal(kills, MyStats().kill);
+        }
+
+        [Fact]
+        public void TheRoundsScoreGivesExpByDifficultyHalvedOnDefeatAndGoesOntoTheStacks()
+        {
+            // solo (all features bought) survival on Nightmare: the player's soldier is the only human
+            UnityEngine.Random.InitState(3);
+            Menu();
+            UnityEngine.Purchasing.Store.AnswerPaidForTest(true);
+            Do("StartMenu.InventoryMenu 1", "InventoryMenu.ShowOtherPanel", "InventoryItem.BuyItem AllFeatures", "StartMenu.InventoryMenu 0");
+            Do("StartMenu.StartGameButton", "StartMenu.CreatGame", "StartMenu.ChangeMode 1", "StartMenu.ChangeDifficulty 2", "StartMenu.SoloMode 1", "StartMenu.StartGame", "wait 2");
+            TakeASoldier();
+            Kill(3);
+            int exp = DataBase.dataBaseScript.playerExp;
+            Do("key Z");
+            Assert.Equal("ZOMBIE WIN", UntilTheRoundEnds(5f));
+            Do("wait 5");
+            Assert.Equal("Defeat", Shown(Board + "Result"));
+            int score = int.Parse(Shown(Board + "Content/PlayerElementUI(Clone)/Score"));
+            // enough to tell the factors apart: score x (1 + 0.25 x Nightmare's 2), halved for the defeat
+            Assert.True(score >= 3, "score " + score);
+            int gained = (int)(score * 1.5f) / 2;
+            Assert.Equal("EXP: " + gained, Shown(Board + "Exp"));
+            Assert.Equal(exp + gained, DataBase.dataBaseScript.playerExp);
+
+            // the round's stats go onto the stacks; the board shows both together
+            DataTemp.PlayerStats first = MyStats();
+            int kills = first.kill, money = first.money;
+            Do("wait 5", "WaveManager.ResetRound", "wait 1");
+            Assert.Equal(0, MyStats().kill);
+            Assert.Equal(kills, MyStats().killStack);
+            Assert.Equal(money, MyStats().moneyStack);
+            TakeASoldier();
+            Kill(1);
+            Do("wait 1", "RecordBoard.RecordBoardButtonClick");
+            Assert.Equal((kills + 1).ToString(), Shown(Board + "Content/PlayerElementUI(Clone)/Kill"));
+            Assert.True(int.Parse(Shown(Board + "Content/PlayerElementUI(Clone)/Score")) > score);
+
+            Restart();
+            Assert.Equal(exp + gained, DataBase.dataBaseScript.playerExp);
+            Assert.Empty(exceptions);
+        }
     }
 }

@@ -227,5 +227,37 @@ namespace GameTests
             Assert.Equal(5000f, outOfRange.hp);
             Assert.Empty(exceptions);
         }
+    
+
+        [Fact]
+        public void TheRoundsBestScorerIsMvpAndPlacesAnObstacleOncePerCooldownPausingTheStuckCheck()
+        {
+            // a zombie (worth 50) killed with the rifle butt by the player's soldier
+            Match(4);
+            Do("PlayerControl.FreezeButtonOnClick");
+            Spawn(On(64f, 70f), "UnitSpawnMenu.ChangeUnitType 1", "UnitSpawnMenu.ChangeZombieHp 0");
+            EnemyState zombie = ZombieNear(On(64f, 70f));
+            Spawn(On(60f, 70f), "UnitSpawnMenu.ChangeUnitType 0", "UnitSpawnMenu.ChangeController 3");
+            Do("wait 1");
+            Transform me = PlayerControl.player.transform;
+            zombie.transform.position = me.position + me.forward * 1.2f;
+            Do("axis Fire1 1", "axis Fire1 0");
+            Assert.True(zombie.hp <= 0f);
+            Assert.False(Player.Ui.Run("PlayerControl.MvpPlaceObstacle"), "no MVP before the round's end");
+
+            // the host resets the round: the best score makes the player the MVP
+            Do("key Z", "PlayerControl.RulesMenuOnClick", "PlayerControl.RulesMenuReset", "wait 7");
+            Assert.Equal(NetworkPlayerCtrl.networkCtrl.netId, Temp.mvpNetID);
+            Assert.True(NetworkPlayerCtrl.networkCtrl.isMVP);
+            Spawn(On(60f, 70f));
+            int obstacles = UnityEngine.Object.FindObjectsOfType<ObstacleSync>().Length;
+            Do("wait 1", "PlayerControl.MvpPlaceObstacle", "wait 0.5");
+            Assert.Equal(obstacles + 1, UnityEngine.Object.FindObjectsOfType<ObstacleSync>().Length);
+            Assert.True(Temp.mvpPlacedObstacle);
+            Do("wait 10", "PlayerControl.MvpPlaceObstacle", "wait 0.5");
+            Assert.False(Temp.mvpPlacedObstacle);
+            Assert.Equal(obstacles + 1, UnityEngine.Object.FindObjectsOfType<ObstacleSync>().Length);
+            Assert.Empty(exceptions);
+        }
     }
 }

@@ -215,7 +215,7 @@ public class DataBase : MonoBehaviour
         {
             JsonUtility.FromJsonOverwrite(File.ReadAllText(SavePath), _data);
         }
-        catch (System.Exception)
+        catch (System.ArgumentException)
         {
             return;
         }

@@ -55,7 +55,15 @@ namespace UnityEngine
             {
                 return;
             }
-            JsonObject root = JsonNode.Parse(json) as JsonObject;
+            JsonObject root;
+            try
+            {
+                root = JsonNode.Parse(json) as JsonObject;
+            }
+            catch (JsonException e)
+            {
+                throw new ArgumentException("JSON parse error: " + e.Message);    // what Unity throws
+            }
             if (root == null)
             {
                 throw new ArgumentException("JSON parse error: the root must be an object.");

@@ -14,11 +14,16 @@ namespace UnityEngine
         public Ping(string address)
         {
             this.address = address;
+            System.Net.IPAddress ipAddress;
+            if (!System.Net.IPAddress.TryParse(address, out ipAddress))
+            {
+                return;     // Unity's Ping takes an IP address: no name is looked up
+            }
             try
             {
                 using (System.Net.NetworkInformation.Ping sender = new System.Net.NetworkInformation.Ping())
                 {
-                    PingReply reply = sender.Send(address, TimeoutMilliseconds);
+                    PingReply reply = sender.Send(ipAddress, TimeoutMilliseconds);
                     if (reply.Status == IPStatus.Success)
                     {
                         roundTrip = (int)reply.RoundtripTime;

@@ -51,11 +51,15 @@ namespace Player
             return Add<Image>(name, parent, active);
         }
 
+        // A button with its label; onClick may be null (a button whose handler the game wires itself, or none).
         public static Button Button(string name, Transform parent, string handler, UnityAction onClick)
         {
             Button button = Add<Button>(name, parent);
             Text("Text", button.transform, name);
-            button.onClick.AddListener(onClick);
+            if (onClick != null)
+            {
+                button.onClick.AddListener(onClick);
+            }
             Ui.Bind(handler, button);
             return button;
         }
@@ -78,6 +82,16 @@ namespace Player
             }
             dropdown.onValueChanged.AddListener(v => onValueChanged(dropdown));
             Ui.Bind(handler, dropdown);
+            return dropdown;
+        }
+
+        // A value the scene file holds: shown without running the handler (the script's Start sets the same value).
+        public static Dropdown SetQuiet(Dropdown dropdown, int value)
+        {
+            Dropdown.DropdownEvent listeners = dropdown.onValueChanged;
+            dropdown.onValueChanged = new Dropdown.DropdownEvent();
+            dropdown.value = value;
+            dropdown.onValueChanged = listeners;
             return dropdown;
         }
 

@@ -3,6 +3,7 @@
 // Art is a blank placeholder; dropdown options and texts are in their plainest form.
 using System;
 using UnityEngine;
+using UnityEngine.Events;
 using UnityEngine.EventSystems;
 using UnityEngine.Networking;
 using UnityEngine.UI;
@@ -625,12 +626,12 @@ namespace Player
             SpawnDD(obstacle.transform, "ObstacleType", spawn.ChangeObstacleType, "Barrier", "Wall", "Spikeweed", "SentryGun");
 
             // shown values matching UnitSpawnMenu.Start's defaults (set before the listeners would matter)
-            SetQuiet(weaponSec, 1);
-            SetQuiet(hp, 1);
-            SetQuiet(damage, 0);
-            SetQuiet(speed, 0);
-            SetQuiet(strength, 6);
-            SetQuiet(reward, 4);
+            Kit.SetQuiet(weaponSec, 1);
+            Kit.SetQuiet(hp, 1);
+            Kit.SetQuiet(damage, 0);
+            Kit.SetQuiet(speed, 0);
+            Kit.SetQuiet(strength, 6);
+            Kit.SetQuiet(reward, 4);
 
             Button("Close", p, "PlayerControl.UnitSpawnMenuOnClick", hud.control.UnitSpawnMenuOnClick);
         }
@@ -638,15 +639,6 @@ namespace Player
         static Dropdown SpawnDD(Transform parent, string name, Action<Dropdown> handler, params string[] options)
         {
             return Kit.Dropdown(name, parent, "UnitSpawnMenu.Change" + HandlerName(handler), handler, options);
-        }
-
-        // A value the scene file holds: shown without running the handler (the script's Start sets the same value).
-        static void SetQuiet(Dropdown dropdown, int value)
-        {
-            Dropdown.DropdownEvent listeners = dropdown.onValueChanged;
-            dropdown.onValueChanged = new Dropdown.DropdownEvent();
-            dropdown.value = value;
-            dropdown.onValueChanged = listeners;
         }
 
         // ---------------------------------------------------------------- rounds
@@ -813,9 +805,9 @@ namespace Player
 
         // ---------------------------------------------------------------- helpers
 
-        static GameObject Button(string name, Transform parent, string handler, Action onClick, bool active = true)
+        static GameObject Button(string name, Transform parent, string handler, UnityAction onClick, bool active = true)
         {
-            Button button = Kit.Button(name, parent, handler, () => onClick?.Invoke());
+            Button button = Kit.Button(name, parent, handler, onClick);
             button.gameObject.SetActive(active);
             return button.gameObject;
         }

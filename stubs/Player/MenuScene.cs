@@ -230,7 +230,7 @@ namespace Player
             settingMenu.sound = Pair(sp, "Sound", settingMenu.Sound);
             settingMenu.showFps = Pair(sp, "ShowFps", settingMenu.ShowFps);
             settingMenu.bloody = Pair(sp, "Bloody", settingMenu.Bloody);
-            settingMenu.dropDownButton = DropdownAt("Graphics", sp, "SettingMenu.ChangeGraphics", settingMenu.ChangeGraphics, 1, "Low", "Medium", "High", "Ultra");
+            settingMenu.dropDownButton = Kit.SetQuiet(Kit.Dropdown("Graphics", sp, "SettingMenu.ChangeGraphics", settingMenu.ChangeGraphics, "Low", "Medium", "High", "Ultra"), 1);
             settingMenu.sensitivityUI = Kit.Slider("Sensitivity", sp, "SettingMenu.ChangeSensitivity", v => settingMenu.ChangeSensitivity(), 0.1f, 1f, 0.5f);
             Label(Btn("CloseButton", sp, "SettingMenu.TurnOffTheSettingMenu", settingMenu.TurnOffTheSettingMenu), 15);
             settingMenu.graphicsChangeUI = Dialog("GraphicsChangeUI", sureWin.transform, 23, "SettingMenu.TurnOffGraphicsChangeUI", settingMenu.TurnOffGraphicsChangeUI);
@@ -326,7 +326,7 @@ namespace Player
                 int index = i;
                 Btn(regionUI.regionsName[i], regionMenu.transform, "RegionUI.SwitchServer " + i, () => regionUI.SwitchServer(index));
             }
-            Dropdown regionPicker = Add<Dropdown>("RegionPicker", regionMenu.transform);
+            Dropdown regionPicker = Kit.Add<Dropdown>("RegionPicker", regionMenu.transform);
             foreach (string region in regionUI.regionsName)
             {
                 regionPicker.options.Add(new Dropdown.OptionData(region));
@@ -495,31 +495,12 @@ namespace Player
 
         static Button Btn(string name, Transform parent, string handler, UnityAction onClick, params string[] aliases)
         {
-            Button button = Kit.Button(name, parent, handler, onClick ?? (() => { }));
+            Button button = Kit.Button(name, parent, handler, onClick);
             foreach (string alias in aliases)
             {
                 Ui.Bind(alias, button);
             }
             return button;
-        }
-
-        // A dropdown whose scene value is set before its handler is wired (the scene's stored value fires nothing).
-        static Dropdown DropdownAt(string name, Transform parent, string handler, Action<Dropdown> onValueChanged, int value, params string[] options)
-        {
-            Dropdown dropdown = Add<Dropdown>(name, parent);
-            foreach (string option in options)
-            {
-                dropdown.options.Add(new Dropdown.OptionData(option));
-            }
-            dropdown.value = value;
-            dropdown.onValueChanged.AddListener(v => onValueChanged(dropdown));
-            Ui.Bind(handler, dropdown);
-            return dropdown;
-        }
-
-        static T Add<T>(string name, Transform parent) where T : Component
-        {
-            return Kit.Add<T>(name, parent);
         }
 
         // A dialog with its message (in the player's language, shown when it first opens) and an OK button.

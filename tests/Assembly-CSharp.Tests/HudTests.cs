@@ -27,23 +27,9 @@ namespace GameTests
             base.Dispose();
         }
 
-        static string Shown(string path)
-        {
-            GameObject shown = GameObject.Find(path);
-            Assert.True(shown != null, "not on the screen: " + path);
-            return shown.GetComponent<Text>().text;
-        }
-
         static string[] ChatLines()
         {
             return GameObject.Find(ChatWindow).GetComponentsInChildren<Text>().Select(t => t.text).ToArray();
-        }
-
-        static PlayerState TakeSoldier()
-        {
-            Do("wait 5", "WeaponAllocateMenu.Apply", "wait 3");
-            Assert.True(PlayerControl.player != null, "no soldier taken");
-            return PlayerControl.player.GetComponent<PlayerState>();
         }
 
         static EnemyState AZombie()
@@ -53,14 +39,6 @@ namespace GameTests
                 Do("wait 1");
             }
             return DataTemp.dataTemp.zombiePool.First(z => z.hp > 0);
-        }
-
-        // A zombie where the crosshair points, standing on the ground.
-        static void OnCrosshair(EnemyState zombie, float height)
-        {
-            Ray ray = Camera.main.ScreenPointToRay(new Vector3(Screen.width * 0.5f, Screen.height * 0.5f, 0f));
-            Vector3 at = ray.origin + ray.direction * ((ray.origin.y - height) / -ray.direction.y);
-            zombie.transform.position = new Vector3(at.x, 0f, at.z);
         }
 
         // Another player's game on this host: its player object, to which its client's commands come.

@@ -9,11 +9,6 @@ namespace GameTests
     // J8 help (the menu's tabs, the match's help closing) and J9 the UNet lobby of the menu scene.
     public class LobbyTests : Play
     {
-        static bool Visible(string path)
-        {
-            return GameObject.Find(path) != null;
-        }
-
         [Fact]
         public void HelpTabsShowOnePanelAtATime()
         {

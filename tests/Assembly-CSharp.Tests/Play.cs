@@ -4,6 +4,7 @@ using System.IO;
 using Player;
 using UnityEngine;
 using UnityEngine.SceneManagement;
+using UnityEngine.UI;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -19,10 +20,16 @@ namespace GameTests
 
         protected Play()
         {
-            StandIn.Reset();
             Directory.CreateDirectory(dataPath);
-            StandIn.persistentDataPath = dataPath;
+            Fresh();
             Application.logMessageReceived += Logged;
+        }
+
+        // The stand-in reset, the profile folder kept, the scenes registered.
+        void Fresh()
+        {
+            StandIn.Reset();
+            StandIn.persistentDataPath = dataPath;
             Scenes.Register();
         }
 
@@ -59,12 +66,56 @@ namespace GameTests
             }
         }
 
+        // The text a UI object shows; it must be on the screen.
+        protected static string Shown(string path)
+        {
+            GameObject shown = GameObject.Find(path);
+            Assert.True(shown != null, "not on the screen: " + path);
+            return shown.GetComponent<Text>().text;
+        }
+
+        protected static bool Visible(string path)
+        {
+            return GameObject.Find(path) != null;
+        }
+
+        // The loadout menu opens 5 s into the round; the choices made, Apply, and the takeover of an AI soldier
+        // (the repeating request every 2 s, the deferred callback) done.
+        protected static PlayerState TakeSoldier(params string[] loadout)
+        {
+            Do("wait 5");
+            Do(loadout);
+            Do("WeaponAllocateMenu.Apply", "wait 3");
+            Assert.True(PlayerControl.player != null, "no soldier taken");
+            return PlayerControl.player.GetComponent<PlayerState>();
+        }
+
+        // The host player's stats.
+        protected static DataTemp.PlayerStats MyStats()
+        {
+            return DataTemp.dataTemp.playerStats.Find(p => p.networkID == NetworkPlayerCtrl.networkCtrl.netId);
+        }
+
+        // A zombie stood on the ground where the crosshair's ray passes at the given height.
+        protected static void OnCrosshair(EnemyState zombie, float height)
+        {
+            Ray ray = Camera.main.ScreenPointToRay(new Vector3(Screen.width * 0.5f, Screen.height * 0.5f, 0f));
+            Vector3 at = ray.origin + ray.direction * ((ray.origin.y - height) / -ray.direction.y);
+            zombie.transform.position = new Vector3(at.x, 0f, at.z);
+        }
+
+        // The Sandbox host opens the rules menu, picks the options (lines of input) and applies them, closing the menu.
+        protected static void ApplyRules(params string[] picks)
+        {
+            Do("PlayerControl.RulesMenuOnClick");
+            Do(picks);
+            Do("RulesMenu.ApplyRulesData", "PlayerControl.RulesMenuOnClick");
+        }
+
         // Back to the menu scene, as a new start of the game (the profile on disk stays).
         protected void Restart()
         {
-            StandIn.Reset();
-            StandIn.persistentDataPath = dataPath;
-            Scenes.Register();
+            Fresh();
             Menu();
         }
 

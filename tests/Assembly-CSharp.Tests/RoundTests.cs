@@ -13,7 +13,8 @@ namespace GameTests
         const string Result = "/Player/Canvas/WaveCompleteUI/Text";
         const string Board = "/Player/Canvas/RecordBoard/";
 
-        static string Shown(string path)
+        // The text shown, or null when it is not on the screen (the record board's result between rounds).
+        new static string Shown(string path)
         {
             GameObject shown = GameObject.Find(path);
             return shown ? shown.GetComponent<Text>().text : null;
@@ -62,12 +63,7 @@ namespace GameTests
         // The host's rules in Sandbox: the rules menu opened, dropdowns picked, applied, closed.
         static void Rules(params string[] picks)
         {
-            Do("PlayerControl.RulesMenuOnClick");
-            foreach (string pick in picks)
-            {
-                Do("RulesMenu.Change" + pick);
-            }
-            Do("RulesMenu.ApplyRulesData", "PlayerControl.RulesMenuOnClick");
+            ApplyRules(Array.ConvertAll(picks, pick => "RulesMenu.Change" + pick));
         }
 
         [Fact]
@@ -192,11 +188,6 @@ namespace GameTests
         }
     
 
-        static DataTemp.PlayerStats MyStats()
-        {
-            return DataTemp.dataTemp.playerStats.Find(p => p.networkID == NetworkPlayerCtrl.networkCtrl.netId);
-        }
-
         // The soldier aims and shoots zombies stood on its crosshair at head height until it has killed that many more.
         static void Kill(int more)
         {
@@ -207,9 +198,7 @@ namespace GameTests
                 EnemyState zombie = DataTemp.dataTemp.zombiePool.Find(z => z.hp > 0);
                 if (zombie)
                 {
-                    Ray ray = Camera.main.ScreenPointToRay(new Vector3(Screen.width * 0.5f, Screen.height * 0.5f, 0f));
-                    Vector3 at = ray.origin + ray.direction * ((ray.origin.y - 1.65f) / -ray.direction.y);
-                    zombie.transform.position = new Vector3(at.x, 0f, at.z);
+                    OnCrosshair(zombie, 1.65f);
                     Do("axis Fire1 1", "wait 0.03", "axis Fire1 0");
                 }
                 Do("wait 0.3");

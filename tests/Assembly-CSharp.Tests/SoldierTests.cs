@@ -8,20 +8,9 @@ namespace GameTests
     // J13 loadout and taking a soldier, J14 the soldier's controls, J15 the zombie player; and the rules they rest on.
     public class SoldierTests : Play
     {
-        // The loadout menu opens 5 s into the round; the choices made, Apply, and the takeover of an AI soldier
-        // (the repeating request every 2 s, the deferred callback) done.
-        static PlayerState TakeSoldier(params string[] loadout)
-        {
-            Do("wait 5");
-            Do(loadout);
-            Do("WeaponAllocateMenu.Apply", "wait 3");
-            Assert.NotNull(PlayerControl.player);
-            return PlayerControl.player.GetComponent<PlayerState>();
-        }
-
         static string Hud(string path)
         {
-            return GameObject.Find("/Player/Canvas/SoldierUI/" + path).GetComponent<Text>().text;
+            return Shown("/Player/Canvas/SoldierUI/" + path);
         }
 
         static string Held(PlayerState soldier)
@@ -40,11 +29,6 @@ namespace GameTests
             EnemyState[] zombies = DataTemp.dataTemp.zombiePool.Where(z => z.hp > 0).Take(count).ToArray();
             Assert.Equal(count, zombies.Length);
             return zombies;
-        }
-
-        static DataTemp.PlayerStats MyStats()
-        {
-            return DataTemp.dataTemp.playerStats.Find(p => p.networkID == NetworkPlayerCtrl.networkCtrl.netId);
         }
 
         static int PlayerSoldiers()
@@ -170,7 +154,7 @@ namespace GameTests
             // the trigger pulled, the zombie stood in the sight, the shot on the next frame
             float hp = zombies[0].hp;
             Do("axis Fire1 1");
-            StandOnCrosshair(zombies[0], 0.8f);
+            OnCrosshair(zombies[0], 0.8f);
             Do("wait 0.03", "axis Fire1 0");
             Assert.Equal(hp - 110f, zombies[0].hp);
             Assert.Equal(110f, stats.damage);
@@ -179,21 +163,13 @@ namespace GameTests
             Do("wait 0.5");
             hp = zombies[1].hp;
             Do("axis Fire1 1");
-            StandOnCrosshair(zombies[1], 1.65f);
+            OnCrosshair(zombies[1], 1.65f);
             Do("wait 0.03", "axis Fire1 0");
             Assert.Equal(hp - 330f, zombies[1].hp);
             Assert.Equal(110f + 330f, stats.damage);
             Assert.Equal(1, stats.headShot);
             Assert.Equal(28, soldier.gunScript.ammo);
             Assert.Empty(exceptions);
-        }
-
-        // A zombie stood on the ground where the crosshair's ray passes at the given height.
-        static void StandOnCrosshair(EnemyState zombie, float height)
-        {
-            Ray ray = Camera.main.ScreenPointToRay(new Vector3(Screen.width * 0.5f, Screen.height * 0.5f, 0f));
-            Vector3 point = ray.origin + ray.direction * ((ray.origin.y - height) / -ray.direction.y);
-            zombie.transform.position = new Vector3(point.x, 0f, point.z);
         }
 
         [Fact]

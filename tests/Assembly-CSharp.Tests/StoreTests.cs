@@ -21,18 +21,6 @@ namespace GameTests
             get { return DataBase.dataBaseScript; }
         }
 
-        static string Shown(string path)
-        {
-            GameObject shown = GameObject.Find(path);
-            Assert.True(shown != null, "not on the screen: " + path);
-            return shown.GetComponent<Text>().text;
-        }
-
-        static bool Visible(string path)
-        {
-            return GameObject.Find(path) != null;
-        }
-
         // A profile that has earned this much EXP, as RecordBoard adds and saves it after a match.
         void ProfileWithExp(int exp)
         {

@@ -20,13 +20,6 @@ namespace GameTests
         static RulesMenu Rules => RulesMenu.singleton;
         static DataTemp Temp => DataTemp.dataTemp;
 
-        static string Shown(string path)
-        {
-            GameObject shown = GameObject.Find(path);
-            Assert.True(shown != null, "not on the screen: " + path);
-            return shown.GetComponent<Text>().text;
-        }
-
         static int ZombiesShown => int.Parse(Shown("/Player/Canvas/SoldierUI/ZombieAmount"));
 
         // Plays simulated time until the thing is seen, at most the bound.
@@ -49,14 +42,6 @@ namespace GameTests
                 most = Math.Max(most, count());
             }
             return most;
-        }
-
-        // The Sandbox host opens the rules menu, picks the options and applies them.
-        static void ApplyRules(params string[] picks)
-        {
-            Do("PlayerControl.RulesMenuOnClick");
-            Do(picks);
-            Do("RulesMenu.ApplyRulesData", "PlayerControl.RulesMenuOnClick");
         }
 
         [Fact]

@@ -86,12 +86,10 @@ public class DataTemp : MonoBehaviour
     //A player gets its playerID, playerPos and playerStats entries together, so the three lists stay parallel.
     int PlayerIndex(NetworkInstanceId netId)
     {
-        for (int i = 0; i < playerID.Count; i++)
+        int index = FindPlayer(netId);
+        if (index >= 0)
         {
-            if (playerID[i] == netId)
-            {
-                return i;
-            }
+            return index;
         }
 
         PlayerStats _stats = new PlayerStats();
@@ -105,28 +103,32 @@ public class DataTemp : MonoBehaviour
         return playerID.Count - 1;
     }
 
-    public void SetPlayerCameraPos(NetworkInstanceId playerNetID, Vector3 pos)
+    //The player's index in the three parallel lists, -1 when it has none.
+    int FindPlayer(NetworkInstanceId netId)
     {
         for (int i = 0; i < playerID.Count; i++)
         {
-            if (playerID[i] == playerNetID)
+            if (playerID[i] == netId)
             {
-                playerPos[i] = pos;
-                return;
+                return i;
             }
+        }
+        return -1;
+    }
+
+    public void SetPlayerCameraPos(NetworkInstanceId playerNetID, Vector3 pos)
+    {
+        int index = FindPlayer(playerNetID);
+        if (index >= 0)
+        {
+            playerPos[index] = pos;
         }
     }
 
     public Vector3 GetPlayerCameraPos(NetworkInstanceId playerNetID)
     {
-        for (int i = 0; i < playerID.Count; i++)
-        {
-            if (playerID[i] == playerNetID)
-            {
-                return playerPos[i];
-            }
-        }
-        return Vector3.zero;
+        int index = FindPlayer(playerNetID);
+        return index >= 0 ? playerPos[index] : Vector3.zero;
     }
 
     public void SetAlive(NetworkInstanceId netId, bool alive)

@@ -5,11 +5,8 @@ public class HostDetect : MonoBehaviour
 {
     void Start()
     {
+        // on the map's NetworkManager
         NetworkManager manager = GetComponent<NetworkManager>();
-        if (!manager)
-        {
-            manager = NetworkManager.singleton;
-        }
 
         if (DataBase.dataBaseScript.networkInfo.isServer)
         {

@@ -19,21 +19,6 @@ namespace UnityEngine
             get { return RuntimePlatform.WindowsPlayer; }
         }
 
-        public static bool isMobilePlatform
-        {
-            get { return false; }
-        }
-
-        public static bool isEditor
-        {
-            get { return false; }
-        }
-
-        public static bool isPlaying
-        {
-            get { return true; }
-        }
-
         // Default: ~/.config/unity3d/DefaultCompany/ZombieGame (as Unity on Linux); created when read.
         public static string persistentDataPath
         {

@@ -37,29 +37,5 @@ namespace UnityEngine
             m_Type1 = requiredComponent2;
             m_Type2 = requiredComponent3;
         }
-
-        // The required types that are set, in order.
-        internal Type[] Types
-        {
-            get
-            {
-                int count = (m_Type0 != null ? 1 : 0) + (m_Type1 != null ? 1 : 0) + (m_Type2 != null ? 1 : 0);
-                Type[] types = new Type[count];
-                int i = 0;
-                if (m_Type0 != null)
-                {
-                    types[i++] = m_Type0;
-                }
-                if (m_Type1 != null)
-                {
-                    types[i++] = m_Type1;
-                }
-                if (m_Type2 != null)
-                {
-                    types[i++] = m_Type2;
-                }
-                return types;
-            }
-        }
     }
 }

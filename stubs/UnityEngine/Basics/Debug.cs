@@ -1,6 +1,5 @@
 // Stand-in for Unity's Debug (UnityEngine): one line per message on standard output, raised to Application.logMessageReceived; drawing does nothing. Not the engine.
 using System;
-using System.Globalization;
 using System.Reflection;
 
 namespace UnityEngine
@@ -17,11 +16,6 @@ namespace UnityEngine
             Log(message);
         }
 
-        public static void LogFormat(string format, params object[] args)
-        {
-            Log(string.Format(CultureInfo.InvariantCulture, format, args));
-        }
-
         public static void LogWarning(object message)
         {
             Write(LogType.Warning, ToText(message), string.Empty);
@@ -32,11 +26,6 @@ namespace UnityEngine
             LogWarning(message);
         }
 
-        public static void LogWarningFormat(string format, params object[] args)
-        {
-            LogWarning(string.Format(CultureInfo.InvariantCulture, format, args));
-        }
-
         public static void LogError(object message)
         {
             Write(LogType.Error, ToText(message), string.Empty);
@@ -45,11 +34,6 @@ namespace UnityEngine
         public static void LogError(object message, Object context)
         {
             LogError(message);
-        }
-
-        public static void LogErrorFormat(string format, params object[] args)
-        {
-            LogError(string.Format(CultureInfo.InvariantCulture, format, args));
         }
 
         public static void LogException(Exception exception)

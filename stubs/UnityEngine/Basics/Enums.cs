@@ -1,4 +1,4 @@
-// Stand-in for small Unity enums (UnityEngine): RuntimePlatform, SystemLanguage, NetworkReachability, LogType, Space, SendMessageOptions, CursorLockMode. Not the engine.
+// Stand-in for small Unity enums (UnityEngine): RuntimePlatform, SystemLanguage, NetworkReachability, LogType, Space. Not the engine.
 using System;
 
 namespace UnityEngine
@@ -90,18 +90,5 @@ namespace UnityEngine
     {
         World = 0,
         Self = 1
-    }
-
-    public enum SendMessageOptions
-    {
-        RequireReceiver = 0,
-        DontRequireReceiver = 1
-    }
-
-    public enum CursorLockMode
-    {
-        None = 0,
-        Locked = 1,
-        Confined = 2
     }
 }

@@ -66,18 +66,11 @@ namespace UnityEngine
     public static class Cursor
     {
         private static bool s_Visible = true;
-        private static CursorLockMode s_LockState = CursorLockMode.None;
 
         public static bool visible
         {
             get { return s_Visible; }
             set { s_Visible = value; }
-        }
-
-        public static CursorLockMode lockState
-        {
-            get { return s_LockState; }
-            set { s_LockState = value; }
         }
     }
 

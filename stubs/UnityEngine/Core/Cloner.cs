@@ -24,11 +24,7 @@ namespace UnityEngine
             {
                 throw new ArgumentException("The Object you want to instantiate is null.");
             }
-            GameObject source = original as GameObject;
-            if (source is null && original is Component component)
-            {
-                source = component.m_gameObject;
-            }
+            GameObject source = Object.GameObjectOf(original);
             Dictionary<object, object> map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
             if (source is null)
             {
@@ -64,8 +60,7 @@ namespace UnityEngine
                     }
                     catch (Exception exception)
                     {
-                        Debug.LogException(exception is TargetInvocationException && exception.InnerException != null
-                            ? exception.InnerException : exception);
+                        Debug.LogException(exception);
                         continue;
                     }
                     cloneComponent.m_gameObject = to;
@@ -96,21 +91,12 @@ namespace UnityEngine
             }
             else if (parent is not null)
             {
+                cloneTransform.Link(parent);
                 if (worldPositionStays)
                 {
-                    cloneTransform.Link(parent);
                     cloneTransform.position = sourceTransform.position;
                     cloneTransform.rotation = sourceTransform.rotation;
-                    Vector3 worldScale = sourceTransform.lossyScale;
-                    Vector3 parentScale = parent.lossyScale;
-                    cloneTransform.m_localScale = new Vector3(
-                        parentScale.x == 0f ? 0f : worldScale.x / parentScale.x,
-                        parentScale.y == 0f ? 0f : worldScale.y / parentScale.y,
-                        parentScale.z == 0f ? 0f : worldScale.z / parentScale.z);
-                }
-                else
-                {
-                    cloneTransform.Link(parent);
+                    cloneTransform.m_localScale = Transform.DivideSafe(sourceTransform.lossyScale, parent.lossyScale);
                 }
             }
             else if (sourceTransform.m_parent is not null)
@@ -304,7 +290,7 @@ namespace UnityEngine
                 }
                 catch (TargetInvocationException exception)
                 {
-                    Debug.LogException(exception.InnerException ?? exception);
+                    Debug.LogException(exception);
                 }
             }
             return RuntimeHelpers.GetUninitializedObject(type);

@@ -261,12 +261,30 @@ namespace UnityEngine
 
         private static void DoDisable(MonoBehaviour behaviour)
         {
+            Unregister(behaviour);
+            Call(behaviour.Info.OnDisable, behaviour);
+        }
+
+        private static void Unregister(MonoBehaviour behaviour)
+        {
             behaviour.m_enabledState = false;
             for (int slot = 0; slot < Registries.Length; slot++)
             {
                 Registries[slot].Remove(behaviour);
             }
-            Call(behaviour.Info.OnDisable, behaviour);
+        }
+
+        // Awake (first time), then OnEnable if the behaviour is still enabled and active after it.
+        private static void AwakeAndEnable(MonoBehaviour behaviour, GameObject gameObject)
+        {
+            if (!behaviour.m_awoken)
+            {
+                DoAwake(behaviour);
+            }
+            if (behaviour.m_enabled && !behaviour.m_enabledState && !behaviour.IsDead && gameObject.activeInHierarchy)
+            {
+                DoEnable(behaviour);
+            }
         }
 
         // Awake (first time) and OnEnable on one object's behaviours, if it is active.
@@ -288,14 +306,7 @@ namespace UnityEngine
                 {
                     return;
                 }
-                if (!behaviour.m_awoken)
-                {
-                    DoAwake(behaviour);
-                }
-                if (behaviour.m_enabled && !behaviour.m_enabledState && !behaviour.IsDead && gameObject.activeInHierarchy)
-                {
-                    DoEnable(behaviour);
-                }
+                AwakeAndEnable(behaviour, gameObject);
             }
         }
 
@@ -388,14 +399,7 @@ namespace UnityEngine
                 RecordActivated(gameObject);
                 return;
             }
-            if (!behaviour.m_awoken)
-            {
-                DoAwake(behaviour);
-            }
-            if (behaviour.m_enabled && !behaviour.m_enabledState && !behaviour.IsDead && gameObject.activeInHierarchy)
-            {
-                DoEnable(behaviour);
-            }
+            AwakeAndEnable(behaviour, gameObject);
         }
 
         // StandIn.MakePrefab: the object stops being part of the running world.
@@ -498,7 +502,7 @@ namespace UnityEngine
             }
             catch (TargetInvocationException exception)
             {
-                Debug.LogException(exception.InnerException ?? exception);
+                Debug.LogException(exception);
                 return null;
             }
             component.m_gameObject = gameObject;
@@ -512,11 +516,7 @@ namespace UnityEngine
                 }
                 else
                 {
-                    DoAwake(behaviour);
-                    if (behaviour.m_enabled && !behaviour.m_enabledState && !behaviour.IsDead && gameObject.activeInHierarchy)
-                    {
-                        DoEnable(behaviour);
-                    }
+                    AwakeAndEnable(behaviour, gameObject);
                 }
             }
             return component;
@@ -578,7 +578,8 @@ namespace UnityEngine
                 Debug.LogError("Destroying the transform component is not permitted. Destroy the GameObject instead.");
                 return;
             }
-            if (IsAssetObject(obj))
+            GameObject owner = Object.GameObjectOf(obj);
+            if (owner is not null && owner.IsAsset)
             {
                 Debug.LogError("Destroying assets is not permitted to avoid data loss.");
                 return;
@@ -594,16 +595,6 @@ namespace UnityEngine
             }
             obj.m_destroyPending = true;
             s_pendingDestroy.Add(obj);
-        }
-
-        private static bool IsAssetObject(Object obj)
-        {
-            GameObject gameObject = obj as GameObject;
-            if (gameObject is null && obj is Component component)
-            {
-                gameObject = component.m_gameObject;
-            }
-            return gameObject is not null && gameObject.IsAsset;
         }
 
         // Step 9: timed destroys that are due, then everything marked for destruction.
@@ -729,11 +720,7 @@ namespace UnityEngine
                         Scheduler.CancelAll(behaviour);
                         if (behaviour.m_enabledState)
                         {
-                            behaviour.m_enabledState = false;
-                            for (int slot = 0; slot < Registries.Length; slot++)
-                            {
-                                Registries[slot].Remove(behaviour);
-                            }
+                            Unregister(behaviour);
                         }
                     }
                 }
@@ -791,10 +778,6 @@ namespace UnityEngine
 
         private static void RunStartsOnce()
         {
-            if (s_startPending.Count == 0)
-            {
-                return;
-            }
             List<MonoBehaviour> pending = s_startPending;
             s_startPending = new List<MonoBehaviour>();
             foreach (MonoBehaviour behaviour in pending)

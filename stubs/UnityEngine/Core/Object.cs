@@ -159,13 +159,15 @@ namespace UnityEngine
             Engine.DestroyNow(obj);
         }
 
+        // The GameObject itself, or a component's GameObject; null for other objects.
+        internal static GameObject GameObjectOf(Object obj)
+        {
+            return obj is Component component ? component.m_gameObject : obj as GameObject;
+        }
+
         public static void DontDestroyOnLoad(Object target)
         {
-            GameObject gameObject = target as GameObject;
-            if (gameObject is null && target is Component component)
-            {
-                gameObject = component.m_gameObject;
-            }
+            GameObject gameObject = GameObjectOf(target);
             if (IsNullOrDead(gameObject))
             {
                 return;

@@ -180,11 +180,8 @@ namespace UnityEngine
             {
                 throw new NullReferenceException("routine is null");
             }
-            GameObject gameObject = owner.m_gameObject;
-            if (owner.IsDead || gameObject is null || !gameObject.activeInHierarchy)
+            if (!CanStart(owner))
             {
-                string objectName = gameObject is null ? "" : gameObject.m_name;
-                Debug.LogError("Coroutine couldn't be started because the the game object '" + objectName + "' is inactive!");
                 return null;
             }
             return Begin(owner, routine, methodName);
@@ -192,11 +189,8 @@ namespace UnityEngine
 
         internal static Coroutine StartCoroutine(MonoBehaviour owner, string methodName, object value, bool hasValue)
         {
-            GameObject gameObject = owner.m_gameObject;
-            if (owner.IsDead || gameObject is null || !gameObject.activeInHierarchy)
+            if (!CanStart(owner))
             {
-                string objectName = gameObject is null ? "" : gameObject.m_name;
-                Debug.LogError("Coroutine couldn't be started because the the game object '" + objectName + "' is inactive!");
                 return null;
             }
             MethodInfo method = null;
@@ -221,7 +215,7 @@ namespace UnityEngine
             }
             catch (TargetInvocationException exception)
             {
-                Debug.LogException(exception.InnerException ?? exception);
+                Debug.LogException(exception);
                 return null;
             }
             if (routine == null)
@@ -229,6 +223,19 @@ namespace UnityEngine
                 return null;
             }
             return Begin(owner, routine, methodName);
+        }
+
+        // A coroutine needs a live owner on an active object; otherwise Unity's error.
+        private static bool CanStart(MonoBehaviour owner)
+        {
+            GameObject gameObject = owner.m_gameObject;
+            if (owner.IsDead || gameObject is null || !gameObject.activeInHierarchy)
+            {
+                string objectName = gameObject is null ? "" : gameObject.m_name;
+                Debug.LogError("Coroutine couldn't be started because the the game object '" + objectName + "' is inactive!");
+                return false;
+            }
+            return true;
         }
 
         private static Coroutine Begin(MonoBehaviour owner, IEnumerator routine, string methodName)

@@ -202,7 +202,7 @@ namespace UnityEngine
                 }
                 catch (TargetInvocationException exception)
                 {
-                    Debug.LogException(exception.InnerException ?? exception);
+                    Debug.LogException(exception);
                 }
             }
         }

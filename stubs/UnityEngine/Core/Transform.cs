@@ -36,17 +36,7 @@ namespace UnityEngine
 
         public Vector3 position
         {
-            get
-            {
-                Vector3 result = m_localPosition;
-                Transform current = m_parent;
-                while (current is not null)
-                {
-                    result = current.ApplyLocal(result);
-                    current = current.m_parent;
-                }
-                return result;
-            }
+            get { return m_parent is null ? m_localPosition : m_parent.TransformPoint(m_localPosition); }
             set
             {
                 m_localPosition = m_parent is null ? value : m_parent.InverseTransformPoint(value);
@@ -271,7 +261,7 @@ namespace UnityEngine
             return m_localRotation * Vector3.Scale(point, m_localScale) + m_localPosition;
         }
 
-        private static Vector3 DivideSafe(Vector3 value, Vector3 scale)
+        internal static Vector3 DivideSafe(Vector3 value, Vector3 scale)
         {
             return new Vector3(
                 scale.x == 0f ? 0f : value.x / scale.x,

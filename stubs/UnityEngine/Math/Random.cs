@@ -47,25 +47,5 @@ namespace UnityEngine
                 return new Vector2((float)(Math.Cos(angle) * radius), (float)(Math.Sin(angle) * radius));
             }
         }
-
-        public static Vector3 onUnitSphere
-        {
-            get
-            {
-                double zz = s_Source.NextDouble() * 2.0 - 1.0;
-                double angle = s_Source.NextDouble() * Math.PI * 2.0;
-                double r = Math.Sqrt(1.0 - zz * zz);
-                return new Vector3((float)(Math.Cos(angle) * r), (float)(Math.Sin(angle) * r), (float)zz);
-            }
-        }
-
-        public static Vector3 insideUnitSphere
-        {
-            get
-            {
-                double radius = Math.Pow(s_Source.NextDouble(), 1.0 / 3.0);
-                return onUnitSphere * (float)radius;
-            }
-        }
     }
 }

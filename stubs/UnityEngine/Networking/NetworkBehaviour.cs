@@ -97,11 +97,6 @@ namespace UnityEngine.Networking
             m_SyncVarDirtyBits |= dirtyBit;
         }
 
-        public void ClearAllDirtyBits()
-        {
-            m_SyncVarDirtyBits = 0;
-        }
-
         // What the weaver's CallRpc<X> calls: the host's own client runs it on the next frame, as UNet's local
         // client does; it is dropped if this behaviour is destroyed by then.
         protected void SendRPCInternal(Action invoke, [CallerMemberName] string caller = "")

@@ -137,33 +137,29 @@ namespace UnityEngine.Networking
 
         internal void CallOnStartServer()
         {
-            foreach (NetworkBehaviour behaviour in GetComponents<NetworkBehaviour>())
-            {
-                Call(behaviour, "OnStartServer", behaviour.OnStartServer);
-            }
+            CallAll("OnStartServer", behaviour => behaviour.OnStartServer);
         }
 
         internal void CallOnStartClient()
         {
-            foreach (NetworkBehaviour behaviour in GetComponents<NetworkBehaviour>())
-            {
-                Call(behaviour, "OnStartClient", behaviour.OnStartClient);
-            }
+            CallAll("OnStartClient", behaviour => behaviour.OnStartClient);
         }
 
         internal void CallOnStartAuthority()
         {
-            foreach (NetworkBehaviour behaviour in GetComponents<NetworkBehaviour>())
-            {
-                Call(behaviour, "OnStartAuthority", behaviour.OnStartAuthority);
-            }
+            CallAll("OnStartAuthority", behaviour => behaviour.OnStartAuthority);
         }
 
         internal void OnNetworkDestroy()
         {
+            CallAll("OnNetworkDestroy", behaviour => behaviour.OnNetworkDestroy);
+        }
+
+        private void CallAll(string name, Func<NetworkBehaviour, Action> callback)
+        {
             foreach (NetworkBehaviour behaviour in GetComponents<NetworkBehaviour>())
             {
-                Call(behaviour, "OnNetworkDestroy", behaviour.OnNetworkDestroy);
+                Call(behaviour, name, callback(behaviour));
             }
         }
 

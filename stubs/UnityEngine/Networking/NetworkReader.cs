@@ -8,26 +8,10 @@ namespace UnityEngine.Networking
     public class NetworkReader
     {
         private readonly BinaryReader m_Reader;
-        private readonly int m_Length;
 
         public NetworkReader(byte[] buffer)
         {
-            m_Length = buffer.Length;
             m_Reader = new BinaryReader(new MemoryStream(buffer, false), new UTF8Encoding(false));
-        }
-
-        public NetworkReader(NetworkWriter writer) : this(writer.ToArray())
-        {
-        }
-
-        public uint Position
-        {
-            get { return (uint)m_Reader.BaseStream.Position; }
-        }
-
-        public int Length
-        {
-            get { return m_Length; }
         }
 
         public uint ReadPackedUInt32()
@@ -65,24 +49,9 @@ namespace UnityEngine.Networking
             return m_Reader.ReadByte();
         }
 
-        public short ReadInt16()
-        {
-            return m_Reader.ReadInt16();
-        }
-
         public ushort ReadUInt16()
         {
             return m_Reader.ReadUInt16();
-        }
-
-        public int ReadInt32()
-        {
-            return m_Reader.ReadInt32();
-        }
-
-        public uint ReadUInt32()
-        {
-            return m_Reader.ReadUInt32();
         }
 
         public float ReadSingle()
@@ -116,15 +85,6 @@ namespace UnityEngine.Networking
             float y = ReadSingle();
             float z = ReadSingle();
             return new Vector3(x, y, z);
-        }
-
-        public Quaternion ReadQuaternion()
-        {
-            float x = ReadSingle();
-            float y = ReadSingle();
-            float z = ReadSingle();
-            float w = ReadSingle();
-            return new Quaternion(x, y, z, w);
         }
 
         public NetworkInstanceId ReadNetworkId()

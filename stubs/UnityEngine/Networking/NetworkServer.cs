@@ -79,12 +79,7 @@ namespace UnityEngine.Networking
                 Debug.LogError("NetworkServer.Spawn: the object is null.");
                 return;
             }
-            NetworkIdentity identity = obj.GetComponent<NetworkIdentity>();
-            if (identity == null)
-            {
-                identity = obj.AddComponent<NetworkIdentity>();
-            }
-            SpawnIdentity(identity, null, -1);
+            SpawnIdentity(IdentityOf(obj), null, -1);
         }
 
         // Spawns a player object for a connection; on the host's own connection it becomes the local player.
@@ -103,11 +98,7 @@ namespace UnityEngine.Networking
                 }
             }
             conn.players.Clear();
-            NetworkIdentity identity = player.GetComponent<NetworkIdentity>();
-            if (identity == null)
-            {
-                identity = player.AddComponent<NetworkIdentity>();
-            }
+            NetworkIdentity identity = IdentityOf(player);
             conn.players.Add(identity);
             SpawnIdentity(identity, conn, playerControllerId);
             return true;
@@ -141,6 +132,12 @@ namespace UnityEngine.Networking
                 }
             }
             return true;
+        }
+
+        private static NetworkIdentity IdentityOf(GameObject obj)
+        {
+            NetworkIdentity identity = obj.GetComponent<NetworkIdentity>();
+            return identity != null ? identity : obj.AddComponent<NetworkIdentity>();
         }
 
         private static void SpawnIdentity(NetworkIdentity identity, NetworkConnection owner, short playerControllerId)

@@ -18,17 +18,7 @@ namespace UnityEngine.Networking
             m_Writer = new BinaryWriter(m_Stream, new UTF8Encoding(false));
         }
 
-        public short Position
-        {
-            get { return (short)m_Stream.Position; }
-        }
-
         public byte[] ToArray()
-        {
-            return m_Stream.ToArray();
-        }
-
-        public byte[] AsArray()
         {
             return m_Stream.ToArray();
         }
@@ -126,14 +116,6 @@ namespace UnityEngine.Networking
             Write(value.x);
             Write(value.y);
             Write(value.z);
-        }
-
-        public void Write(Quaternion value)
-        {
-            Write(value.x);
-            Write(value.y);
-            Write(value.z);
-            Write(value.w);
         }
 
         public void Write(NetworkInstanceId value)

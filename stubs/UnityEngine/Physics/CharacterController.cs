@@ -18,9 +18,7 @@ namespace UnityEngine
         private Vector3 m_center = Vector3.zero;
         private float m_radius = 0.5f;
         private float m_height = 2f;
-        private float m_stepOffset = 0.3f;
-        [NotCloned] private Vector3 m_velocity;
-        [NotCloned] private bool m_isGrounded;
+        private const float StepOffset = 0.3f;
 
         public Vector3 center
         {
@@ -38,22 +36,6 @@ namespace UnityEngine
         {
             get { return m_height; }
             set { m_height = value; }
-        }
-
-        public float stepOffset
-        {
-            get { return m_stepOffset; }
-            set { m_stepOffset = value; }
-        }
-
-        public Vector3 velocity
-        {
-            get { return m_velocity; }
-        }
-
-        public bool isGrounded
-        {
-            get { return m_isGrounded; }
         }
 
         internal override PhysicsShape WorldShape()
@@ -76,12 +58,12 @@ namespace UnityEngine
             PhysicsShape startShape = WorldShape();
             Vector3 startMin = startShape.Min;
             Vector3 startMax = startShape.Max;
-            float lift = Math.Min(m_stepOffset, Math.Max(startMax.y - startMin.y - 0.01f, 0f));
+            float lift = Math.Min(StepOffset, Math.Max(startMax.y - startMin.y - 0.01f, 0f));
 
             List<PhysicsShape> obstacles = new List<PhysicsShape>();
             foreach (Collider other in PhysicsWorld.LiveColliders())
             {
-                if (other == this || other.isTrigger || IsInOwnHierarchy(other.transform))
+                if (other == this || other.isTrigger || other.transform.IsChildOf(self))
                 {
                     continue;
                 }
@@ -122,25 +104,21 @@ namespace UnityEngine
                 {
                     continue;
                 }
-                if (max.y <= bottomBefore + m_stepOffset + 1e-4f && max.y > ground)
+                if (max.y <= bottomBefore + StepOffset + 1e-4f && max.y > ground)
                 {
                     ground = max.y;
                 }
             }
-            m_isGrounded = false;
             if (!float.IsNegativeInfinity(ground) && bottomAfter <= ground + 0.01f)
             {
                 if (bottomAfter < ground)
                 {
                     offset.y += ground - bottomAfter;
                 }
-                m_isGrounded = true;
                 flags |= CollisionFlags.Below;
             }
 
             self.position = start + offset;
-            float dt = Time.deltaTime;
-            m_velocity = dt > 0f ? offset / dt : Vector3.zero;
             return flags;
         }
 
@@ -152,19 +130,6 @@ namespace UnityEngine
                 Vector3 oMax = shape.Max;
                 if (PhysicsShape.AabbOverlap(min + to, max + to, oMin, oMax, -1e-4f)
                     && !PhysicsShape.AabbOverlap(min + from, max + from, oMin, oMax, -1e-4f))
-                {
-                    return true;
-                }
-            }
-            return false;
-        }
-
-        private bool IsInOwnHierarchy(Transform other)
-        {
-            Transform self = transform;
-            for (Transform t = other; !(t is null); t = t.parent)
-            {
-                if (ReferenceEquals(t, self))
                 {
                     return true;
                 }

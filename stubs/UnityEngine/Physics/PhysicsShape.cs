@@ -57,7 +57,7 @@ namespace UnityEngine
         {
             if (IsBox)
             {
-                return new Vector3(Clamp(p.x, A.x, B.x), Clamp(p.y, A.y, B.y), Clamp(p.z, A.z, B.z));
+                return new Vector3(Mathf.Clamp(p.x, A.x, B.x), Mathf.Clamp(p.y, A.y, B.y), Mathf.Clamp(p.z, A.z, B.z));
             }
             return ClosestOnSegment(p, A, B);
         }
@@ -248,13 +248,8 @@ namespace UnityEngine
             {
                 return a;
             }
-            float s = Clamp(Vector3.Dot(p - a, ab) / len2, 0f, 1f);
+            float s = Mathf.Clamp(Vector3.Dot(p - a, ab) / len2, 0f, 1f);
             return a + ab * s;
-        }
-
-        private static float Clamp(float v, float lo, float hi)
-        {
-            return v < lo ? lo : (v > hi ? hi : v);
         }
     }
 }

@@ -62,21 +62,16 @@ namespace UnityEngine
                     continue;
                 }
                 s_colliders[kept++] = collider;
-                if (!collider.enabled)
+                if (IsLive(collider) && (layerMask & (1 << collider.gameObject.layer)) != 0)
                 {
-                    continue;
+                    live.Add(collider);
                 }
-                GameObject go = collider.gameObject;
-                if (go is null || (layerMask & (1 << go.layer)) == 0 || !go.activeInHierarchy)   // false for assets too
-                {
-                    continue;
-                }
-                live.Add(collider);
             }
             s_colliders.RemoveRange(kept, s_colliders.Count - kept);
             return live;
         }
 
+        // activeInHierarchy is false for assets too.
         private static bool IsLive(Collider collider)
         {
             if (!collider || !collider.enabled)

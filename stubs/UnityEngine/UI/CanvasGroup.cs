@@ -1,4 +1,4 @@
-// Stand-in for Unity's CanvasGroup (UnityEngine): alpha (kept in 0..1), interactable and blocksRaycasts as plain values.
+// Stand-in for Unity's CanvasGroup (UnityEngine): alpha (kept in 0..1) and interactable as plain values.
 namespace UnityEngine
 {
     public sealed class CanvasGroup : Behaviour
@@ -12,9 +12,5 @@ namespace UnityEngine
         }
 
         public bool interactable { get; set; } = true;
-
-        public bool blocksRaycasts { get; set; } = true;
-
-        public bool ignoreParentGroups { get; set; }
     }
 }

@@ -20,8 +20,6 @@ namespace UnityEngine.UI
             }
 
             public string text { get; set; }
-
-            public Sprite image { get; set; }
         }
 
         [Serializable]
@@ -32,18 +30,12 @@ namespace UnityEngine.UI
         private List<OptionData> m_Options = new List<OptionData>();
         private int m_Value;
 
-        public Text captionText { get; set; }
-
         public DropdownEvent onValueChanged { get; set; } = new DropdownEvent();
 
         public List<OptionData> options
         {
             get { return m_Options; }
-            set
-            {
-                m_Options = value;
-                RefreshShownValue();
-            }
+            set { m_Options = value; }
         }
 
         // As in Unity: ignored when unchanged or without options, else clamped to the options and announced.
@@ -57,41 +49,8 @@ namespace UnityEngine.UI
                     return;
                 }
                 m_Value = Mathf.Clamp(value, 0, m_Options.Count - 1);
-                RefreshShownValue();
                 onValueChanged.Invoke(m_Value);
             }
-        }
-
-        public void RefreshShownValue()
-        {
-            if (captionText == null)
-            {
-                return;
-            }
-            OptionData data = m_Options.Count > 0 ? m_Options[Mathf.Clamp(m_Value, 0, m_Options.Count - 1)] : null;
-            captionText.text = data != null && data.text != null ? data.text : string.Empty;
-        }
-
-        public void AddOptions(List<OptionData> options)
-        {
-            m_Options.AddRange(options);
-            RefreshShownValue();
-        }
-
-        public void AddOptions(List<string> options)
-        {
-            foreach (string option in options)
-            {
-                m_Options.Add(new OptionData(option));
-            }
-            RefreshShownValue();
-        }
-
-        public void ClearOptions()
-        {
-            m_Options.Clear();
-            m_Value = 0;
-            RefreshShownValue();
         }
     }
 }

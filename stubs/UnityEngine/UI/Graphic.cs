@@ -1,4 +1,4 @@
-// Stand-in for Unity's Graphic (UnityEngine.UI): color and raycastTarget of a UI element. Nothing is drawn.
+// Stand-in for Unity's Graphic (UnityEngine.UI): the color of a UI element. Nothing is drawn.
 using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
@@ -7,12 +7,5 @@ namespace UnityEngine.UI
     public abstract class Graphic : UIBehaviour
     {
         public Color color { get; set; } = Color.white;
-
-        public bool raycastTarget { get; set; } = true;
-
-        public RectTransform rectTransform
-        {
-            get { return transform as RectTransform; }
-        }
     }
 }

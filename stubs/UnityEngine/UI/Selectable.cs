@@ -1,4 +1,4 @@
-// Stand-in for Unity's Selectable (UnityEngine.UI): interactable, colors and the target graphic of a control.
+// Stand-in for Unity's Selectable (UnityEngine.UI): interactable and colors of a control.
 using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
@@ -9,13 +9,5 @@ namespace UnityEngine.UI
         public bool interactable { get; set; } = true;
 
         public ColorBlock colors { get; set; } = ColorBlock.defaultColorBlock;
-
-        public Graphic targetGraphic { get; set; }
-
-        public Image image
-        {
-            get { return targetGraphic as Image; }
-            set { targetGraphic = value; }
-        }
     }
 }

@@ -1,4 +1,4 @@
-// Stand-in for Unity's UI Shadow effect (UnityEngine.UI): effectColor, effectDistance and useGraphicAlpha. Nothing is drawn.
+// Stand-in for Unity's UI Shadow effect (UnityEngine.UI): effectColor. Nothing is drawn.
 using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
@@ -6,9 +6,5 @@ namespace UnityEngine.UI
     public class Shadow : UIBehaviour
     {
         public Color effectColor { get; set; } = new Color(0f, 0f, 0f, 0.5f);
-
-        public Vector2 effectDistance { get; set; } = new Vector2(1f, -1f);
-
-        public bool useGraphicAlpha { get; set; } = true;
     }
 }

@@ -1,4 +1,4 @@
-// Stand-in for Unity's UI Text (UnityEngine.UI): the string, style and size; a new text raises StandIn.TextChanged.
+// Stand-in for Unity's UI Text (UnityEngine.UI): the string and style; a new text raises StandIn.TextChanged.
 namespace UnityEngine.UI
 {
     public class Text : MaskableGraphic
@@ -22,7 +22,5 @@ namespace UnityEngine.UI
         }
 
         public FontStyle fontStyle { get; set; } = FontStyle.Normal;
-
-        public int fontSize { get; set; } = 14;
     }
 }

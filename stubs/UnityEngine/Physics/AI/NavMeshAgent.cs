@@ -12,9 +12,7 @@ namespace UnityEngine.AI
 
         private float m_speed = 3.5f;
         private float m_angularSpeed = 120f;
-        private float m_acceleration = 8f;
         private float m_stoppingDistance;
-        private bool m_autoBraking = true;
         private float m_radius = 0.5f;
         private float m_height = 2f;
         private bool m_updatePosition = true;
@@ -23,7 +21,6 @@ namespace UnityEngine.AI
         [NotCloned] private bool m_hasPath;
         [NotCloned] private bool m_isStopped;
         [NotCloned] private Vector3 m_velocity;
-        [NotCloned] private float m_remainingDistance;
         [NotCloned] private Vector3 m_simulatedPosition;   // the agent's own position while updatePosition is false
 
         public NavMeshAgent()
@@ -49,22 +46,10 @@ namespace UnityEngine.AI
             set { m_angularSpeed = value; }
         }
 
-        public float acceleration
-        {
-            get { return m_acceleration; }
-            set { m_acceleration = value; }
-        }
-
         public float stoppingDistance
         {
             get { return m_stoppingDistance; }
             set { m_stoppingDistance = value; }
-        }
-
-        public bool autoBraking
-        {
-            get { return m_autoBraking; }
-            set { m_autoBraking = value; }
         }
 
         public float radius
@@ -95,13 +80,6 @@ namespace UnityEngine.AI
             m_destination = NavMesh.OnPlane(target);
             m_hasPath = true;
             return true;
-        }
-
-        public void ResetPath()
-        {
-            m_hasPath = false;
-            m_velocity = Vector3.zero;
-            m_remainingDistance = 0f;
         }
 
         public bool isStopped
@@ -138,38 +116,10 @@ namespace UnityEngine.AI
             set { m_updateRotation = value; }
         }
 
-        public Vector3 nextPosition
-        {
-            get { return m_updatePosition ? transform.position : m_simulatedPosition; }
-            set
-            {
-                m_simulatedPosition = value;
-                if (m_updatePosition)
-                {
-                    transform.position = value;
-                }
-            }
-        }
-
         public Vector3 velocity
         {
             get { return m_velocity; }
             set { m_velocity = value; }
-        }
-
-        public float remainingDistance
-        {
-            get { return m_remainingDistance; }
-        }
-
-        public bool hasPath
-        {
-            get { return m_hasPath && isActiveAndEnabled; }
-        }
-
-        public bool pathPending
-        {
-            get { return false; }
         }
 
         // The plane covers everything: an active, enabled agent is always on it.
@@ -223,7 +173,6 @@ namespace UnityEngine.AI
                     // A disabled or inactive agent loses its path, as in Unity.
                     agent.m_hasPath = false;
                     agent.m_velocity = Vector3.zero;
-                    agent.m_remainingDistance = 0f;
                     continue;
                 }
                 agent.Move(dt);
@@ -237,13 +186,11 @@ namespace UnityEngine.AI
             m_velocity = Vector3.zero;
             if (!m_hasPath)
             {
-                m_remainingDistance = 0f;
                 return;
             }
             Vector3 to = m_destination - position;
             to.y = 0f;
             float distance = to.magnitude;
-            m_remainingDistance = distance;
             if (m_isStopped || dt <= 0f || m_speed <= 0f || distance <= m_stoppingDistance || distance < 1e-4f)
             {
                 return;
@@ -252,7 +199,6 @@ namespace UnityEngine.AI
             Vector3 direction = to / distance;
             position = NavMesh.OnPlane(position + direction * step);
             m_velocity = direction * (step / dt);
-            m_remainingDistance = distance - step;
             m_simulatedPosition = position;
             if (m_updatePosition)
             {

@@ -1,4 +1,4 @@
-// Stand-in for Unity's EventSystem (UnityEngine.EventSystems): current and the selected object; there is no pointer.
+// Stand-in for Unity's EventSystem (UnityEngine.EventSystems): current; nothing is selected and there is no pointer.
 using System.Collections.Generic;
 
 namespace UnityEngine.EventSystems
@@ -7,9 +7,6 @@ namespace UnityEngine.EventSystems
     {
         // Enabled event systems in enable order; the first is current, as in Unity.
         private static readonly List<EventSystem> s_EventSystems = new List<EventSystem>();
-
-        [NotCloned]
-        private GameObject m_CurrentSelected;
 
         static EventSystem()
         {
@@ -21,14 +18,10 @@ namespace UnityEngine.EventSystems
             get { return s_EventSystems.Count > 0 ? s_EventSystems[0] : null; }
         }
 
+        // The start clicks handlers directly: nothing is ever selected.
         public GameObject currentSelectedGameObject
         {
-            get { return m_CurrentSelected; }
-        }
-
-        public void SetSelectedGameObject(GameObject selected)
-        {
-            m_CurrentSelected = selected;
+            get { return null; }
         }
 
         // The start clicks handlers directly: no pointer is ever over a UI object.

@@ -19,6 +19,7 @@ public class Melee : MonoBehaviour
     EnemyState enemyState;
     Vector3 enemyDir;
     bool isSpecialZ;
+    bool isKill;
     bool haveAssist;
 
     public void Initial(bool _isServerCtrl, NetworkInstanceId _unitNetID, PlayerState _playerState)
@@ -57,25 +58,14 @@ public class Melee : MonoBehaviour
                 continue;
             }
 
-            if (enemyState.enemyType == EnemyState.EnemyType.Normal)
-                isSpecialZ = false;
-            else
-                isSpecialZ = true;
+            isSpecialZ = enemyState.enemyType != EnemyState.EnemyType.Normal;
 
-            if (enemyState.hp - meleeDamage <= 0)
-            {
-                enemyState.WriteDamagerData(unitNetID, meleeDamage);
-                haveAssist = enemyState.CheckAssist;
+            isKill = enemyState.hp - meleeDamage <= 0;
+            enemyState.WriteDamagerData(unitNetID, meleeDamage);
+            haveAssist = isKill && enemyState.CheckAssist;
 
-                NetworkPlayerCtrl.networkCtrl.RecordDamageMsg(unitNetID, enemyState.GetAssistPlayerID, enemyState.reward, meleeDamage,
-                    meleeKnockBack * 0.5f + meleeStun, true, haveAssist, false, isSpecialZ);
-            }
-            else
-            {
-                enemyState.WriteDamagerData(unitNetID, meleeDamage);
-                NetworkPlayerCtrl.networkCtrl.RecordDamageMsg(unitNetID, enemyState.GetAssistPlayerID, enemyState.reward, meleeDamage,
-                    meleeKnockBack * 0.5f + meleeStun, false, false, false, isSpecialZ);
-            }
+            NetworkPlayerCtrl.networkCtrl.RecordDamageMsg(unitNetID, enemyState.GetAssistPlayerID, enemyState.reward, meleeDamage,
+                meleeKnockBack * 0.5f + meleeStun, isKill, haveAssist, false, isSpecialZ);
 
             enemyState.ZbUnderAttack(playerState.transform.position, meleeKnockBack, meleeStun, meleeDamage);
         }

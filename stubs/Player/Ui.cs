@@ -3,7 +3,6 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
@@ -95,47 +94,8 @@ namespace Player
                 slider.value = Number(arg);
                 return true;
             }
-            return Call(handler, arg);
-        }
-
-        // A handler no control is bound to: called on the scene's component of that type, as its button would.
-        static bool Call(string handler, string arg)
-        {
-            int dot = handler.LastIndexOf('.');
-            Type type = dot > 0 ? typeof(StartMenu).Assembly.GetType(handler.Substring(0, dot)) : null;
-            if (type == null)
-            {
-                return false;
-            }
-            UnityEngine.Object[] found = UnityEngine.Object.FindObjectsOfType(type);
-            MethodInfo method = type.GetMethod(handler.Substring(dot + 1), BindingFlags.Public | BindingFlags.Instance);
-            if (found.Length == 0 || method == null || method.GetParameters().Length > 1)
-            {
-                return false;
-            }
-            object[] values = new object[method.GetParameters().Length];
-            if (values.Length == 1)
-            {
-                Type p = method.GetParameters()[0].ParameterType;
-                if (p == typeof(GameObject))
-                {
-                    values[0] = Named(arg);
-                }
-                else if (p == typeof(string))
-                {
-                    values[0] = arg;
-                }
-                else if (p == typeof(bool))
-                {
-                    values[0] = Flag(arg);
-                }
-                else
-                {
-                    values[0] = Convert.ChangeType(Number(arg), p, CultureInfo.InvariantCulture);
-                }
-            }
-            method.Invoke(found[0], values);
-            return true;
+            // no control of the scene sends this: a player cannot
+            return false;
         }
 
         static Component Bound(string handler)
@@ -150,7 +110,7 @@ namespace Player
             return usable ?? (list.Count > 0 ? list[list.Count - 1] : null);
         }
 
-        // An object of the scene by name, active or not (a button a handler receives).
+        // An object of the scene by name, active or not (the input field a line types into).
         static GameObject Named(string name)
         {
             foreach (GameObject root in SceneManager.GetActiveScene().GetRootGameObjects())

@@ -237,8 +237,8 @@ namespace Player
             gunSelect.commanderBuild = new GameObject[0];
             gunSelect.selectedGun = "UMP45";
 
-            // the soldier's copy of the commander HUD, hidden by PlayerControl for a soldier
-            Kit.Go("CommanderUI", canvas);
+            // the commander's HUD, hidden by PlayerControl for a soldier
+            BuildCommanderUI(pc, Kit.Go("CommanderUI", canvas).transform);
 
             GameObject attention = Kit.Text("Attention", canvas).gameObject;
             attention.AddComponent<CanvasGroup>().alpha = 0f;
@@ -274,7 +274,6 @@ namespace Player
             pc.exit = exit;
             pc.moveUI = moveUI;
             pc.moveLimitUI = moveLimitUI;
-            BuildCommanderCanvas(pc);
             pc.damagedUI = damaged;
             pc.mucusedUI = mucused;
             pc.coordinate = coordinate;
@@ -309,18 +308,11 @@ namespace Player
             }
         }
 
-        // The commander's own canvas (/Canvas): used only when DataBase.Commander or CommanderZom is set; a soldier's
-        // game never looks at it.
-        static void BuildCommanderCanvas(PlayerControl pc)
+        // The commander's controls in /Player/Canvas/CommanderUI. The commander's own root canvas (/Canvas, looked up
+        // only when DataBase.Commander or CommanderZom is set) is not in a soldier's game: nothing there looks at it.
+        static void BuildCommanderUI(PlayerControl pc, Transform commanderUI)
         {
-            Transform canvas = Kit.Add<Canvas>("Canvas").transform;
-            Kit.Go("SoldierUI", canvas);
-            Transform commanderUI = Kit.Go("CommanderUI", canvas).transform;
-            Kit.Text("Text", Kit.Go("Clock", commanderUI).transform);
-            Kit.Text("Text", Kit.Go("Score", commanderUI).transform);
-            Kit.Go("GroupUI", commanderUI);
-
-            // the selected group's panel: its AI text is found by path (GroupData), its controls shown on selection
+            // the selected group's panel, its controls shown on selection
             Transform group = Kit.Go("Group", commanderUI).transform;
             Text groupAIText = Kit.Text("Text", Kit.Go("AI", group).transform, "AI:    On");
             GameObject groupCtrl = Kit.Go("GroupCtrl", group, false);
@@ -343,9 +335,6 @@ namespace Player
             Button("DeployEnter", baseUI, "PlayerControl.CommanderDeployEnter", pc.CommanderDeployEnter);
             Button("DeployExit", baseUI, "PlayerControl.CommanderDeployExit", pc.CommanderDeployExit);
             GameObject console = Kit.Go("Console", commanderUI);
-
-            Kit.Go("CmdFxUI", canvas);
-            Kit.Go("CaptainUI", canvas);
 
             pc.groupCtrlUI = groupCtrl;
             pc.baseCtrlUI = baseUI.gameObject;

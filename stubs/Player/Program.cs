@@ -31,9 +31,17 @@ namespace Player
                     continue;
                 }
                 Console.WriteLine("> " + line);
-                if (!Ui.Run(line))
+                try
                 {
-                    Console.WriteLine("? nothing on the screen answers: " + line);
+                    if (!Ui.Run(line))
+                    {
+                        Console.WriteLine("? nothing on the screen answers: " + line);
+                    }
+                }
+                catch (Exception exception)
+                {
+                    // a line the start cannot read is logged as Unity logs an exception, and the next line is read
+                    Debug.LogException(exception);
                 }
             }
             return 0;

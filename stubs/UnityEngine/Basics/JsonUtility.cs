@@ -59,16 +59,20 @@ namespace UnityEngine
             try
             {
                 root = JsonNode.Parse(json) as JsonObject;
+                if (root != null)
+                {
+                    Overwrite(root, objectToOverwrite);
+                }
             }
             catch (JsonException e)
             {
-                throw new ArgumentException("JSON parse error: " + e.Message);    // what Unity throws
+                // malformed JSON or a value of the wrong type: what Unity throws
+                throw new ArgumentException("JSON parse error: " + e.Message);
             }
             if (root == null)
             {
                 throw new ArgumentException("JSON parse error: the root must be an object.");
             }
-            Overwrite(root, objectToOverwrite);
         }
 
         private static void Overwrite(JsonObject json, object target)

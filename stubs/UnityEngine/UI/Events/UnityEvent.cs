@@ -18,10 +18,7 @@ namespace UnityEngine.Events
 
         public void Invoke()
         {
-            foreach (Delegate call in GetCalls())
-            {
-                ((UnityAction)call)();
-            }
+            InvokeCalls(call => ((UnityAction)call)());
         }
     }
 }

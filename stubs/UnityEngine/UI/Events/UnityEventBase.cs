@@ -40,10 +40,21 @@ namespace UnityEngine.Events
             }
         }
 
-        // A snapshot: listeners added or removed while invoking take effect on the next Invoke, as in Unity.
-        internal Delegate[] GetCalls()
+        // Each listener of a snapshot (listeners added or removed while invoking take effect on the next Invoke, as
+        // in Unity); one that throws is logged and the next runs, as Unity logs a failing click and goes on.
+        internal void InvokeCalls(Action<Delegate> invoke)
         {
-            return m_Calls == null ? Array.Empty<Delegate>() : m_Calls.ToArray();
+            foreach (Delegate call in m_Calls == null ? Array.Empty<Delegate>() : m_Calls.ToArray())
+            {
+                try
+                {
+                    invoke(call);
+                }
+                catch (Exception exception)
+                {
+                    Debug.LogException(exception);
+                }
+            }
         }
     }
 }

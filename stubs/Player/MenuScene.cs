@@ -428,7 +428,7 @@ namespace Player
             storeMenu.checkGun = Message("CheckGun", sure.transform, 29);
             Btn("OkButton", storeMenu.checkGun.transform, "StoreMenu.No", storeMenu.No);
 
-            // The military stock: the scene's starting money and one stored entry per weapon the store sells.
+            // The military stock: the scene's starting money and one stored entry, with its amount, per weapon the store sells.
             MilitaryMenu military = Kit.Add<MilitaryMenu>("MilitaryMenu", t);
             military.money = 1000f;
             military.moneyV = Kit.Text("Money", military.transform, "1000");
@@ -438,6 +438,7 @@ namespace Player
             for (int i = 0; i < names.Length; i++)
             {
                 military.weaponStored[i] = Kit.Go(names[i], stored.transform);
+                Kit.Text("Amount", military.weaponStored[i].transform, "0");
             }
             storeMenu.militaryMenu = military;
         }

@@ -15,6 +15,7 @@ namespace GameTests
     {
         const string Character = "/StartMenu/InventoryMenu/CharacterPanel/";
         const string Tracer = "/StartMenu/InventoryMenu/TracerPanel/";
+        const string Stored = "/StartMenu/StoreMenu/MilitaryMenu/Stored/";
 
         static DataBase Data
         {
@@ -172,8 +173,6 @@ namespace GameTests
         public void StoreBuysWeaponsWithTheMoneyAndKeepsThemOnTheNextStart()
         {
             Menu();
-            MilitaryMenu military = Object.FindObjectOfType<MilitaryMenu>();
-            int scar = System.Array.FindIndex(military.weaponStored, w => w.name == "Scar");
             float cost = ShownCost("Scar");
 
             Do("StoreMenu.Gun Scar", "StoreMenu.AmountVC 3");
@@ -182,13 +181,12 @@ namespace GameTests
             Do("StoreMenu.Buy", "StoreMenu.Yes");
             Assert.Equal("Bought: see your stored weapons", Shown("/StartMenu/StoreMenu/Sure/CheckGun/Text"));
             Assert.Equal((1000f - 3 * cost).ToString(), Shown("/StartMenu/StoreMenu/MilitaryMenu/Money"));
-            Assert.Equal(3, military.weaponAmount[scar]);
+            Assert.Equal("3", Shown(Stored + "Scar/Amount"));
             Do("StoreMenu.No");
 
             Restart();
-            military = Object.FindObjectOfType<MilitaryMenu>();
             Assert.Equal((1000f - 3 * cost).ToString(), Shown("/StartMenu/StoreMenu/MilitaryMenu/Money"));
-            Assert.Equal(3, military.weaponAmount[scar]);
+            Assert.Equal("3", Shown(Stored + "Scar/Amount"));
             Assert.Empty(exceptions);
         }
 

@@ -38,18 +38,29 @@ public class MilitaryMenu : MonoBehaviour
 			}
 		}
 
-		moneyV.text = money.ToString();
+		Refresh();
 	}
 
 	public void RefreshAndSave()
 	{
-		moneyV.text = money.ToString();
+		Refresh();
 
 		MilitaryData military = new MilitaryData();
 		military.money = money;
 		military.weaponAmount = weaponAmount;
 
 		File.WriteAllText(Path.Combine(Application.persistentDataPath, "Military.dat"), JsonUtility.ToJson(military));
+	}
+
+	// The money and the amount of each stored weapon, shown in its Text.
+	void Refresh()
+	{
+		moneyV.text = money.ToString();
+
+		for(int i = 0; i < weaponStored.Length; i++)
+		{
+			weaponStored[i].GetComponentInChildren<Text>().text = weaponAmount[i].ToString();
+		}
 	}
 
 	[System.Serializable]

@@ -17,29 +17,11 @@ namespace UnityEngine
         public static bool GetKeyDown(KeyCode key) { return s_Down.Contains(key); }
         public static bool GetKeyUp(KeyCode key) { return s_Up.Contains(key); }
 
-        public static bool GetMouseButton(int button) { return GetKey(MouseKey(button)); }
-        public static bool GetMouseButtonDown(int button) { return GetKeyDown(MouseKey(button)); }
-        public static bool GetMouseButtonUp(int button) { return GetKeyUp(MouseKey(button)); }
-
-        private static KeyCode MouseKey(int button)
-        {
-            if (button < 0 || button > 6)
-            {
-                throw new ArgumentException("Invalid mouse button index.");
-            }
-            return KeyCode.Mouse0 + button;
-        }
-
         // An axis nobody set reads 0.
         public static float GetAxis(string axisName)
         {
             float value;
             return s_Axes.TryGetValue(axisName, out value) ? value : 0f;
-        }
-
-        public static float GetAxisRaw(string axisName)
-        {
-            return GetAxis(axisName);
         }
 
         public static Vector3 mousePosition

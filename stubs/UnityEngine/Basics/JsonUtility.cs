@@ -13,35 +13,15 @@ namespace UnityEngine
 {
     public static class JsonUtility
     {
-        private static readonly JsonSerializerOptions s_Compact = MakeOptions(false);
-        private static readonly JsonSerializerOptions s_Pretty = MakeOptions(true);
+        private static readonly JsonSerializerOptions s_Compact = MakeOptions();
 
         public static string ToJson(object obj)
-        {
-            return ToJson(obj, false);
-        }
-
-        public static string ToJson(object obj, bool prettyPrint)
         {
             if (obj == null)
             {
                 return string.Empty;
             }
-            return JsonSerializer.Serialize(obj, obj.GetType(), prettyPrint ? s_Pretty : s_Compact);
-        }
-
-        public static T FromJson<T>(string json)
-        {
-            return (T)FromJson(json, typeof(T));
-        }
-
-        public static object FromJson(string json, Type type)
-        {
-            if (string.IsNullOrEmpty(json))
-            {
-                return null;
-            }
-            return JsonSerializer.Deserialize(json, type, s_Compact);
+            return JsonSerializer.Serialize(obj, obj.GetType(), s_Compact);
         }
 
         // Sets only the fields present in the JSON; a nested class object already there is overwritten in place.
@@ -107,14 +87,12 @@ namespace UnityEngine
             return !field.IsStatic && !field.IsInitOnly && !field.IsDefined(typeof(NonSerializedAttribute), false);
         }
 
-        private static JsonSerializerOptions MakeOptions(bool pretty)
+        private static JsonSerializerOptions MakeOptions()
         {
             DefaultJsonTypeInfoResolver resolver = new DefaultJsonTypeInfoResolver();
             resolver.Modifiers.Add(FieldsOnly);
             JsonSerializerOptions options = new JsonSerializerOptions();
             options.IncludeFields = true;
-            options.WriteIndented = pretty;
-            options.IndentSize = 4;
             options.NumberHandling = JsonNumberHandling.AllowNamedFloatingPointLiterals;
             options.TypeInfoResolver = resolver;
             return options;

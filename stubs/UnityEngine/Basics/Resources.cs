@@ -53,12 +53,5 @@ namespace UnityEngine
         {
             get { return true; }
         }
-
-        public float progress
-        {
-            get { return 1f; }
-        }
-
-        public bool allowSceneActivation { get; set; } = true;
     }
 }

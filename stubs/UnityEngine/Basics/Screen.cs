@@ -1,4 +1,4 @@
-// Stand-in for Unity's Screen, Resolution and Cursor (UnityEngine): a 1280x720 window at 96 dpi and a cursor flag. Not the engine.
+// Stand-in for Unity's Screen, Resolution and Cursor (UnityEngine): a 1280x720 window and a cursor flag. Not the engine.
 using System;
 
 namespace UnityEngine
@@ -19,7 +19,6 @@ namespace UnityEngine
     {
         private static int s_Width = 1280;
         private static int s_Height = 720;
-        private static bool s_FullScreen;
 
         public static int width
         {
@@ -29,17 +28,6 @@ namespace UnityEngine
         public static int height
         {
             get { return s_Height; }
-        }
-
-        public static float dpi
-        {
-            get { return 96f; }
-        }
-
-        public static bool fullScreen
-        {
-            get { return s_FullScreen; }
-            set { s_FullScreen = value; }
         }
 
         // The stand-in's display is the window itself.
@@ -59,7 +47,6 @@ namespace UnityEngine
         {
             s_Width = width;
             s_Height = height;
-            s_FullScreen = fullscreen;
         }
     }
 

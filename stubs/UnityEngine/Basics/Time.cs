@@ -7,7 +7,6 @@ namespace UnityEngine
     {
         private const float DefaultFixedDeltaTime = 0.02f;
 
-        private static float s_TimeScale = 1f;
         private static float s_FixedDeltaTime = DefaultFixedDeltaTime;
 
         public static float time { get; private set; }
@@ -17,22 +16,16 @@ namespace UnityEngine
         public static float realtimeSinceStartup { get; private set; }
         public static int frameCount { get; private set; }
 
-        public static float timeScale
-        {
-            get { return s_TimeScale; }
-            set { s_TimeScale = value; }
-        }
-
         public static float fixedDeltaTime
         {
             get { return s_FixedDeltaTime; }
             set { s_FixedDeltaTime = value; }
         }
 
-        // One frame of dt simulated seconds (scaled by timeScale for time and deltaTime, as Unity).
+        // One frame of dt simulated seconds.
         internal static void Advance(float dt)
         {
-            deltaTime = dt * s_TimeScale;
+            deltaTime = dt;
             time += deltaTime;
             unscaledDeltaTime = dt;
             unscaledTime += dt;
@@ -48,7 +41,6 @@ namespace UnityEngine
             unscaledDeltaTime = 0f;
             realtimeSinceStartup = 0f;
             frameCount = 0;
-            s_TimeScale = 1f;
             s_FixedDeltaTime = DefaultFixedDeltaTime;
         }
     }

@@ -91,10 +91,5 @@ namespace UnityEngine
         {
             Scheduler.StopAllCoroutines(this);
         }
-
-        public static void print(object message)
-        {
-            Debug.Log(message);
-        }
     }
 }

@@ -154,11 +154,6 @@ namespace UnityEngine
             Engine.Destroy(obj, t);
         }
 
-        public static void DestroyImmediate(Object obj)
-        {
-            Engine.DestroyNow(obj);
-        }
-
         // The GameObject itself, or a component's GameObject; null for other objects.
         internal static GameObject GameObjectOf(Object obj)
         {

@@ -3,8 +3,6 @@ namespace UnityEngine
 {
     public sealed class RectTransform : Transform
     {
-        [NotCloned] internal Vector2 m_anchorMin = new Vector2(0.5f, 0.5f);
-        [NotCloned] internal Vector2 m_anchorMax = new Vector2(0.5f, 0.5f);
         [NotCloned] internal Vector2 m_anchoredPosition;
         [NotCloned] internal Vector2 m_sizeDelta = new Vector2(100f, 100f);
         [NotCloned] internal Vector2 m_pivot = new Vector2(0.5f, 0.5f);
@@ -13,34 +11,10 @@ namespace UnityEngine
         {
         }
 
-        public Vector2 anchorMin
-        {
-            get { return m_anchorMin; }
-            set { m_anchorMin = value; }
-        }
-
-        public Vector2 anchorMax
-        {
-            get { return m_anchorMax; }
-            set { m_anchorMax = value; }
-        }
-
-        public Vector2 anchoredPosition
-        {
-            get { return m_anchoredPosition; }
-            set { m_anchoredPosition = value; }
-        }
-
         public Vector2 sizeDelta
         {
             get { return m_sizeDelta; }
             set { m_sizeDelta = value; }
-        }
-
-        public Vector2 pivot
-        {
-            get { return m_pivot; }
-            set { m_pivot = value; }
         }
 
         public Vector2 offsetMin
@@ -96,8 +70,6 @@ namespace UnityEngine
             base.CopyLocalValues(source);
             if (source is RectTransform other)
             {
-                m_anchorMin = other.m_anchorMin;
-                m_anchorMax = other.m_anchorMax;
                 m_anchoredPosition = other.m_anchoredPosition;
                 m_sizeDelta = other.m_sizeDelta;
                 m_pivot = other.m_pivot;

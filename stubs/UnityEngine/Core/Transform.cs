@@ -126,16 +126,6 @@ namespace UnityEngine
             }
         }
 
-        public int childCount
-        {
-            get { return m_children.Count; }
-        }
-
-        public Transform GetChild(int index)
-        {
-            return m_children[index];
-        }
-
         public IEnumerator GetEnumerator()
         {
             return m_children.ToArray().GetEnumerator();
@@ -296,11 +286,6 @@ namespace UnityEngine
         public Vector3 TransformDirection(float x, float y, float z)
         {
             return rotation * new Vector3(x, y, z);
-        }
-
-        public Vector3 InverseTransformDirection(Vector3 direction)
-        {
-            return Quaternion.Inverse(rotation) * direction;
         }
 
         public void Rotate(Vector3 eulers)

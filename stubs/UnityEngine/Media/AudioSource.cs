@@ -4,9 +4,7 @@ namespace UnityEngine
     public class AudioSource : Behaviour
     {
         public AudioClip clip;
-        public float volume = 1f;
         public float pitch = 1f;
-        public bool loop;
 
         // What is playing is runtime state: a clone starts silent.
         [NotCloned]

@@ -27,12 +27,6 @@ namespace UnityEngine
 
         public int subMeshCount = 1;
 
-        public Vector3[] vertices
-        {
-            get { return (Vector3[])verticesValue.Clone(); }
-            set { verticesValue = value == null ? new Vector3[0] : (Vector3[])value.Clone(); }
-        }
-
         public Vector2[] uv
         {
             get { return (Vector2[])uvValue.Clone(); }

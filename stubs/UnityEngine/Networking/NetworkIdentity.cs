@@ -6,8 +6,6 @@ namespace UnityEngine.Networking
     public sealed class NetworkIdentity : MonoBehaviour
     {
         [SerializeField]
-        private bool m_ServerOnly;
-        [SerializeField]
         private bool m_LocalPlayerAuthority;
 
         // Runtime state, not copied by Instantiate (a clone of a spawned object is not spawned).
@@ -25,12 +23,6 @@ namespace UnityEngine.Networking
 
         [NotCloned]
         private SpawnState m_State;
-
-        public bool serverOnly
-        {
-            get { return m_ServerOnly; }
-            set { m_ServerOnly = value; }
-        }
 
         public bool localPlayerAuthority
         {

@@ -88,13 +88,10 @@ namespace UnityEngine.Networking
             NetworkServer.AddPlayerForConnection(conn, obj, playerControllerId);
         }
 
-        internal void ServerReadyToBegin(NetworkLobbyPlayer player, bool ready)
+        internal void ServerReadyToBegin(NetworkLobbyPlayer player)
         {
-            player.readyToBegin = ready;
-            if (ready)
-            {
-                CheckReadyToBegin();
-            }
+            player.readyToBegin = true;
+            CheckReadyToBegin();
         }
 
         public void CheckReadyToBegin()

@@ -6,25 +6,15 @@ namespace UnityEngine.Networking
         public byte slot { get; set; }
         public bool readyToBegin { get; set; }
 
-        public void SendReadyToBeginMessage()
-        {
-            SendReady(true);
-        }
-
-        public void SendNotReadyToBeginMessage()
-        {
-            SendReady(false);
-        }
-
         // The host's local client reaches its own server at once; a client without a server here reaches nobody.
-        private void SendReady(bool ready)
+        public void SendReadyToBeginMessage()
         {
             NetworkLobbyManager lobby = NetworkManager.singleton as NetworkLobbyManager;
             if (lobby == null || lobby.client == null || !NetworkServer.active || !NetworkServer.localClientActive)
             {
                 return;
             }
-            lobby.ServerReadyToBegin(this, ready);
+            lobby.ServerReadyToBegin(this);
         }
     }
 }

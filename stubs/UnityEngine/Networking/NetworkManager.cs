@@ -1,5 +1,4 @@
 // Stand-in for Unity's NetworkManager (UnityEngine.Networking): StartHost runs server and local client in this process; StartClient stays connecting. Not the engine.
-using System.Collections.Generic;
 using UnityEngine.SceneManagement;
 
 namespace UnityEngine.Networking
@@ -16,8 +15,6 @@ namespace UnityEngine.Networking
         public string onlineScene = "";
         public GameObject playerPrefab;
         public bool autoCreatePlayer = true;
-        public int maxConnections = 4;
-        public List<GameObject> spawnPrefabs = new List<GameObject>();
 
         [NotCloned]
         public bool isNetworkActive;
@@ -138,11 +135,6 @@ namespace UnityEngine.Networking
             OnStopHost();
             bool loaded = StopServerInternal();
             StopClientInternal(!loaded);
-        }
-
-        public void StopServer()
-        {
-            StopServerInternal();
         }
 
         public void StopClient()

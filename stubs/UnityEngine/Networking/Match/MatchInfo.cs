@@ -3,7 +3,5 @@ namespace UnityEngine.Networking.Match
 {
     public class MatchInfo
     {
-        public string address { get; private set; }
-        public int port { get; private set; }
     }
 }

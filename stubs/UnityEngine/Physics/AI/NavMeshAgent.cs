@@ -16,7 +16,6 @@ namespace UnityEngine.AI
         private float m_radius = 0.5f;
         private float m_height = 2f;
         private bool m_updatePosition = true;
-        private bool m_updateRotation = true;
         [NotCloned] private Vector3 m_destination;
         [NotCloned] private bool m_hasPath;
         [NotCloned] private bool m_isStopped;
@@ -110,12 +109,6 @@ namespace UnityEngine.AI
             }
         }
 
-        public bool updateRotation
-        {
-            get { return m_updateRotation; }
-            set { m_updateRotation = value; }
-        }
-
         public Vector3 velocity
         {
             get { return m_velocity; }
@@ -204,10 +197,7 @@ namespace UnityEngine.AI
             {
                 self.position = position;
             }
-            if (m_updateRotation)
-            {
-                self.rotation = Quaternion.LookRotation(direction);
-            }
+            self.rotation = Quaternion.LookRotation(direction);
         }
 
         private static void Clear()

@@ -1,4 +1,4 @@
-// Stand-in for Unity's Input (UnityEngine): keys, axes, mouse and touches set by the start or a test. Not the engine.
+// Stand-in for Unity's Input (UnityEngine): keys, axes and mouse set by the start or a test; no touches. Not the engine.
 using System;
 using System.Collections.Generic;
 
@@ -7,15 +7,12 @@ namespace UnityEngine
     public static class Input
     {
         private static HashSet<KeyCode> s_Down = new HashSet<KeyCode>();
-        private static HashSet<KeyCode> s_Up = new HashSet<KeyCode>();
         private static readonly Dictionary<string, float> s_Axes = new Dictionary<string, float>();
         private static Vector3 s_MousePosition;
         private static Touch[] s_Touches = new Touch[0];
 
-        // A pressed key is held for one frame: down and held during it, up during the frame after.
-        public static bool GetKey(KeyCode key) { return s_Down.Contains(key); }
+        // A pressed key is down for one frame.
         public static bool GetKeyDown(KeyCode key) { return s_Down.Contains(key); }
-        public static bool GetKeyUp(KeyCode key) { return s_Up.Contains(key); }
 
         // An axis nobody set reads 0.
         public static float GetAxis(string axisName)
@@ -43,11 +40,6 @@ namespace UnityEngine
             return s_Touches[index];
         }
 
-        public static Touch[] touches
-        {
-            get { return (Touch[])s_Touches.Clone(); }
-        }
-
         internal static void PressKey(KeyCode key)
         {
             s_Down.Add(key);
@@ -63,22 +55,15 @@ namespace UnityEngine
             s_MousePosition = position;
         }
 
-        internal static void SetTouches(Touch[] touches)
-        {
-            s_Touches = touches == null ? new Touch[0] : (Touch[])touches.Clone();
-        }
-
         // End of a frame: the keys pressed for it are released.
         internal static void EndFrame()
         {
-            s_Up = s_Down;
             s_Down = new HashSet<KeyCode>();
         }
 
         internal static void Clear()
         {
             s_Down = new HashSet<KeyCode>();
-            s_Up = new HashSet<KeyCode>();
             s_Axes.Clear();
             s_MousePosition = Vector3.zero;
             s_Touches = new Touch[0];

@@ -1,4 +1,4 @@
-// Stand-in for Unity's LayerMask (UnityEngine): a 32-bit layer mask and the project's layer names. Not the engine.
+// Stand-in for Unity's LayerMask (UnityEngine): Unity's built-in layer names and 32-bit masks of them. Not the engine.
 using System;
 
 namespace UnityEngine
@@ -7,29 +7,9 @@ namespace UnityEngine
     {
         private static readonly string[] s_Names = new string[32];
 
-        private int m_Mask;
-
         static LayerMask()
         {
             Clear();
-        }
-
-        public int value
-        {
-            get { return m_Mask; }
-            set { m_Mask = value; }
-        }
-
-        public static implicit operator int(LayerMask mask)
-        {
-            return mask.m_Mask;
-        }
-
-        public static implicit operator LayerMask(int intVal)
-        {
-            LayerMask mask;
-            mask.m_Mask = intVal;
-            return mask;
         }
 
         public static int NameToLayer(string layerName)
@@ -65,15 +45,6 @@ namespace UnityEngine
                 }
             }
             return mask;
-        }
-
-        internal static void SetLayerName(int layer, string name)
-        {
-            if (layer < 0 || layer >= 32)
-            {
-                throw new ArgumentOutOfRangeException("layer");
-            }
-            s_Names[layer] = name;
         }
 
         // Back to Unity's built-in layers only.

@@ -49,9 +49,5 @@ namespace UnityEngine
     // Finished at once: nothing loads in the background in the stand-in.
     public class AsyncOperation : YieldInstruction
     {
-        public bool isDone
-        {
-            get { return true; }
-        }
     }
 }

@@ -66,9 +66,5 @@ namespace UnityEngine
         public static void Clear(bool clearDepth, bool clearColor, Color backgroundColor)
         {
         }
-
-        public static void Clear(bool clearDepth, bool clearColor, Color backgroundColor, float depth)
-        {
-        }
     }
 }

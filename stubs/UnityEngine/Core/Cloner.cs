@@ -18,7 +18,7 @@ namespace UnityEngine
         private static readonly Dictionary<Type, bool> s_plainStructs = new Dictionary<Type, bool>();
 
         internal static Object Instantiate(Object original, bool hasPose, Vector3 position, Quaternion rotation,
-            Transform parent, bool worldPositionStays)
+            Transform parent)
         {
             if (Object.IsNullOrDead(original))
             {
@@ -92,12 +92,6 @@ namespace UnityEngine
             else if (parent is not null)
             {
                 cloneTransform.Link(parent);
-                if (worldPositionStays)
-                {
-                    cloneTransform.position = sourceTransform.position;
-                    cloneTransform.rotation = sourceTransform.rotation;
-                    cloneTransform.m_localScale = Transform.DivideSafe(sourceTransform.lossyScale, parent.lossyScale);
-                }
             }
             else if (sourceTransform.m_parent is not null)
             {

@@ -492,8 +492,6 @@ namespace UnityEngine
             {
                 RequireComponent require = (RequireComponent)attribute;
                 AddRequired(gameObject, require.m_Type0);
-                AddRequired(gameObject, require.m_Type1);
-                AddRequired(gameObject, require.m_Type2);
             }
             Component component;
             try

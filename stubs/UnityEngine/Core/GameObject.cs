@@ -25,17 +25,6 @@ namespace UnityEngine
         {
         }
 
-        public GameObject(string name, params Type[] components) : this(name, false, true)
-        {
-            if (components != null)
-            {
-                foreach (Type type in components)
-                {
-                    AddComponent(type);
-                }
-            }
-        }
-
         // Used by Instantiate: a bare object with a Transform (or RectTransform) and the given activity.
         internal GameObject(string name, bool rectTransform, bool active)
         {
@@ -173,11 +162,6 @@ namespace UnityEngine
             return (T)Engine.AddComponent(this, typeof(T));
         }
 
-        public Component AddComponent(Type componentType)
-        {
-            return Engine.AddComponent(this, componentType);
-        }
-
         public T GetComponent<T>()
         {
             for (int i = 0; i < m_components.Count; i++)
@@ -286,21 +270,6 @@ namespace UnityEngine
                     CollectInChildren(child, includeInactive, result);
                 }
             }
-        }
-
-        public T GetComponentInParent<T>()
-        {
-            Transform current = m_transform;
-            while (current is not null)
-            {
-                T found = current.m_gameObject.GetComponent<T>();
-                if (found != null)
-                {
-                    return found;
-                }
-                current = current.m_parent;
-            }
-            return default(T);
         }
 
         public static GameObject Find(string name)

@@ -37,19 +37,9 @@ namespace UnityEngine
             Scheduler.AddInvoke(this, methodName, time, repeatRate, true);
         }
 
-        public void CancelInvoke()
-        {
-            Scheduler.CancelInvoke(this, null);
-        }
-
         public void CancelInvoke(string methodName)
         {
             Scheduler.CancelInvoke(this, methodName);
-        }
-
-        public bool IsInvoking()
-        {
-            return Scheduler.IsInvoking(this, null);
         }
 
         public bool IsInvoking(string methodName)
@@ -64,32 +54,12 @@ namespace UnityEngine
 
         public Coroutine StartCoroutine(string methodName)
         {
-            return Scheduler.StartCoroutine(this, methodName, null, false);
-        }
-
-        public Coroutine StartCoroutine(string methodName, object value)
-        {
-            return Scheduler.StartCoroutine(this, methodName, value, true);
+            return Scheduler.StartCoroutine(this, methodName);
         }
 
         public void StopCoroutine(string methodName)
         {
-            Scheduler.StopCoroutines(this, methodName, null, null);
-        }
-
-        public void StopCoroutine(IEnumerator routine)
-        {
-            Scheduler.StopCoroutines(this, null, routine, null);
-        }
-
-        public void StopCoroutine(Coroutine routine)
-        {
-            Scheduler.StopCoroutines(this, null, null, routine);
-        }
-
-        public void StopAllCoroutines()
-        {
-            Scheduler.StopAllCoroutines(this);
+            Scheduler.StopCoroutines(this, methodName);
         }
     }
 }

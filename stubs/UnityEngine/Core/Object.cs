@@ -126,22 +126,17 @@ namespace UnityEngine
 
         public static T Instantiate<T>(T original) where T : Object
         {
-            return (T)Cloner.Instantiate(original, false, default(Vector3), default(Quaternion), null, false);
+            return (T)Cloner.Instantiate(original, false, default(Vector3), default(Quaternion), null);
         }
 
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
         {
-            return (T)Cloner.Instantiate(original, true, position, rotation, null, false);
+            return (T)Cloner.Instantiate(original, true, position, rotation, null);
         }
 
         public static T Instantiate<T>(T original, Transform parent) where T : Object
         {
-            return (T)Cloner.Instantiate(original, false, default(Vector3), default(Quaternion), parent, false);
-        }
-
-        public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object
-        {
-            return (T)Cloner.Instantiate(original, false, default(Vector3), default(Quaternion), parent, worldPositionStays);
+            return (T)Cloner.Instantiate(original, false, default(Vector3), default(Quaternion), parent);
         }
 
         public static void Destroy(Object obj)

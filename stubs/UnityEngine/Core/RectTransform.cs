@@ -57,14 +57,6 @@ namespace UnityEngine
             }
         }
 
-        public Rect rect
-        {
-            get
-            {
-                return new Rect(-m_pivot.x * m_sizeDelta.x, -m_pivot.y * m_sizeDelta.y, m_sizeDelta.x, m_sizeDelta.y);
-            }
-        }
-
         internal override void CopyLocalValues(Transform source)
         {
             base.CopyLocalValues(source);

@@ -89,7 +89,7 @@ namespace UnityEngine
             }
             for (int i = 0; i < list.Count; i++)
             {
-                if (!list[i].Cancelled && (methodName == null || list[i].Name == methodName))
+                if (!list[i].Cancelled && list[i].Name == methodName)
                 {
                     return true;
                 }
@@ -187,22 +187,13 @@ namespace UnityEngine
             return Begin(owner, routine, methodName);
         }
 
-        internal static Coroutine StartCoroutine(MonoBehaviour owner, string methodName, object value, bool hasValue)
+        internal static Coroutine StartCoroutine(MonoBehaviour owner, string methodName)
         {
             if (!CanStart(owner))
             {
                 return null;
             }
-            MethodInfo method = null;
-            if (hasValue)
-            {
-                method = owner.Info.FindMethod(methodName, 1, value == null ? null : value.GetType());
-            }
-            bool withArgument = method != null;
-            if (method == null)
-            {
-                method = owner.Info.FindMethod(methodName, 0, null);
-            }
+            MethodInfo method = owner.Info.FindMethod(methodName, 0);
             if (method == null || !typeof(IEnumerator).IsAssignableFrom(method.ReturnType))
             {
                 Debug.LogError("Coroutine '" + methodName + "' couldn't be started!");
@@ -211,7 +202,7 @@ namespace UnityEngine
             IEnumerator routine;
             try
             {
-                routine = (IEnumerator)method.Invoke(owner, withArgument ? new object[] { value } : null);
+                routine = (IEnumerator)method.Invoke(owner, null);
             }
             catch (TargetInvocationException exception)
             {
@@ -359,17 +350,8 @@ namespace UnityEngine
             coroutine.m_waiters = null;
         }
 
-        internal static void StopCoroutines(MonoBehaviour owner, string methodName, IEnumerator routine, Coroutine handle)
+        internal static void StopCoroutines(MonoBehaviour owner, string methodName)
         {
-            if (handle != null)
-            {
-                Stop(handle);
-                if (handle.m_owner.m_coroutines != null)
-                {
-                    handle.m_owner.m_coroutines.Remove(handle);
-                }
-                return;
-            }
             List<Coroutine> list = owner.m_coroutines;
             if (list == null)
             {
@@ -378,10 +360,7 @@ namespace UnityEngine
             for (int i = list.Count - 1; i >= 0; i--)
             {
                 Coroutine coroutine = list[i];
-                bool match = routine != null
-                    ? ReferenceEquals(coroutine.m_routine, routine)
-                    : methodName != null && coroutine.m_methodName == methodName;
-                if (match)
+                if (coroutine.m_methodName == methodName)
                 {
                     Stop(coroutine);
                     list.RemoveAt(i);

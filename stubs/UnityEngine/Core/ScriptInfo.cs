@@ -51,11 +51,6 @@ namespace UnityEngine
             return info;
         }
 
-        internal Type Type
-        {
-            get { return m_type; }
-        }
-
         // The instance method of that name without parameters, on the type or its bases (any access), or null.
         internal Func<MonoBehaviour, object> GetParameterless(string name)
         {
@@ -64,15 +59,14 @@ namespace UnityEngine
             {
                 return result;
             }
-            MethodInfo method = FindMethod(name, 0, null);
+            MethodInfo method = FindMethod(name, 0);
             result = method == null ? null : Compile(method);
             m_parameterless[name] = result;
             return result;
         }
 
-        // The method of that name with parameterCount parameters; with one parameter, one that accepts argumentType
-        // when given.
-        internal MethodInfo FindMethod(string name, int parameterCount, Type argumentType)
+        // The method of that name with parameterCount parameters.
+        internal MethodInfo FindMethod(string name, int parameterCount)
         {
             for (Type type = m_type; type != null && type != typeof(MonoBehaviour); type = type.BaseType)
             {
@@ -84,11 +78,6 @@ namespace UnityEngine
                     }
                     ParameterInfo[] parameters = method.GetParameters();
                     if (parameters.Length != parameterCount)
-                    {
-                        continue;
-                    }
-                    if (parameterCount == 1 && argumentType != null
-                        && !parameters[0].ParameterType.IsAssignableFrom(argumentType))
                     {
                         continue;
                     }
@@ -104,7 +93,7 @@ namespace UnityEngine
             MethodInfo[] result;
             if (!m_receivers.TryGetValue(name, out result))
             {
-                result = new MethodInfo[] { FindMethod(name, 1, null), FindMethod(name, 0, null) };
+                result = new MethodInfo[] { FindMethod(name, 1), FindMethod(name, 0) };
                 m_receivers[name] = result;
             }
             return result;

@@ -100,11 +100,6 @@ namespace UnityEngine
             return root;
         }
 
-        public static void SetLayerName(int layer, string name)
-        {
-            LayerMask.SetLayerName(layer, name);
-        }
-
         public static void PressKey(KeyCode key)
         {
             Input.PressKey(key);
@@ -118,11 +113,6 @@ namespace UnityEngine
         public static void SetMousePosition(Vector3 position)
         {
             Input.SetMousePosition(position);
-        }
-
-        public static void SetTouches(params Touch[] touches)
-        {
-            Input.SetTouches(touches);
         }
 
         public static string persistentDataPath

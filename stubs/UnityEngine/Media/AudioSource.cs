@@ -4,7 +4,6 @@ namespace UnityEngine
     public class AudioSource : Behaviour
     {
         public AudioClip clip;
-        public float pitch = 1f;
 
         // What is playing is runtime state: a clone starts silent.
         [NotCloned]

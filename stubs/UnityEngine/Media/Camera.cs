@@ -31,7 +31,6 @@ namespace UnityEngine
         public CameraClearFlags clearFlags = CameraClearFlags.Skybox;
         public RenderTexture targetTexture;
         public bool useOcclusionCulling = true;
-        public float depth;
 
         internal Shader replacementShader;
         internal string replacementTag;

@@ -1,4 +1,4 @@
-// Stand-in for Unity's Light (UnityEngine): intensity, colour, range and shadow setting as plain data; nothing is lit. Not the engine.
+// Stand-in for Unity's Light (UnityEngine): intensity and shadow setting as plain data; nothing is lit. Not the engine.
 namespace UnityEngine
 {
     public enum LightShadows
@@ -12,7 +12,5 @@ namespace UnityEngine
     {
         public float intensity = 1f;
         public LightShadows shadows = LightShadows.None;
-        public Color color = Color.white;
-        public float range = 10f;
     }
 }

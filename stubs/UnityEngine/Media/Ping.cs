@@ -8,12 +8,10 @@ namespace UnityEngine
     {
         private const int TimeoutMilliseconds = 1000;
 
-        private readonly string address;
         private readonly int roundTrip = -1;
 
         public Ping(string address)
         {
-            this.address = address;
             System.Net.IPAddress ipAddress;
             if (!System.Net.IPAddress.TryParse(address, out ipAddress))
             {
@@ -46,11 +44,6 @@ namespace UnityEngine
         public int time
         {
             get { return roundTrip; }
-        }
-
-        public string ip
-        {
-            get { return address; }
         }
     }
 }

@@ -1,6 +1,4 @@
-// Stand-in for Unity's ClientScene (UnityEngine.Networking): the host's local client sees the server's objects. Not the engine.
-using System.Collections.Generic;
-
+// Stand-in for Unity's ClientScene (UnityEngine.Networking): the ready state of the host's local client. Not the engine.
 namespace UnityEngine.Networking
 {
     public static class ClientScene
@@ -12,16 +10,6 @@ namespace UnityEngine.Networking
 
         public static bool ready { get; private set; }
         public static NetworkConnection readyConnection { get; private set; }
-
-        public static Dictionary<NetworkInstanceId, NetworkIdentity> objects
-        {
-            get { return NetworkServer.localClientActive ? NetworkServer.objects : new Dictionary<NetworkInstanceId, NetworkIdentity>(); }
-        }
-
-        public static GameObject FindLocalObject(NetworkInstanceId netId)
-        {
-            return NetworkServer.localClientActive ? NetworkServer.FindLocalObject(netId) : null;
-        }
 
         public static bool Ready(NetworkConnection conn)
         {

@@ -32,19 +32,9 @@ namespace UnityEngine.Networking
             }
         }
 
-        public bool localPlayerAuthority
-        {
-            get { NetworkIdentity view = myView; return view != null && view.localPlayerAuthority; }
-        }
-
         public bool isServer
         {
             get { NetworkIdentity view = myView; return view != null && view.isServer; }
-        }
-
-        public bool isClient
-        {
-            get { NetworkIdentity view = myView; return view != null && view.isClient; }
         }
 
         public bool isLocalPlayer
@@ -52,19 +42,9 @@ namespace UnityEngine.Networking
             get { NetworkIdentity view = myView; return view != null && view.isLocalPlayer; }
         }
 
-        public bool hasAuthority
-        {
-            get { NetworkIdentity view = myView; return view != null && view.hasAuthority; }
-        }
-
         public NetworkInstanceId netId
         {
             get { NetworkIdentity view = myView; return view != null ? view.netId : NetworkInstanceId.Zero; }
-        }
-
-        public NetworkConnection connectionToServer
-        {
-            get { NetworkIdentity view = myView; return view != null ? view.connectionToServer : null; }
         }
 
         public NetworkConnection connectionToClient

@@ -54,12 +54,6 @@ namespace UnityEngine.Networking
             StandIn.OnReset += CloseAll;
         }
 
-        public int hostId
-        {
-            get { return m_HostId; }
-            set { m_HostId = value; }
-        }
-
         public bool running
         {
             get { return m_Running; }

@@ -13,12 +13,10 @@ namespace UnityEngine.Networking
         {
             public NetworkInstanceId netId;
             public bool isServer;
-            public bool isClient;
             public bool isLocalPlayer;
             public bool hasAuthority;
             public short playerControllerId = -1;
             public NetworkConnection connectionToClient;
-            public NetworkConnection connectionToServer;
         }
 
         [NotCloned]
@@ -40,19 +38,9 @@ namespace UnityEngine.Networking
             get { SpawnState s = m_State; return s != null && s.isServer && NetworkServer.active; }
         }
 
-        public bool isClient
-        {
-            get { SpawnState s = m_State; return s != null && s.isClient; }
-        }
-
         public bool isLocalPlayer
         {
             get { SpawnState s = m_State; return s != null && s.isLocalPlayer; }
-        }
-
-        public bool hasAuthority
-        {
-            get { SpawnState s = m_State; return s != null && s.hasAuthority; }
         }
 
         public short playerControllerId
@@ -65,22 +53,12 @@ namespace UnityEngine.Networking
             get { SpawnState s = m_State; return s != null ? s.connectionToClient : null; }
         }
 
-        public NetworkConnection connectionToServer
-        {
-            get { SpawnState s = m_State; return s != null ? s.connectionToServer : null; }
-        }
-
         internal void StartOnServer(NetworkInstanceId id)
         {
             m_State = new SpawnState();
             m_State.netId = id;
             m_State.isServer = true;
             m_State.hasAuthority = !m_LocalPlayerAuthority;
-        }
-
-        internal void StartOnClient()
-        {
-            m_State.isClient = true;
         }
 
         internal void SetOwner(NetworkConnection conn, short controllerId)
@@ -103,8 +81,6 @@ namespace UnityEngine.Networking
             {
                 return;
             }
-            NetworkManager manager = NetworkManager.singleton;
-            s.connectionToServer = manager != null && manager.client != null ? manager.client.connection : null;
             bool hadAuthority = s.hasAuthority;
             s.isLocalPlayer = true;
             s.hasAuthority = true;

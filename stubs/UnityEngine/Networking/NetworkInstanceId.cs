@@ -9,7 +9,6 @@ namespace UnityEngine.Networking
         [SerializeField]
         private uint m_Value;
 
-        public static readonly NetworkInstanceId Invalid = new NetworkInstanceId(uint.MaxValue);
         public static readonly NetworkInstanceId Zero = new NetworkInstanceId(0);
 
         public NetworkInstanceId(uint value)

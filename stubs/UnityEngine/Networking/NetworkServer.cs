@@ -18,11 +18,6 @@ namespace UnityEngine.Networking
         public static bool active { get; private set; }
         public static bool localClientActive { get; private set; }
 
-        public static Dictionary<NetworkInstanceId, NetworkIdentity> objects
-        {
-            get { return s_Objects; }
-        }
-
         public static ReadOnlyCollection<NetworkConnection> connections
         {
             get { return s_Connections.AsReadOnly(); }
@@ -162,7 +157,6 @@ namespace UnityEngine.Networking
             identity.CallOnStartServer();
             if (localClientActive)
             {
-                identity.StartOnClient();
                 identity.CallOnStartClient();
             }
             if (!identity.localPlayerAuthority)
@@ -192,20 +186,6 @@ namespace UnityEngine.Networking
                 identity.OnNetworkDestroy();
             }
             Object.Destroy(obj);
-        }
-
-        public static GameObject FindLocalObject(NetworkInstanceId netId)
-        {
-            NetworkIdentity identity;
-            if (s_Objects.TryGetValue(netId, out identity))
-            {
-                if (identity != null)
-                {
-                    return identity.gameObject;
-                }
-                s_Objects.Remove(netId);
-            }
-            return null;
         }
 
         internal static bool Unregister(NetworkIdentity identity)

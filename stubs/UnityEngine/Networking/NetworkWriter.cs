@@ -64,22 +64,7 @@ namespace UnityEngine.Networking
             m_Writer.Write(value);
         }
 
-        public void Write(short value)
-        {
-            m_Writer.Write(value);
-        }
-
         public void Write(ushort value)
-        {
-            m_Writer.Write(value);
-        }
-
-        public void Write(int value)
-        {
-            m_Writer.Write(value);
-        }
-
-        public void Write(uint value)
         {
             m_Writer.Write(value);
         }

@@ -1,4 +1,4 @@
-// Stand-in for Unity's CapsuleCollider (UnityEngine): a true capsule (center, radius, height, direction) in world space. Not the engine.
+// Stand-in for Unity's CapsuleCollider (UnityEngine): a true capsule (center, radius, height, along Y) in world space. Not the engine.
 using System;
 
 namespace UnityEngine
@@ -26,13 +26,6 @@ namespace UnityEngine
         {
             get { return m_height; }
             set { m_height = value; }
-        }
-
-        // 0 = X, 1 = Y, 2 = Z.
-        public int direction
-        {
-            get { return m_direction; }
-            set { m_direction = value; }
         }
 
         internal override PhysicsShape WorldShape()

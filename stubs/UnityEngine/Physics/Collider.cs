@@ -1,4 +1,4 @@
-// Stand-in for Unity's Collider (UnityEngine): an enabled flag, trigger flag and world bounds, registered for the physics queries. Not the engine.
+// Stand-in for Unity's Collider (UnityEngine): an enabled flag, trigger flag and world shape, registered for the physics queries. Not the engine.
 using System;
 
 namespace UnityEngine
@@ -23,18 +23,6 @@ namespace UnityEngine
         {
             get { return m_isTrigger; }
             set { m_isTrigger = value; }
-        }
-
-        // World-space axis-aligned bounds.
-        public Bounds bounds
-        {
-            get
-            {
-                PhysicsShape shape = WorldShape();
-                Bounds result = new Bounds();
-                result.SetMinMax(shape.Min, shape.Max);
-                return result;
-            }
         }
 
         // The Rigidbody on this object or the nearest ancestor.

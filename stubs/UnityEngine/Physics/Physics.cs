@@ -80,7 +80,7 @@ namespace UnityEngine
                 {
                     found = true;
                     best = distance;
-                    hitInfo = new RaycastHit(origin + dir * distance, normal, distance, collider);
+                    hitInfo = new RaycastHit(origin + dir * distance, normal, collider);
                 }
             }
             return found;

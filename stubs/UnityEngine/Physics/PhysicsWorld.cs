@@ -168,11 +168,9 @@ namespace UnityEngine
                     continue;
                 }
                 Rigidbody other = contact.Other.attachedRigidbody;
-                Vector3 otherVelocity = other != null && !other.isKinematic ? other.velocity : Vector3.zero;
-                Vector3 relative = contact.Body.velocity - otherVelocity;
-                StandIn.SendMessage(contact.Body.gameObject, "OnCollisionEnter", new Collision(contact.Other, relative));
+                StandIn.SendMessage(contact.Body.gameObject, "OnCollisionEnter", new Collision(contact.Other));
                 GameObject otherTarget = other != null ? other.gameObject : contact.Other.gameObject;
-                StandIn.SendMessage(otherTarget, "OnCollisionEnter", new Collision(contact.Own, -relative));
+                StandIn.SendMessage(otherTarget, "OnCollisionEnter", new Collision(contact.Own));
             }
         }
 

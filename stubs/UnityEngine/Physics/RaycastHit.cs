@@ -7,14 +7,12 @@ namespace UnityEngine
     {
         private Vector3 m_point;
         private Vector3 m_normal;
-        private float m_distance;
         private Collider m_collider;
 
-        internal RaycastHit(Vector3 point, Vector3 normal, float distance, Collider collider)
+        internal RaycastHit(Vector3 point, Vector3 normal, Collider collider)
         {
             m_point = point;
             m_normal = normal;
-            m_distance = distance;
             m_collider = collider;
         }
 
@@ -30,20 +28,9 @@ namespace UnityEngine
             set { m_normal = value; }
         }
 
-        public float distance
-        {
-            get { return m_distance; }
-            set { m_distance = value; }
-        }
-
         public Collider collider
         {
             get { return m_collider; }
-        }
-
-        public Rigidbody rigidbody
-        {
-            get { return m_collider != null ? m_collider.attachedRigidbody : null; }
         }
 
         // The Transform of the rigidbody hit, or else of the collider.

@@ -30,12 +30,6 @@ namespace UnityEngine
             set { m_velocity = value; }
         }
 
-        public float mass
-        {
-            get { return m_mass; }
-            set { m_mass = value; }
-        }
-
         public float drag
         {
             get { return m_drag; }

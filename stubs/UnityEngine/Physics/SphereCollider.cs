@@ -1,4 +1,4 @@
-// Stand-in for Unity's SphereCollider (UnityEngine): a true sphere (center, radius) scaled by the object's largest scale. Not the engine.
+// Stand-in for Unity's SphereCollider (UnityEngine): a true sphere (radius, on the object's origin) scaled by the object's largest scale. Not the engine.
 using System;
 
 namespace UnityEngine
@@ -7,12 +7,6 @@ namespace UnityEngine
     {
         private Vector3 m_center = Vector3.zero;
         private float m_radius = 0.5f;
-
-        public Vector3 center
-        {
-            get { return m_center; }
-            set { m_center = value; }
-        }
 
         public float radius
         {

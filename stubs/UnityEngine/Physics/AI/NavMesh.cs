@@ -33,7 +33,7 @@ namespace UnityEngine.AI
             {
                 throw new ArgumentNullException("path");
             }
-            path.Set(new Vector3[] { OnPlane(sourcePosition), OnPlane(targetPosition) }, NavMeshPathStatus.PathComplete);
+            path.Set(new Vector3[] { OnPlane(sourcePosition), OnPlane(targetPosition) });
             return true;
         }
 

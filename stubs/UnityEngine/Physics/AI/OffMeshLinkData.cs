@@ -6,8 +6,6 @@ namespace UnityEngine.AI
 {
     public struct OffMeshLinkData
     {
-        public Vector3 startPos { get; internal set; }
         public Vector3 endPos { get; internal set; }
-        public bool valid { get; internal set; }
     }
 }

@@ -1,4 +1,4 @@
-// Stand-in for Unity's UnityEvent (UnityEngine.Events): AddListener, RemoveListener and Invoke without an argument.
+// Stand-in for Unity's UnityEvent (UnityEngine.Events): AddListener and Invoke without an argument.
 using System;
 
 namespace UnityEngine.Events
@@ -9,11 +9,6 @@ namespace UnityEngine.Events
         public void AddListener(UnityAction call)
         {
             AddCall(call);
-        }
-
-        public void RemoveListener(UnityAction call)
-        {
-            RemoveCall(call);
         }
 
         public void Invoke()

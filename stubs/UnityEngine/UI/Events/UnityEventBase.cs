@@ -32,14 +32,6 @@ namespace UnityEngine.Events
             m_Calls.Add(call);
         }
 
-        internal void RemoveCall(Delegate call)
-        {
-            if (m_Calls != null)
-            {
-                m_Calls.RemoveAll(c => c.Equals(call));
-            }
-        }
-
         // Each listener of a snapshot (listeners added or removed while invoking take effect on the next Invoke, as
         // in Unity); one that throws is logged and the next runs, as Unity logs a failing click and goes on.
         internal void InvokeCalls(Action<Delegate> invoke)

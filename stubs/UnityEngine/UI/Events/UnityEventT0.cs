@@ -1,4 +1,4 @@
-// Stand-in for Unity's UnityEvent<T0> (UnityEngine.Events): AddListener, RemoveListener and Invoke with one argument.
+// Stand-in for Unity's UnityEvent<T0> (UnityEngine.Events): AddListener and Invoke with one argument.
 using System;
 
 namespace UnityEngine.Events
@@ -9,11 +9,6 @@ namespace UnityEngine.Events
         public void AddListener(UnityAction<T0> call)
         {
             AddCall(call);
-        }
-
-        public void RemoveListener(UnityAction<T0> call)
-        {
-            RemoveCall(call);
         }
 
         public void Invoke(T0 arg0)

@@ -9,7 +9,6 @@ namespace UnityEngine
         private static HashSet<KeyCode> s_Down = new HashSet<KeyCode>();
         private static readonly Dictionary<string, float> s_Axes = new Dictionary<string, float>();
         private static Vector3 s_MousePosition;
-        private static Touch[] s_Touches = new Touch[0];
 
         // A pressed key is down for one frame.
         public static bool GetKeyDown(KeyCode key) { return s_Down.Contains(key); }
@@ -28,16 +27,13 @@ namespace UnityEngine
 
         public static int touchCount
         {
-            get { return s_Touches.Length; }
+            get { return 0; }
         }
 
+        // No finger is ever on the screen here.
         public static Touch GetTouch(int index)
         {
-            if (index < 0 || index >= s_Touches.Length)
-            {
-                throw new ArgumentException("Index out of bounds.");
-            }
-            return s_Touches[index];
+            throw new ArgumentException("Index out of bounds.");
         }
 
         internal static void PressKey(KeyCode key)
@@ -66,7 +62,6 @@ namespace UnityEngine
             s_Down = new HashSet<KeyCode>();
             s_Axes.Clear();
             s_MousePosition = Vector3.zero;
-            s_Touches = new Touch[0];
         }
     }
 }

@@ -5,7 +5,7 @@ namespace UnityEngine
     {
         [NotCloned] internal Vector2 m_anchoredPosition;
         [NotCloned] internal Vector2 m_sizeDelta = new Vector2(100f, 100f);
-        [NotCloned] internal Vector2 m_pivot = new Vector2(0.5f, 0.5f);
+        private static readonly Vector2 s_Pivot = new Vector2(0.5f, 0.5f);    // Unity's default pivot
 
         internal RectTransform()
         {
@@ -22,8 +22,8 @@ namespace UnityEngine
             get
             {
                 return new Vector2(
-                    m_anchoredPosition.x - m_sizeDelta.x * m_pivot.x,
-                    m_anchoredPosition.y - m_sizeDelta.y * m_pivot.y);
+                    m_anchoredPosition.x - m_sizeDelta.x * s_Pivot.x,
+                    m_anchoredPosition.y - m_sizeDelta.y * s_Pivot.y);
             }
             set
             {
@@ -32,8 +32,8 @@ namespace UnityEngine
                 float dy = value.y - current.y;
                 m_sizeDelta = new Vector2(m_sizeDelta.x - dx, m_sizeDelta.y - dy);
                 m_anchoredPosition = new Vector2(
-                    m_anchoredPosition.x + dx * (1f - m_pivot.x),
-                    m_anchoredPosition.y + dy * (1f - m_pivot.y));
+                    m_anchoredPosition.x + dx * (1f - s_Pivot.x),
+                    m_anchoredPosition.y + dy * (1f - s_Pivot.y));
             }
         }
 
@@ -42,8 +42,8 @@ namespace UnityEngine
             get
             {
                 return new Vector2(
-                    m_anchoredPosition.x + m_sizeDelta.x * (1f - m_pivot.x),
-                    m_anchoredPosition.y + m_sizeDelta.y * (1f - m_pivot.y));
+                    m_anchoredPosition.x + m_sizeDelta.x * (1f - s_Pivot.x),
+                    m_anchoredPosition.y + m_sizeDelta.y * (1f - s_Pivot.y));
             }
             set
             {
@@ -52,8 +52,8 @@ namespace UnityEngine
                 float dy = value.y - current.y;
                 m_sizeDelta = new Vector2(m_sizeDelta.x + dx, m_sizeDelta.y + dy);
                 m_anchoredPosition = new Vector2(
-                    m_anchoredPosition.x + dx * m_pivot.x,
-                    m_anchoredPosition.y + dy * m_pivot.y);
+                    m_anchoredPosition.x + dx * s_Pivot.x,
+                    m_anchoredPosition.y + dy * s_Pivot.y);
             }
         }
 
@@ -64,7 +64,6 @@ namespace UnityEngine
             {
                 m_anchoredPosition = other.m_anchoredPosition;
                 m_sizeDelta = other.m_sizeDelta;
-                m_pivot = other.m_pivot;
             }
         }
     }

@@ -8,7 +8,6 @@ namespace UnityEngine
         private Vector3 m_center = Vector3.zero;
         private float m_radius = 0.5f;
         private float m_height = 2f;
-        private int m_direction = 1;
 
         public Vector3 center
         {
@@ -30,7 +29,7 @@ namespace UnityEngine
 
         internal override PhysicsShape WorldShape()
         {
-            return CapsuleShape(transform, m_center, m_radius, m_height, m_direction);
+            return CapsuleShape(transform, m_center, m_radius, m_height, 1);
         }
     }
 }

@@ -13,7 +13,7 @@ namespace UnityEngine
 
     public class Rigidbody : Component
     {
-        private float m_mass = 1f;
+        private const float Mass = 1f;    // Unity's default mass
         private float m_drag;
         private bool m_useGravity = true;
         private bool m_isKinematic;
@@ -55,17 +55,16 @@ namespace UnityEngine
             {
                 return;
             }
-            float mass = m_mass > 0f ? m_mass : 1f;
             switch (mode)
             {
                 case ForceMode.Force:
-                    m_velocity += force / mass * Time.fixedDeltaTime;
+                    m_velocity += force / Mass * Time.fixedDeltaTime;
                     break;
                 case ForceMode.Acceleration:
                     m_velocity += force * Time.fixedDeltaTime;
                     break;
                 case ForceMode.Impulse:
-                    m_velocity += force / mass;
+                    m_velocity += force / Mass;
                     break;
                 default:
                     m_velocity += force;

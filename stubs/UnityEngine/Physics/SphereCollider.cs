@@ -5,7 +5,6 @@ namespace UnityEngine
 {
     public class SphereCollider : Collider
     {
-        private Vector3 m_center = Vector3.zero;
         private float m_radius = 0.5f;
 
         public float radius
@@ -19,7 +18,7 @@ namespace UnityEngine
             Vector3 c;
             Quaternion rotation;
             Vector3 s;
-            Pose(transform, m_center, out c, out rotation, out s);
+            Pose(transform, Vector3.zero, out c, out rotation, out s);
             float scale = Math.Max(Math.Abs(s.x), Math.Max(Math.Abs(s.y), Math.Abs(s.z)));
             return PhysicsShape.Capsule(c, c, Math.Abs(m_radius) * scale);
         }

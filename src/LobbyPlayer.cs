@@ -182,15 +182,15 @@ public class LobbyPlayer : NetworkLobbyPlayer
 
             if (startMenu.player[i].GetComponent<PlayerUIState>().human == true)
             {
-                DataBase.Commander = false;
+                DataBase.Commander = true;
                 DataBase.CommanderZom = false;
-                DataBase.Soldier = true;
+                DataBase.Soldier = false;
             }
             else
             {
                 DataBase.Commander = false;
-                DataBase.CommanderZom = false;
-                DataBase.Soldier = true;
+                DataBase.CommanderZom = true;
+                DataBase.Soldier = false;
             }
         }
         else
@@ -227,15 +227,15 @@ public class LobbyPlayer : NetworkLobbyPlayer
 
             if (state.GetComponent<PlayerUIState>().human == true)
             {
-                DataBase.Commander = false;
+                DataBase.Commander = true;
                 DataBase.CommanderZom = false;
-                DataBase.Soldier = true;
+                DataBase.Soldier = false;
             }
             else
             {
                 DataBase.Commander = false;
-                DataBase.CommanderZom = false;
-                DataBase.Soldier = true;
+                DataBase.CommanderZom = true;
+                DataBase.Soldier = false;
             }
         }
         else
@@ -435,9 +435,11 @@ public class LobbyPlayer : NetworkLobbyPlayer
 
         if (hPlayer == true)
         {
+            bool[] havePlayerServer = { ServerLobbyData.havePlayerServer1, ServerLobbyData.havePlayerServer2, ServerLobbyData.havePlayerServer3, ServerLobbyData.havePlayerServer4 };
+
             for (int i = 0; i < startMenu.player.Length; i++)
             {
-                if (i == b)
+                if (i == b && !havePlayerServer[a])
                 {
                     switch (i)
                     {

@@ -79,6 +79,9 @@ namespace GameTests
             Assert.True(SlotTaken(startMenu, 0));
             Assert.Equal(" Empty", SlotName(startMenu, 2));
             Assert.False(SlotTaken(startMenu, 2));
+            // the first slot is the human commander's
+            Assert.True(DataBase.Commander);
+            Assert.False(DataBase.Soldier);
 
             Do("LobbyPlayer.LobbyPlayerChangeState Player3", "wait 1");
             Assert.Equal(" Empty", SlotName(startMenu, 0));

@@ -25,10 +25,12 @@ namespace GameTests
             Application.logMessageReceived += Logged;
         }
 
-        // The stand-in reset, the profile folder kept, the scenes registered.
+        // The stand-in reset, the lobby's role as a new start has it, the profile folder kept, the scenes registered.
         void Fresh()
         {
             StandIn.Reset();
+            DataBase.Soldier = true;
+            DataBase.Commander = DataBase.CommanderZom = false;
             StandIn.persistentDataPath = dataPath;
             Scenes.Register();
         }

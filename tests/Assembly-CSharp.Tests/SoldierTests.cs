@@ -104,6 +104,12 @@ namespace GameTests
             // a grenade of the profile's equipment (the default profile's is the incendiary), credited to the player
             Do("axis Item01 1", "axis Item01 0", "wait 0.5");
             Assert.Contains(Object.FindObjectsOfType<ObjectDestory>(), d => (d.grenade || d.incendiary) && d.unitNetID == NetworkPlayerCtrl.networkCtrl.netId);
+            // a client's throw, as its command reaches the server, is credited to its thrower too
+            NetworkPlayerCtrl net = NetworkPlayerCtrl.networkCtrl;
+            Transform eye = Camera.main.transform;
+            net.CallCmdClientThrowGrenade(soldier.grenadePoint.position, eye.forward * 60f, eye.position, eye.rotation, "Incendiary", net.netID);
+            Do("wait 0.5");
+            Assert.Equal(2, Object.FindObjectsOfType<ObjectDestory>().Count(d => d.incendiary && d.unitNetID == net.netId));
 
             Do("key Z", "wait 0.5");
             Assert.Null(PlayerControl.player);

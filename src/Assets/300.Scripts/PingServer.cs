@@ -49,7 +49,7 @@ public class PingServer : MonoBehaviour
 				yield return new WaitForSeconds(0.1f);
 			}
 
-			if(timeOut <= 50 && ping.time < timeTmp)
+			if(timeOut <= 50 && ping.time >= 0 && ping.time < timeTmp)
 			{
 				timeTmp = ping.time;
 				fastestIpIndex = i;

@@ -128,7 +128,7 @@ public class NetworkPlayerCtrl : NetworkBehaviour
             return;
         }
         
-        if (DataTemp.dataTemp.BlackListCheck(networkID))
+        if (DataTemp.dataTemp.BlackListCheck(netId))
         {
             return;
         }
@@ -146,7 +146,7 @@ public class NetworkPlayerCtrl : NetworkBehaviour
             {
                 if (!DataTemp.dataTemp.soldierPool[i].GetAIControlled)
                 {
-                    if (DataTemp.dataTemp.soldierPool[i].unitNetID == networkID)
+                    if (DataTemp.dataTemp.soldierPool[i].unitNetID == netId)
                     {
                         return;
                     }
@@ -154,7 +154,7 @@ public class NetworkPlayerCtrl : NetworkBehaviour
             }
             for (int i = 0; i < DataTemp.dataTemp.zombiePool.Count; i++)
             {
-                if (DataTemp.dataTemp.zombiePool[i].IsPlayerControlled && DataTemp.dataTemp.zombiePool[i].GetControllerId == networkID)
+                if (DataTemp.dataTemp.zombiePool[i].IsPlayerControlled && DataTemp.dataTemp.zombiePool[i].GetControllerId == netId)
                 {
                     return;
                 }
@@ -164,7 +164,7 @@ public class NetworkPlayerCtrl : NetworkBehaviour
             {
                 if (DataTemp.dataTemp.soldierPool[i].GetAIControlled)
                 {
-                    CallRpcServerReplaceAICallback(networkID, DataTemp.dataTemp.soldierPool[i].transform.position, DataTemp.dataTemp.soldierPool[i].GetResistance, DataTemp.dataTemp.soldierPool[i].GetSpecificity, DataTemp.dataTemp.soldierPool[i].selectGunTemp, DataTemp.dataTemp.soldierPool[i].secondaryTemp);
+                    CallRpcServerReplaceAICallback(netId, DataTemp.dataTemp.soldierPool[i].transform.position, DataTemp.dataTemp.soldierPool[i].GetResistance, DataTemp.dataTemp.soldierPool[i].GetSpecificity, DataTemp.dataTemp.soldierPool[i].selectGunTemp, DataTemp.dataTemp.soldierPool[i].secondaryTemp);
                     DataTemp.dataTemp.replacingController = DataTemp.dataTemp.soldierPool[i];
                     
                     replaceRequestCD = true;
@@ -250,7 +250,7 @@ public class NetworkPlayerCtrl : NetworkBehaviour
             return;
         }
         
-        if (DataTemp.dataTemp.BlackListCheck(networkID))
+        if (DataTemp.dataTemp.BlackListCheck(netId))
         {
             return;
         }
@@ -259,7 +259,7 @@ public class NetworkPlayerCtrl : NetworkBehaviour
         {
             if (!DataTemp.dataTemp.soldierPool[i].GetAIControlled)
             {
-                if (DataTemp.dataTemp.soldierPool[i].unitNetID == networkID)
+                if (DataTemp.dataTemp.soldierPool[i].unitNetID == netId)
                 {
                     return;
                 }
@@ -268,7 +268,7 @@ public class NetworkPlayerCtrl : NetworkBehaviour
         
         for (int i = 0; i < DataTemp.dataTemp.zombiePool.Count; i++)
         {
-            if (DataTemp.dataTemp.zombiePool[i].IsPlayerControlled && DataTemp.dataTemp.zombiePool[i].GetControllerId == networkID)
+            if (DataTemp.dataTemp.zombiePool[i].IsPlayerControlled && DataTemp.dataTemp.zombiePool[i].GetControllerId == netId)
             {
                 return;
             }
@@ -278,8 +278,8 @@ public class NetworkPlayerCtrl : NetworkBehaviour
         {
             if (!DataTemp.dataTemp.zombiePool[i].IsPlayerControlled)
             {
-                DataTemp.dataTemp.zombiePool[i].EnablePlayerControl(networkID, gameObject);
-                DataTemp.dataTemp.zombiePool[i].unitSyncScript.CallRpcStartPlayerControl(networkID);
+                DataTemp.dataTemp.zombiePool[i].EnablePlayerControl(netId, gameObject);
+                DataTemp.dataTemp.zombiePool[i].unitSyncScript.CallRpcStartPlayerControl(netId);
                 return;
             }
         }
@@ -651,6 +651,7 @@ public class NetworkPlayerCtrl : NetworkBehaviour
                 startGrenade.startRot = startRot;
                 startGrenade.cameraPos = cameraPos;
                 startGrenade.cameraRot = cameraRot;
+                startGrenade.unitNetID = unitNetID;
             }
 
             grenadeCdTime = 115;
@@ -1235,6 +1236,10 @@ public class NetworkPlayerCtrl : NetworkBehaviour
     {
         if (speedHackMsgAmount < 25)
         {
+            if (speedHackLastTime == 0f)
+            {
+                speedHackLastTime = Time.realtimeSinceStartup;
+            }
             speedHackMsgAmount++;
         }
         else

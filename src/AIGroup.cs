@@ -123,8 +123,8 @@ public class AIGroup : NetworkBehaviour
 				unitSyncScript.CallRpcSetStartPos(transform.position);
 				unitSyncScript.SendSpecificityInfo(specificity);
 				
-				strength = (int)((float)strength * (1 + RulesMenu.singleton.difficulty * WaveManager.waveManagerScript.wavesVictory));
-				unitSyncScript.SendZbSpawnData(reward, strength, startRotation);
+				int zbStrength = (int)((float)strength * (1 + RulesMenu.singleton.difficulty * WaveManager.waveManagerScript.wavesVictory));
+				unitSyncScript.SendZbSpawnData(reward, zbStrength, startRotation);
 				InvokeRepeating("SendZombieType", 1f, 1);
 				if(specificity == 0)
 				{
@@ -238,6 +238,7 @@ public class AIGroup : NetworkBehaviour
 				if(group[i].GetComponent<PlayerState>().hp <= 0)
 				{
 					group.Remove(group[i]);
+					i--;
 				}
 			}
 		}
@@ -249,6 +250,7 @@ public class AIGroup : NetworkBehaviour
 				if(group[i].GetComponent<EnemyState>().hp <= 0)
 				{
 					group.Remove(group[i]);
+					i--;
 				}
 			}
 		}

@@ -324,6 +324,7 @@ public class GroupData : NetworkBehaviour
 					else 
 					{
 						playerStateGroup.Remove (playerStateGroup [i]);
+						i--;
 					}
 				}
 
@@ -360,7 +361,7 @@ public class GroupData : NetworkBehaviour
 				} 
 				else 
 				{
-					targetImage.enabled = false;
+					targetImage.enabled = true;
 				}
 
 				targetuiTransform.position = Camera.main.WorldToScreenPoint (targetPos);
@@ -386,6 +387,7 @@ public class GroupData : NetworkBehaviour
 					else 
 					{
 						playerStateGroup.Remove (playerStateGroup [i]);
+						i--;
 					}
 				}
 
@@ -465,7 +467,7 @@ public class GroupData : NetworkBehaviour
 				} 
 				else 
 				{
-					targetImage.enabled = false;
+					targetImage.enabled = true;
 				}
 			}
 		}
@@ -574,6 +576,15 @@ public class GroupData : NetworkBehaviour
 		yield return new WaitForSeconds (0.5f);
 
 		NetworkServer.Destroy (gameObject);
+	}
+
+	// The captain's pooled UI goes back to its pool with the group.
+	void OnDestroy()
+	{
+		if (hasCaptainUI && captainUITrans) 
+		{
+			captainUITrans.gameObject.SetActive (false);
+		}
 	}
 
 	void SelectGroupCheck()

@@ -399,7 +399,7 @@ public class ObjectDestory : MonoBehaviour {
 			isServer = false;
 			gameObject.SetActive(false);
 		}
-		if(isServer && mine && other.gameObject.layer != 15) {
+		if(isServer && mine && other.gameObject.layer != 15 && !IsInvoking("MineDetect")) {
 			gameObject.GetComponent<Rigidbody>().isKinematic = true;
 			ActiveMine();
 		}
@@ -598,6 +598,7 @@ public class ObjectDestory : MonoBehaviour {
 	}
 
 	void BlackHoleGravity() {
+		if(!isServer) return;
 		enemyGroup = Physics.OverlapSphere(selfTrans.position, 4f, 1 << 9);
 		for(int i = 0; i < enemyGroup.Length; i++) {
 			enemyState = enemyGroup[i].GetComponent<EnemyState>();

@@ -104,6 +104,9 @@ namespace GameTests
             // a grenade of the profile's equipment (the default profile's is the incendiary), credited to the player
             Do("axis Item01 1", "axis Item01 0", "wait 0.5");
             Assert.Contains(Object.FindObjectsOfType<ObjectDestory>(), d => (d.grenade || d.incendiary) && d.unitNetID == NetworkPlayerCtrl.networkCtrl.netId);
+            // the round's one grenade is spent: the key again throws nothing
+            Do("axis Item01 1", "axis Item01 0", "wait 0.5");
+            Assert.Single(Object.FindObjectsOfType<ObjectDestory>(), d => d.grenade || d.incendiary);
             // a client's throw, as its command reaches the server, is credited to its thrower too
             NetworkPlayerCtrl net = NetworkPlayerCtrl.networkCtrl;
             Transform eye = Camera.main.transform;

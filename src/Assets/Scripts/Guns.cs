@@ -129,6 +129,7 @@ public class Guns: MonoBehaviour
     Collider[] detectedUnit;
     GunStandard gunStandard;
     Material specialMaterialTemp;
+    Material magazineMaterialTemp;
     bool isSpecialZ;
     bool haveAssist;
 
@@ -1888,6 +1889,7 @@ public class Guns: MonoBehaviour
 
         if (magazine)
         {
+            magazineMaterialTemp = magazine.GetComponent<MeshRenderer>().material;
             magazine.GetComponent<MeshRenderer>().material = specialMaterial;
         }
     }
@@ -1904,7 +1906,7 @@ public class Guns: MonoBehaviour
 
             if (magazine)
             {
-                magazine.GetComponent<MeshRenderer>().material = specialMaterialTemp;
+                magazine.GetComponent<MeshRenderer>().material = magazineMaterialTemp;
             }
         }
     }

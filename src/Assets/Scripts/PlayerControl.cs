@@ -1148,6 +1148,7 @@ public class PlayerControl : MonoBehaviour {
 				}
 			}
 			animator.Play ("Hu_Throw", -1, 0);
+			dataBase.GetComponent<DataBase> ().grenadeTemp--;
 			gunSelect.ItemRefresh ();
 		}
 	}
@@ -1747,7 +1748,7 @@ public class PlayerControl : MonoBehaviour {
 				if (Input.GetTouch (0).phase == TouchPhase.Began) {
                     if (DataBase.Commander || DataBase.CommanderZom) {
                         if (EventSystem.current.IsPointerOverGameObject(0)) {
-                            if (!EventSystem.current.currentSelectedGameObject.CompareTag("GroupUI")) {
+                            if (EventSystem.current.currentSelectedGameObject && !EventSystem.current.currentSelectedGameObject.CompareTag("GroupUI")) {
                                 cmdMoveEnable = false;
                             }
                             isPointerOverGo = true;

@@ -566,6 +566,8 @@ public class PlayerState : MonoBehaviour
         if (!aiControlled)
         {
             CancelInvoke("EnemyDetect");
+
+            return;
         }
 
         enemyGroup = Physics.OverlapSphere(shootRayOrigin.position, 35f, 1 << 9);
@@ -1468,7 +1470,11 @@ public class PlayerState : MonoBehaviour
             }
             else
             {
+                animator.SetBool("shield", false);
+
                 gun.transform.parent = hand;
+
+                currentGunType = "Normal";
             }
 
             gunIK = gun.transform.Find("IK");

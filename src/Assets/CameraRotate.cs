@@ -15,11 +15,11 @@ public class CameraRotate : MonoBehaviour
     void Update()
     {
         Quaternion temp = selfTrans.rotation;
-        if (temp.eulerAngles.y > startRotation + 10)
+        if (Mathf.DeltaAngle(startRotation, temp.eulerAngles.y) > 10)
         {
             rotateDir = -1;
         }
-        else if (selfTrans.rotation.eulerAngles.y < startRotation - 10)
+        else if (Mathf.DeltaAngle(startRotation, selfTrans.rotation.eulerAngles.y) < -10)
         {
             rotateDir = 1;
         }

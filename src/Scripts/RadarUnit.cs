@@ -39,7 +39,7 @@ public class RadarUnit : MonoBehaviour
     {
         if (isHuman)
         {
-            if (PlayerControl.player == playerState.gameObject)
+            if (playerState && PlayerControl.player == playerState.gameObject)
             {
                 CancelInvoke("UnitDeadCheck");
                 gameObject.SetActive(false);

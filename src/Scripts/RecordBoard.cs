@@ -51,7 +51,7 @@ public class RecordBoard : MonoBehaviour
         StartCoroutine(ActiveButtons());
         if (exp >= 1000)
         {
-            DataBase.dataBaseScript.AddPlayerExp(998);
+            DataBase.dataBaseScript.AddPlayerExp(1000);
         }
         else
         {

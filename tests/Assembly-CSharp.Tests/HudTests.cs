@@ -1,4 +1,3 @@
-using System;
 using System.IO;
 using System.Linq;
 using Player;
@@ -10,21 +9,15 @@ using Xunit;
 namespace GameTests
 {
     // J24 chat, J25 HUD layout, J26 match HUD, J27 anti-cheat, J28 the shot's sound, in a match as host.
-    public class HudTests : Play, IDisposable
+    public class HudTests : Play
     {
         const string SoldierUI = "/Player/Canvas/SoldierUI/";
         const string ChatWindow = "/Player/Canvas/Chat/ChatWindow";
 
-        // The game writes the layout beside its data folder (persistentDataPath + "HUD.dat", no separator): removed here.
+        // The layout is saved in the game's data folder.
         static string hudFile
         {
-            get { return Application.persistentDataPath + "HUD.dat"; }
-        }
-
-        public new void Dispose()
-        {
-            File.Delete(hudFile);
-            base.Dispose();
+            get { return Path.Combine(Application.persistentDataPath, "HUD.dat"); }
         }
 
         static string[] ChatLines()

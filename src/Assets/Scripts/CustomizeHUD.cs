@@ -131,7 +131,7 @@ public class CustomizeHUD : MonoBehaviour {
             {
                 selectedTrans.position = Input.mousePosition;
             }
-            else
+            else if (Input.touchCount > 0)
             {
                 selectedTrans.position = Input.GetTouch(0).position;
             }
@@ -244,7 +244,7 @@ public class CustomizeHUD : MonoBehaviour {
         _newHUD.currentResolutionWidth = Screen.currentResolution.width;
         _newHUD.currentResolutionHeight = Screen.currentResolution.height;
 
-        File.WriteAllText(Application.persistentDataPath + "HUD.dat", JsonUtility.ToJson(_newHUD));
+        File.WriteAllText(Path.Combine(Application.persistentDataPath, "HUD.dat"), JsonUtility.ToJson(_newHUD));
 
         fire1.position = fire1M.position;
         fire2.position = fire2M.position;
@@ -268,12 +268,12 @@ public class CustomizeHUD : MonoBehaviour {
 
     public void Load() {
 
-        if (File.Exists(Application.persistentDataPath + "HUD.dat")) {
+        if (File.Exists(Path.Combine(Application.persistentDataPath, "HUD.dat"))) {
 
             HUD _HUD = new HUD();
             bool _valid = true;
             try {
-                JsonUtility.FromJsonOverwrite(File.ReadAllText(Application.persistentDataPath + "HUD.dat"), _HUD);
+                JsonUtility.FromJsonOverwrite(File.ReadAllText(Path.Combine(Application.persistentDataPath, "HUD.dat")), _HUD);
             } catch (System.ArgumentException) {
                 _valid = false;
             }

@@ -247,7 +247,7 @@ public class DataBase : MonoBehaviour
         playerExp += exp;
     }
 
-    //Level 1 at 0 exp, one more level every 1000 exp (a round gives at most 998).
+    //Level 1 at 0 exp, one more level every 1000 exp (a round gives at most 1000).
     public int GetPlayerLevel
     {
         get

@@ -30,6 +30,12 @@ namespace UnityEngine
             this.height = height;
         }
 
+        // Unity's built-in 4x4 white texture; a plain one here, as there are no pixels.
+        public static Texture2D whiteTexture
+        {
+            get { return new Texture2D(4, 4); }
+        }
+
         // Lays the textures out in a square grid of equal slots and returns each slot in UV space (0..1).
         public Rect[] PackTextures(Texture2D[] textures, int padding)
         {

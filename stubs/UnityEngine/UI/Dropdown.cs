@@ -52,5 +52,10 @@ namespace UnityEngine.UI
                 onValueChanged.Invoke(m_Value);
             }
         }
+
+        // Unity redraws the caption with the selected option's text; nothing is drawn here, so there is nothing to redraw.
+        public void RefreshShownValue()
+        {
+        }
     }
 }

@@ -25,6 +25,7 @@ public class LanguageSwitch : MonoBehaviour
                 {
                     dropDown.options[i].text = Languages.singleton.currentText[textIndex[i]];
                 }
+                dropDown.RefreshShownValue();
             }
         }
 

@@ -55,4 +55,10 @@ public class ShadowProjector : MonoBehaviour {
 			selfTrans.position = targetPos;
 		}
 	}
+
+	void OnDestroy () {
+		if (_shadowTex) {
+			Destroy (_shadowTex);
+		}
+	}
 }

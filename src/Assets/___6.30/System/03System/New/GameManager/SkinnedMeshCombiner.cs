@@ -40,14 +40,18 @@ public class SkinnedMeshCombiner : MonoBehaviour
                         {
                                 transforms.Add(bone);
                         }
-                        if (smr.material.mainTexture)
+                        if (smr.sharedMaterial.mainTexture)
                         {
-                                textures.Add(smr.GetComponent<Renderer>().material.mainTexture as Texture2D);
+                                textures.Add(smr.sharedMaterial.mainTexture as Texture2D);
+                        }
+                        else
+                        {
+                                textures.Add(Texture2D.whiteTexture);
                         }
                         CombineInstance ci = new CombineInstance();
                         ci.mesh = smr.sharedMesh;
                         combinedVertex[i] = ci.mesh.vertexCount;
-                        ci.transform = smr.transform.localToWorldMatrix;
+                        ci.transform = transform.worldToLocalMatrix * smr.transform.localToWorldMatrix;
                         combineInstances.Add(ci);
 
                         Destroy(smr.gameObject); //删除孩子模型
@@ -56,7 +60,7 @@ public class SkinnedMeshCombiner : MonoBehaviour
                 List<Matrix4x4> bindposes = new List<Matrix4x4>();
                 for (int i = 0; i < transforms.Count; i++)
                 {
-                        bindposes.Add(transforms[i].worldToLocalMatrix * transform.worldToLocalMatrix);
+                        bindposes.Add(transforms[i].worldToLocalMatrix * transform.localToWorldMatrix);
                 }
 
                 SkinnedMeshRenderer r = gameObject.AddComponent<SkinnedMeshRenderer>();
@@ -75,7 +79,7 @@ public class SkinnedMeshCombiner : MonoBehaviour
                         newUvs[i].x = Mathf.Lerp(rects[uvNum].xMin, rects[uvNum].xMax, uv[i].x);
                         newUvs[i].y = Mathf.Lerp(rects[uvNum].yMin, rects[uvNum].yMax, uv[i].y);
 
-                        if (i >= combinedVertex[uvNum] + uvNumNext)
+                        if (i + 1 >= combinedVertex[uvNum] + uvNumNext)
                         {
                                 uvNumNext += combinedVertex[uvNum];
                                 uvNum++;

@@ -69,6 +69,11 @@ namespace GameTests
             Assert.Equal(1, soldier.perkFactor);
             Assert.Equal("30", Hud("Gun/Ammo"));
             Assert.Equal("100", Hud("PlayerHPUI/PlayerHP"));
+
+            // with no dropped gun at hand, Replace swaps nothing
+            Assert.False(PlayerControl.singleton.replaceWeaponUI.activeSelf);
+            Do("axis Replace 1", "axis Replace 0", "wait 1");
+            Assert.Equal("AK12", Held(soldier));
             Assert.Empty(exceptions);
         }
 

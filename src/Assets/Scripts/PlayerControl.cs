@@ -2826,7 +2826,7 @@ public class PlayerControl : MonoBehaviour {
 				return;
 			}	
             if (isServerCtrl) {
-                if (unitSyncScript) {
+                if (unitSyncScript && unitSyncScript.playerState.gunStandard && !unitSyncScript.playerState.gunStandard.GetDestroying) {
                     unitSyncScript.CallRpcReplaceWeapon(replaceTarget);
                 }
             } else {

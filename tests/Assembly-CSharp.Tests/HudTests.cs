@@ -119,6 +119,9 @@ namespace GameTests
             Restart();
             Match();
             Assert.Equal(Vector3.zero, GameObject.Find(SoldierUI + "Controls").transform.Find("Aim").position);
+            // the default saved in its place leaves the exit menu closed
+            Assert.False(Visible("/Player/Canvas/Exit"));
+            Assert.Equal(0, DataBase.dataBaseScript.cursorMenus);
             Assert.Contains("\"currentResolutionWidth\":1280", File.ReadAllText(hudFile));
             Assert.Contains("\"aimPos\":{\"x\":0,\"y\":0,\"z\":0}", File.ReadAllText(hudFile));
             Assert.Empty(exceptions);

@@ -317,8 +317,10 @@ public class CustomizeHUD : MonoBehaviour {
                 replaceGunM.localScale = _HUD.replaceGunScale.ToVector3;
 
             } else {
+                bool _menuOpen = menuUI.activeSelf;
                 SetAsDefault();
                 Save();
+                menuUI.SetActive(_menuOpen);
             }
 
         } else {

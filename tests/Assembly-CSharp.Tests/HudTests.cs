@@ -176,8 +176,15 @@ namespace GameTests
             Assert.Equal(100f, UnitOf(fair).hp);
             Assert.Equal(new[] { "Fair" }, GameObject.Find("/Player/Canvas/PlayerNames").GetComponentsInChildren<Text>().Select(t => t.text));
 
+            // its soldier dies and it takes another 50 m away: the move to the new soldier is no speed hack
+            UnitOf(fair).Damaged(1000f);
+            fair.CallCmdStartTpsPlayer("UMP45", "M870", start + new Vector3(0f, 0f, 60f), "Fair", 0f, 0, 0);
+            Do("wait 1");
+            fair.CallCmdClientPlayerSyncPos(start + new Vector3(0f, 0f, 60f));
+            Assert.False(DataTemp.dataTemp.BlackListCheck(fair.netId));
+
             // speed hack: 60 m in a second
-            fair.CallCmdClientPlayerSyncPos(start + new Vector3(0f, 0f, 70f));
+            fair.CallCmdClientPlayerSyncPos(start + new Vector3(0f, 0f, 120f));
             Assert.True(DataTemp.dataTemp.BlackListCheck(fair.netId));
             Do("wait 1.5");
             Assert.Null(UnitOf(fair));

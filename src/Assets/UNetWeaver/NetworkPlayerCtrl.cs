@@ -94,6 +94,7 @@ public class NetworkPlayerCtrl : NetworkBehaviour
             unitSyncScript.CallRpcSetPerkFactor(_perkFactor);
             
             unitPos = spawnPos;
+            speedCheckStartPos = Vector3.zero;
             
             //replacingController
             if (DataTemp.dataTemp.replacingController != null)

@@ -495,6 +495,7 @@ namespace Player
             gun.weight = w.weight;
             gun.bullets = w.bullets;
             Child(t, "IK", Vector3.zero);
+            gun.gunsFire = Child(t, "GunFire", new Vector3(0f, 0.05f, 0.6f));
 
             if (w.special == Special.Shield)
             {
@@ -504,7 +505,6 @@ namespace Player
                 return go;
             }
 
-            gun.gunsFire = Child(t, "GunFire", new Vector3(0f, 0.05f, 0.6f));
             switch (w.special)
             {
                 case Special.Projectile:

@@ -1496,15 +1496,17 @@ public class PlayerState : MonoBehaviour
                 gunScript.TurnToPlayerControl();
             }
 
-            ammoDefault = gunScript.ammo;
-
             if (currentGun == 0)
             {
+                ammoDefault = gunScript.ammo;
+
                 primaryWeapon = gun;
             }
 
             else
             {
+                ammoDefaultSec = gunScript.ammo;
+
                 secondaryWeapon = gun;
             }
 

@@ -87,7 +87,7 @@ public class PlayerControl : MonoBehaviour {
 
     private Camera cameraComponent;
 
-    private int tA;
+    private int touchIndex;
     private int animState;
     private int returnLimit;
     private int[] buildings;
@@ -1326,11 +1326,11 @@ public class PlayerControl : MonoBehaviour {
 			if (playerCatched) {
 				return;
 			}
-			for (tA = 0; tA < Input.touchCount; tA++) {
-				if (tA > 1) {
+			for (touchIndex = 0; touchIndex < Input.touchCount; touchIndex++) {
+				if (touchIndex > 1) {
 					break;
 				}
-				if (tA > 0) {
+				if (touchIndex > 0) {
 					if (Input.GetTouch (0).position.x <= Screen.width * 0.5) {
 						if (Input.GetTouch (1).position.x <= Screen.width * 0.5) {
 							break;
@@ -1338,38 +1338,38 @@ public class PlayerControl : MonoBehaviour {
 					}
 				}
 
-				if (Input.GetTouch (tA).phase == TouchPhase.Began) {
-						if (Input.GetTouch (tA).position.x < Screen.width * 0.5) {
-							moveUIfirstPos = Input.GetTouch (tA).position;
-							touchPosition = Input.GetTouch (tA).position;
-							moveUIoriginalPos = Input.GetTouch (tA).position;
-							moveLimitUI.transform.position = Input.GetTouch (tA).position;
+				if (Input.GetTouch (touchIndex).phase == TouchPhase.Began) {
+						if (Input.GetTouch (touchIndex).position.x < Screen.width * 0.5) {
+							moveUIfirstPos = Input.GetTouch (touchIndex).position;
+							touchPosition = Input.GetTouch (touchIndex).position;
+							moveUIoriginalPos = Input.GetTouch (touchIndex).position;
+							moveLimitUI.transform.position = Input.GetTouch (touchIndex).position;
 						}
 
-						else if (Input.GetTouch (tA).position.x >= Screen.width * 0.5) {
-							touchPositionRotate = Input.GetTouch (tA).position;
+						else if (Input.GetTouch (touchIndex).position.x >= Screen.width * 0.5) {
+							touchPositionRotate = Input.GetTouch (touchIndex).position;
 						}
 				}
 
-					if (Input.GetTouch (tA).phase == TouchPhase.Moved) {
-						if (Input.GetTouch (tA).position.x < Screen.width * 0.5) {
+					if (Input.GetTouch (touchIndex).phase == TouchPhase.Moved) {
+						if (Input.GetTouch (touchIndex).position.x < Screen.width * 0.5) {
 							moveLimitUI.SetActive (true);
 						}
 					}
 
-				if (Input.GetTouch (tA).phase == TouchPhase.Stationary || Input.GetTouch (tA).phase == TouchPhase.Moved) {
+				if (Input.GetTouch (touchIndex).phase == TouchPhase.Stationary || Input.GetTouch (touchIndex).phase == TouchPhase.Moved) {
 					if (!fireTouched) {
 
-						if (Vector2.Distance(Input.GetTouch (tA).position , touchPosition) > 10f) {
-							if (Input.GetTouch (tA).position.x < Screen.width * 0.5) {
+						if (Vector2.Distance(Input.GetTouch (touchIndex).position , touchPosition) > 10f) {
+							if (Input.GetTouch (touchIndex).position.x < Screen.width * 0.5) {
 
-								if (Vector2.Distance(Input.GetTouch (tA).position , moveUIfirstPos) < 80f) {
-									moveUItransform.position = moveUIoriginalPos + (Input.GetTouch (tA).position - moveUIfirstPos);
+								if (Vector2.Distance(Input.GetTouch (touchIndex).position , moveUIfirstPos) < 80f) {
+									moveUItransform.position = moveUIoriginalPos + (Input.GetTouch (touchIndex).position - moveUIfirstPos);
 								} else {
-									moveUItransform.position = moveUIoriginalPos + (Input.GetTouch (tA).position - moveUIfirstPos) * (80 / Vector2.Distance(Input.GetTouch (tA).position , moveUIfirstPos));
+									moveUItransform.position = moveUIoriginalPos + (Input.GetTouch (touchIndex).position - moveUIfirstPos) * (80 / Vector2.Distance(Input.GetTouch (touchIndex).position , moveUIfirstPos));
 								}
 
-                                currentPosition = ((Input.GetTouch(tA).position - touchPosition));
+                                currentPosition = ((Input.GetTouch(touchIndex).position - touchPosition));
 								currentPositionNor = (playerTransform.TransformDirection (currentPosition.x, 0, currentPosition.y));
 								if (Vector3.Angle(playerTransform.forward, currentPositionNor) > 45f && Vector3.Angle(playerTransform.forward, currentPositionNor) < 135f) {
 									var rightDir = Vector3.Cross(playerTransform.forward, currentPositionNor);
@@ -1430,17 +1430,17 @@ public class PlayerControl : MonoBehaviour {
 						} 
 					}
 
-						if (Input.GetTouch (tA).phase == TouchPhase.Began || Input.GetTouch (tA).phase == TouchPhase.Moved) {
-						if (Input.GetTouch (tA).position.x >= Screen.width * 0.5) {
-                                if(Vector2.Distance(Input.GetTouch(tA).position , touchPositionRotate) < 300f) {
-						currentPositionRotate = ((Input.GetTouch(tA).position - touchPositionRotate));
+						if (Input.GetTouch (touchIndex).phase == TouchPhase.Began || Input.GetTouch (touchIndex).phase == TouchPhase.Moved) {
+						if (Input.GetTouch (touchIndex).position.x >= Screen.width * 0.5) {
+                                if(Vector2.Distance(Input.GetTouch(touchIndex).position , touchPositionRotate) < 300f) {
+						currentPositionRotate = ((Input.GetTouch(touchIndex).position - touchPositionRotate));
                             if (!firstDetla) {
                                 currentPositionRotate = currentPositionRotate.normalized;
                                 firstDetla = true;
                             }
                                     cameraTransform.Rotate(-currentPositionRotate.y * Time.deltaTime * sightSpeed, 0f, 0f);
 								playerTransform.Rotate (0f, currentPositionRotate.x * Time.deltaTime * 1.5f * sightSpeed, 0f);
-                                touchPositionRotate = Input.GetTouch(tA).position;
+                                touchPositionRotate = Input.GetTouch(touchIndex).position;
                             }
 
 
@@ -1458,8 +1458,8 @@ public class PlayerControl : MonoBehaviour {
 						}
 					}
 
-						if (Input.GetTouch (tA).phase == TouchPhase.Ended) {
-							if (Input.GetTouch (tA).position.x < Screen.width * 0.5) {
+						if (Input.GetTouch (touchIndex).phase == TouchPhase.Ended) {
+							if (Input.GetTouch (touchIndex).position.x < Screen.width * 0.5) {
 								animator.SetBool ("walk", false);
 								animator.SetBool ("walkLeft", false);
 								animator.SetBool ("walkRight", false);
@@ -1494,13 +1494,13 @@ public class PlayerControl : MonoBehaviour {
 
         if (zombieControlled)
         {
-            for (tA = 0; tA < Input.touchCount; tA++)
+            for (touchIndex = 0; touchIndex < Input.touchCount; touchIndex++)
             {
-                if (tA > 1)
+                if (touchIndex > 1)
                 {
                     break;
                 }
-                if (tA > 0)
+                if (touchIndex > 0)
                 {
                     if (Input.GetTouch(0).position.x <= Screen.width * 0.5)
                     {
@@ -1511,46 +1511,46 @@ public class PlayerControl : MonoBehaviour {
                     }
                 }
 
-                if (Input.GetTouch(tA).phase == TouchPhase.Began)
+                if (Input.GetTouch(touchIndex).phase == TouchPhase.Began)
                 {
-                    if (Input.GetTouch(tA).position.x < Screen.width * 0.5)
+                    if (Input.GetTouch(touchIndex).position.x < Screen.width * 0.5)
                     {
-                        moveUIfirstPos = Input.GetTouch(tA).position;
-                        touchPosition = Input.GetTouch(tA).position;
-                        moveUIoriginalPos = Input.GetTouch(tA).position;
-                        moveLimitUI.transform.position = Input.GetTouch(tA).position;
+                        moveUIfirstPos = Input.GetTouch(touchIndex).position;
+                        touchPosition = Input.GetTouch(touchIndex).position;
+                        moveUIoriginalPos = Input.GetTouch(touchIndex).position;
+                        moveLimitUI.transform.position = Input.GetTouch(touchIndex).position;
                     }
-                    else if (Input.GetTouch(tA).position.x >= Screen.width * 0.5)
+                    else if (Input.GetTouch(touchIndex).position.x >= Screen.width * 0.5)
                     {
-                        touchPositionRotate = Input.GetTouch(tA).position;
+                        touchPositionRotate = Input.GetTouch(touchIndex).position;
                     }
                 }
                 
 
-                if (Input.GetTouch(tA).phase == TouchPhase.Moved)
+                if (Input.GetTouch(touchIndex).phase == TouchPhase.Moved)
                 {
-                    if (Input.GetTouch(tA).position.x < Screen.width * 0.5)
+                    if (Input.GetTouch(touchIndex).position.x < Screen.width * 0.5)
                     {
                         moveLimitUI.SetActive(true);
                     }
                 }
 
-                if (Input.GetTouch(tA).phase == TouchPhase.Stationary || Input.GetTouch(tA).phase == TouchPhase.Moved)
+                if (Input.GetTouch(touchIndex).phase == TouchPhase.Stationary || Input.GetTouch(touchIndex).phase == TouchPhase.Moved)
                 {
-                        if (Vector2.Distance(Input.GetTouch(tA).position, touchPosition) > 10f)
+                        if (Vector2.Distance(Input.GetTouch(touchIndex).position, touchPosition) > 10f)
                         {
-                            if (Input.GetTouch(tA).position.x < Screen.width * 0.5)
+                            if (Input.GetTouch(touchIndex).position.x < Screen.width * 0.5)
                             {
-                                if (Vector2.Distance(Input.GetTouch(tA).position, moveUIfirstPos) < 80f)
+                                if (Vector2.Distance(Input.GetTouch(touchIndex).position, moveUIfirstPos) < 80f)
                                 {
-                                    moveUItransform.position = moveUIoriginalPos + (Input.GetTouch(tA).position - moveUIfirstPos);
+                                    moveUItransform.position = moveUIoriginalPos + (Input.GetTouch(touchIndex).position - moveUIfirstPos);
                                 }
                                 else
                                 {
-                                    moveUItransform.position = moveUIoriginalPos + (Input.GetTouch(tA).position - moveUIfirstPos) * (80 / Vector2.Distance(Input.GetTouch(tA).position, moveUIfirstPos));
+                                    moveUItransform.position = moveUIoriginalPos + (Input.GetTouch(touchIndex).position - moveUIfirstPos) * (80 / Vector2.Distance(Input.GetTouch(touchIndex).position, moveUIfirstPos));
                                 }
 
-                                currentPosition = ((Input.GetTouch(tA).position - touchPosition));
+                                currentPosition = ((Input.GetTouch(touchIndex).position - touchPosition));
                                 currentPositionNor = cameraTransform.TransformDirection(currentPosition.x, 0, currentPosition.y);
                                 currentPositionNor = currentPositionNor.normalized * 20f;
                                 if (!zombieMoveCd) {
@@ -1583,20 +1583,20 @@ public class PlayerControl : MonoBehaviour {
                         }
                     
 
-                    if (Input.GetTouch(tA).phase == TouchPhase.Began || Input.GetTouch(tA).phase == TouchPhase.Moved)
+                    if (Input.GetTouch(touchIndex).phase == TouchPhase.Began || Input.GetTouch(touchIndex).phase == TouchPhase.Moved)
                     {
-                        if (Input.GetTouch(tA).position.x >= Screen.width * 0.5)
+                        if (Input.GetTouch(touchIndex).position.x >= Screen.width * 0.5)
                         {
-                            if (Vector2.Distance(Input.GetTouch(tA).position, touchPositionRotate) < 300f)
+                            if (Vector2.Distance(Input.GetTouch(touchIndex).position, touchPositionRotate) < 300f)
                             {
-                                currentPositionRotate = ((Input.GetTouch(tA).position - touchPositionRotate));
+                                currentPositionRotate = ((Input.GetTouch(touchIndex).position - touchPositionRotate));
                                 if (!firstDetla)
                                 {
                                     currentPositionRotate = currentPositionRotate.normalized;
                                     firstDetla = true;
                                 }
                                 selfEulerAngle += new Vector3(-currentPositionRotate.y * Time.deltaTime * sightSpeed, currentPositionRotate.x * Time.deltaTime * 1.5f * sightSpeed, 0);
-                                touchPositionRotate = Input.GetTouch(tA).position;
+                                touchPositionRotate = Input.GetTouch(touchIndex).position;
                             }
                             if (selfEulerAngle.x > 90) {
                                 selfEulerAngle = new Vector3(90, selfEulerAngle.y, 0);
@@ -1609,9 +1609,9 @@ public class PlayerControl : MonoBehaviour {
                     }
                 }
 
-                if (Input.GetTouch(tA).phase == TouchPhase.Ended)
+                if (Input.GetTouch(touchIndex).phase == TouchPhase.Ended)
                 {
-                    if (Input.GetTouch(tA).position.x < Screen.width * 0.5)
+                    if (Input.GetTouch(touchIndex).position.x < Screen.width * 0.5)
                     {
                         moveUItransform.position = moveUIoriginalPos;
                         zombieTargetPos = zombieTrans.position;
@@ -1637,73 +1637,73 @@ public class PlayerControl : MonoBehaviour {
             {
                 if (observerTrans)
                 {
-                    for (tA = 0; tA < Input.touchCount; tA++)
+                    for (touchIndex = 0; touchIndex < Input.touchCount; touchIndex++)
                     {
-                        if (tA > 1)
+                        if (touchIndex > 1)
                         {
                             break;
                         }
 
-                        if (Input.GetTouch(tA).phase == TouchPhase.Began)
+                        if (Input.GetTouch(touchIndex).phase == TouchPhase.Began)
                         {
-                            if (Input.GetTouch(tA).position.x < Screen.width * 0.5)
+                            if (Input.GetTouch(touchIndex).position.x < Screen.width * 0.5)
                             {
-                                moveUIfirstPos = Input.GetTouch(tA).position;
-                                touchPosition = Input.GetTouch(tA).position;
-                                moveUIoriginalPos = Input.GetTouch(tA).position;
-                                moveLimitUI.transform.position = Input.GetTouch(tA).position;
+                                moveUIfirstPos = Input.GetTouch(touchIndex).position;
+                                touchPosition = Input.GetTouch(touchIndex).position;
+                                moveUIoriginalPos = Input.GetTouch(touchIndex).position;
+                                moveLimitUI.transform.position = Input.GetTouch(touchIndex).position;
                             }
-                            else if (Input.GetTouch(tA).position.x >= Screen.width * 0.5)
+                            else if (Input.GetTouch(touchIndex).position.x >= Screen.width * 0.5)
                             {
-                                touchPositionRotate = Input.GetTouch(tA).position;
+                                touchPositionRotate = Input.GetTouch(touchIndex).position;
                             }
                         }
                        
 
-                        if (Input.GetTouch(tA).phase == TouchPhase.Moved)
+                        if (Input.GetTouch(touchIndex).phase == TouchPhase.Moved)
                         {
-                            if (Input.GetTouch(tA).position.x < Screen.width * 0.5)
+                            if (Input.GetTouch(touchIndex).position.x < Screen.width * 0.5)
                             {
                                 moveLimitUI.SetActive(true);
                             }
                         }
 
-                        if (Input.GetTouch(tA).phase == TouchPhase.Stationary || Input.GetTouch(tA).phase == TouchPhase.Moved)
+                        if (Input.GetTouch(touchIndex).phase == TouchPhase.Stationary || Input.GetTouch(touchIndex).phase == TouchPhase.Moved)
                         {
-                            if (Vector2.Distance(Input.GetTouch(tA).position, touchPosition) > 10f)
+                            if (Vector2.Distance(Input.GetTouch(touchIndex).position, touchPosition) > 10f)
                             {
-                                if (Input.GetTouch(tA).position.x < Screen.width * 0.5)
+                                if (Input.GetTouch(touchIndex).position.x < Screen.width * 0.5)
                                 {
-                                    if (Vector2.Distance(Input.GetTouch(tA).position, moveUIfirstPos) < 80f)
+                                    if (Vector2.Distance(Input.GetTouch(touchIndex).position, moveUIfirstPos) < 80f)
                                     {
-                                        moveUItransform.position = moveUIoriginalPos + (Input.GetTouch(tA).position - moveUIfirstPos);
+                                        moveUItransform.position = moveUIoriginalPos + (Input.GetTouch(touchIndex).position - moveUIfirstPos);
                                     }
                                     else
                                     {
-                                        moveUItransform.position = moveUIoriginalPos + (Input.GetTouch(tA).position - moveUIfirstPos) * (80 / Vector2.Distance(Input.GetTouch(tA).position, moveUIfirstPos));
+                                        moveUItransform.position = moveUIoriginalPos + (Input.GetTouch(touchIndex).position - moveUIfirstPos) * (80 / Vector2.Distance(Input.GetTouch(touchIndex).position, moveUIfirstPos));
                                     }
 
-                                    currentPosition = ((Input.GetTouch(tA).position - touchPosition));
+                                    currentPosition = ((Input.GetTouch(touchIndex).position - touchPosition));
                                     currentPositionNor = cameraTransform.TransformDirection(new Vector3(currentPosition.x, 0, currentPosition.y));
                                     observerRigid.velocity =  currentPositionNor.normalized * 20f;
                                 }
                             }
 
 
-                            if (Input.GetTouch(tA).phase == TouchPhase.Began || Input.GetTouch(tA).phase == TouchPhase.Moved)
+                            if (Input.GetTouch(touchIndex).phase == TouchPhase.Began || Input.GetTouch(touchIndex).phase == TouchPhase.Moved)
                             {
-                                if (Input.GetTouch(tA).position.x >= Screen.width * 0.5)
+                                if (Input.GetTouch(touchIndex).position.x >= Screen.width * 0.5)
                                 {
-                                    if (Vector2.Distance(Input.GetTouch(tA).position, touchPositionRotate) < 300f)
+                                    if (Vector2.Distance(Input.GetTouch(touchIndex).position, touchPositionRotate) < 300f)
                                     {
-                                        currentPositionRotate = ((Input.GetTouch(tA).position - touchPositionRotate));
+                                        currentPositionRotate = ((Input.GetTouch(touchIndex).position - touchPositionRotate));
                                         if (!firstDetla)
                                         {
                                             currentPositionRotate = currentPositionRotate.normalized;
                                             firstDetla = true;
                                         }
                                         selfEulerAngle += new Vector3(-currentPositionRotate.y * Time.deltaTime * sightSpeed, currentPositionRotate.x * Time.deltaTime * 1.5f * sightSpeed, 0);
-                                        touchPositionRotate = Input.GetTouch(tA).position;
+                                        touchPositionRotate = Input.GetTouch(touchIndex).position;
                                     }
                                     if (selfEulerAngle.x > 90)
                                     {
@@ -1718,9 +1718,9 @@ public class PlayerControl : MonoBehaviour {
                             }
                         }
 
-                        if (Input.GetTouch(tA).phase == TouchPhase.Ended)
+                        if (Input.GetTouch(touchIndex).phase == TouchPhase.Ended)
                         {
-                            if (Input.GetTouch(tA).position.x < Screen.width * 0.5)
+                            if (Input.GetTouch(touchIndex).position.x < Screen.width * 0.5)
                             {
                                 moveUItransform.position = moveUIoriginalPos;
                                 observerRigid.velocity = Vector3.zero;
@@ -1761,30 +1761,30 @@ public class PlayerControl : MonoBehaviour {
 			if (Input.touchCount > 0) {
 				if (Input.GetTouch (0).phase == TouchPhase.Moved) {
                     if (DataBase.Commander || DataBase.CommanderZom) {
-                        if (Vector2.Distance(Input.GetTouch(tA).position, cmdFirstTouchPos) > 10f) {
+                        if (Vector2.Distance(Input.GetTouch(touchIndex).position, cmdFirstTouchPos) > 10f) {
                             isTouchMoved = true;
                         }
                         if (cmdMoveEnable) {
                             if (detailControling) {
                                 if (firstTouchDetail) {
-                                    touchPositionRotate = Input.GetTouch(tA).position;
+                                    touchPositionRotate = Input.GetTouch(touchIndex).position;
                                     firstTouchDetail = false;
                                 }
-                                currentPositionRotate = ((Input.GetTouch(tA).position - touchPositionRotate));
+                                currentPositionRotate = ((Input.GetTouch(touchIndex).position - touchPositionRotate));
                                 cameraTransform.Rotate(-currentPositionRotate.y * Time.deltaTime * sightSpeed, 0f, 0f);
                                 cameraTransform.Rotate(0f, currentPositionRotate.x * Time.deltaTime * 2f * sightSpeed, 0f, Space.World);
-                                touchPositionRotate = Input.GetTouch(tA).position;
+                                touchPositionRotate = Input.GetTouch(touchIndex).position;
                                 if (cameraTransform.eulerAngles.x > 60f && cameraTransform.eulerAngles.x < 330f) {
                                     cameraTransform.Rotate(currentPositionRotate.y * Time.deltaTime * sightSpeed, 0f, 0f);
                                 }
                             } else {
                                 if (firstTouchDetail) {
-                                    touchPosition = Input.GetTouch(tA).position;
+                                    touchPosition = Input.GetTouch(touchIndex).position;
                                     firstTouchDetail = false;
                                 }
-                                currentPosition = ((Input.GetTouch(tA).position - touchPosition));
+                                currentPosition = ((Input.GetTouch(touchIndex).position - touchPosition));
                                 cameraTransform.Translate(new Vector3(-currentPosition.x * 0.1f, 0f, -currentPosition.y * 0.1f), Space.World);
-                                touchPosition = Input.GetTouch(tA).position;
+                                touchPosition = Input.GetTouch(touchIndex).position;
                                 if (cameraTransform.position.x > cameraMoveRect.y || cameraTransform.position.x < cameraMoveRect.x) {
                                     cameraTransform.Translate(new Vector3(currentPosition.x * 0.1f, 0f, 0f), Space.World);
                                 }

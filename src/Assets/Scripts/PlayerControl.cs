@@ -555,7 +555,7 @@ public class PlayerControl : MonoBehaviour {
             isSniper = false;
         }
         if (isServerCtrl){
-			unitObj = Instantiate (unitSync) as GameObject;
+			unitObj = Instantiate (unitSync);
 			NetworkServer.Spawn (unitObj);
 			unitSyncScript = unitObj.GetComponent<UnitSync> ();
 			unitSyncScript.NetworkselectedGun = WeaponsManager.weaponsManagerScript.weapons[WeaponAllocateMenu.singleton.PrimaryIndex].name;
@@ -592,7 +592,7 @@ public class PlayerControl : MonoBehaviour {
     public void SoldierControl(Vector3 spawnPos) {
 
 		if (isServerCtrl){
-			unitObj = Instantiate (unitSync) as GameObject;
+			unitObj = Instantiate (unitSync);
 			NetworkServer.Spawn (unitObj);
 			unitSyncScript = unitObj.GetComponent<UnitSync> ();
             unitSyncScript.NetworkselectedGun = WeaponsManager.weaponsManagerScript.weapons[UnitSpawnMenu.unitSpawnMenuScript.weapon].name;
@@ -2449,7 +2449,7 @@ public class PlayerControl : MonoBehaviour {
 		if(playerCatched){
             if (Vector3.Distance(mainCameraTrans.localEulerAngles, cameraShakeTargetV3) <= 0.1f)
             {
-                cameraShakeTargetV3 = new Vector3((float)Random.Range(0, 5), (float)Random.Range(0, 5), 0);
+                cameraShakeTargetV3 = new Vector3(Random.Range(0, 5), Random.Range(0, 5), 0);
             }
 			mainCameraTrans.localEulerAngles = Vector3.Lerp(mainCameraTrans.localEulerAngles, cameraShakeTargetV3, Time.deltaTime * 30f);
             return;
@@ -2576,7 +2576,7 @@ public class PlayerControl : MonoBehaviour {
             ray = cameraComponent.ScreenPointToRay(new Vector3(Screen.width * 0.5f, Screen.height * 0.5f, 0));
             if (Physics.Raycast(ray, out hit, 1000f, 1050624)) {
                 if (hit.collider.CompareTag("Ground")) {
-                    GameObject _spawner = Instantiate(spawner, hit.point, Quaternion.identity) as GameObject;
+                    GameObject _spawner = Instantiate(spawner, hit.point, Quaternion.identity);
                     NetworkServer.Spawn(_spawner);
                     _spawner.GetComponent<Spawner>().InitalizeSpawn(false);
                     _spawner.GetComponent<Spawner>().isActive = true;
@@ -2601,7 +2601,7 @@ public class PlayerControl : MonoBehaviour {
             {
                 if (hit.collider.CompareTag("Ground"))
                 {
-                    GameObject _obstacle = Instantiate(obstacleSync, hit.point, Quaternion.identity) as GameObject;
+                    GameObject _obstacle = Instantiate(obstacleSync, hit.point, Quaternion.identity);
                     NetworkServer.Spawn(_obstacle);
                     _obstacle.GetComponent<ObstacleSync>().SendObstacleInfo(UnitSpawnMenu.unitSpawnMenuScript.obstacleType, hit.point, Quaternion.Euler(0, Camera.main.transform.eulerAngles.y, 0));
                 }

@@ -754,8 +754,7 @@ public class PlayerControl : MonoBehaviour {
 
 	public void RecoilForce(int recoil){
         recoilA = recoil / 0.2f;
-        Vector3 cameraEuler = cameraTransform.eulerAngles;
-		if (cameraEuler.x <= 60 || cameraTransform.eulerAngles.x >= 330) {
+		if (cameraTransform.eulerAngles.x <= 60 || cameraTransform.eulerAngles.x >= 330) {
             cameraTransform.Rotate(-recoil, 0f, 0f);
         }
         CancelInvoke ("RecoilReturning");
@@ -778,8 +777,7 @@ public class PlayerControl : MonoBehaviour {
 				returnLimit = 0;
 			}
 			cameraTransform.Rotate (0.2f, 0f, 0f);
-            Vector3 cameraEuler = cameraTransform.eulerAngles;
-            if (cameraEuler.x > 60) {
+            if (cameraTransform.eulerAngles.x > 60) {
                 if (cameraTransform.eulerAngles.x < 65) {
                     cameraTransform.Rotate(-0.2f, 0f, 0f);
                 }

@@ -108,7 +108,7 @@ public class EnemyState : MonoBehaviour {
 		nav.speed = speedDefault;
 		bloodSprayPool = GameObject.Find ("/ObjectPool/BloodSpray").GetComponent<ObjectPool> ();
 		if (fireEffect) {
-			fireObj = Instantiate (fireEffect) as GameObject;
+			fireObj = Instantiate (fireEffect);
 			fireObj.transform.SetParent (transform);
 			if (enemyType == EnemyType.Crawler) {
 				fireObj.transform.localPosition = new Vector3 (0, 0.55f, 0.2f);
@@ -595,7 +595,7 @@ public class EnemyState : MonoBehaviour {
 		spitting = false;
 		Invoke ("StopSpit", 1.5f);
 		if (hp > 0 && !attacking && !laging && !backing) {
-			GameObject newGameObject = (GameObject)Instantiate (objectSync);
+			GameObject newGameObject = Instantiate (objectSync);
 			ObjectSync obSync = newGameObject.GetComponent<ObjectSync> ();
 			NetworkServer.Spawn (obSync.gameObject);
 			obSync.CallRpcReciveServerType (ObjectSync.ObjectType.DarkSphere, raycast.position);

@@ -74,7 +74,7 @@ public class EvacuationManager : MonoBehaviour
             {
                 if (preSetTrans[_i].gameObject != gatesParent)
                 {
-                    GameObject _gate = (GameObject)Instantiate(gate, preSetTrans[_i].position, preSetTrans[_i].rotation);
+                    GameObject _gate = Instantiate(gate, preSetTrans[_i].position, preSetTrans[_i].rotation);
                     NetworkServer.Spawn(_gate);
 
                     if (_i == 1)
@@ -91,7 +91,7 @@ public class EvacuationManager : MonoBehaviour
                 }
             }
 
-            spawnerObj = (GameObject)Instantiate(spawner, startPoint.position, Quaternion.identity);
+            spawnerObj = Instantiate(spawner, startPoint.position, Quaternion.identity);
             NetworkServer.Spawn(spawnerObj);
             spawnerObj.GetComponent<Spawner>().InitalizeSpawn(false);
             spawnerObj.GetComponent<Spawner>().isActive = true;

@@ -38,7 +38,7 @@ public class GameEnd : MonoBehaviour
 			earnedMoney = DataBase.dataBaseScript.moneyTemp;
 
 			if (!isVictory) {
-				earnedMoney = (int)((float)earnedMoney * 0.5f);
+				earnedMoney = (int)(earnedMoney * 0.5f);
 				DataBase.dataBaseScript.moneyTemp = earnedMoney;
 			}
 

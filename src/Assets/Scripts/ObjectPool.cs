@@ -18,7 +18,7 @@ public class ObjectPool : MonoBehaviour
 		pool = new List<GameObject>();
 		for (int i = 0; i < amount; i++)
 		{
-			GameObject obj = Instantiate(poolObject) as GameObject;
+			GameObject obj = Instantiate(poolObject);
 			obj.SetActive(false);
 			pool.Add(obj);
 		}
@@ -88,7 +88,7 @@ public class ObjectPool : MonoBehaviour
 		//如果物件數量不足的話，繼續掃描是否持續添加
 		if (willGrow)
 		{
-			GameObject obj = Instantiate(poolObject) as GameObject;
+			GameObject obj = Instantiate(poolObject);
 			pool.Add(obj);//只會增加一次，需要持續增加請大幅提高amount數量
 			return obj;
 		}

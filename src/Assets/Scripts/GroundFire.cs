@@ -32,7 +32,7 @@ public class GroundFire : MonoBehaviour {
         {
             enemyState = enemyGroup[_i].GetComponent<EnemyState>();
 
-            if((int)enemyState.enemyType == 0)
+            if(enemyState.enemyType == EnemyState.EnemyType.Normal)
             {
                 isSpecialZ = false;
             }

@@ -61,7 +61,7 @@ public class EnemyState : MonoBehaviour {
 	bool					reFindPath;
 	bool					isInvincible;
 	bool					spitCD;
-	int						n;
+	int						nearestIndex;
 	float					knockBack2;
 	float 					lagTime2 = 0.5f;
 	float					distanceTemp = 1000000;
@@ -480,7 +480,7 @@ public class EnemyState : MonoBehaviour {
 					if (!Physics.Linecast (raycast.position, groupState.shootRayOrigin.position, 1 << 11)) {
 						if (Vector3.Distance (raycast.position, groupState.shootRayOrigin.position) < distanceTemp) {
 							distanceTemp = Vector3.Distance (raycast.position, groupState.shootRayOrigin.position);
-							n = i;
+							nearestIndex = i;
 						}
 					}
 				}
@@ -488,8 +488,8 @@ public class EnemyState : MonoBehaviour {
 			if (distanceTemp == 1000000) {	//Nothing to attack.
 				attacking = false;
 			} else {	//Chase closest target.
-				targetObject = enemyGroup [n].transform;
-				targetState = enemyGroup [n].GetComponent<PlayerState> ();
+				targetObject = enemyGroup [nearestIndex].transform;
+				targetState = enemyGroup [nearestIndex].GetComponent<PlayerState> ();
 				chaseEnemy = true;
 				StartCoroutine ("StopChase");
 			}
@@ -1124,7 +1124,7 @@ public class EnemyState : MonoBehaviour {
 				if (!Physics.Linecast (raycast.position, groupState.shootRayOrigin.position, 1 << 11)) {
 					if (Vector3.Distance (raycast.position, groupState.shootRayOrigin.position) < playerAtkDistanceTemp) {
 						playerAtkDistanceTemp = Vector3.Distance (raycast.position, groupState.shootRayOrigin.position);
-						n = i;
+						nearestIndex = i;
 					}
 				}
 			}
@@ -1148,8 +1148,8 @@ public class EnemyState : MonoBehaviour {
 			if (nav.speed == 0) {
 				nav.speed = speedDefault;
 			}
-			targetObject = enemyGroup [n].transform;
-			targetState = enemyGroup [n].GetComponent<PlayerState> ();
+			targetObject = enemyGroup [nearestIndex].transform;
+			targetState = enemyGroup [nearestIndex].GetComponent<PlayerState> ();
 			playerAttacking = true;
 			CancelInvoke ("StopPlayerAttack");
 			Invoke ("StopPlayerAttack", 1.5f);

@@ -24,7 +24,7 @@ public class CameraRotate : MonoBehaviour
             rotateDir = 1;
         }
 
-        selfTrans.Rotate(Vector3.up * Time.deltaTime * (float)(rotateDir) * 2f);
+        selfTrans.Rotate(Vector3.up * Time.deltaTime * rotateDir * 2f);
     }
 
     public void ResetQuaternion()

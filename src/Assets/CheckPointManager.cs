@@ -30,7 +30,7 @@ public class CheckPointManager : MonoBehaviour
             {
                 if (preSetTrans[i].gameObject != gameObject)
                 {
-                    GameObject index = Instantiate(checkPoint, preSetTrans[i].position, Quaternion.identity) as GameObject;
+                    GameObject index = Instantiate(checkPoint, preSetTrans[i].position, Quaternion.identity);
                     NetworkServer.Spawn(index);
                     checkPointList.Add(index.GetComponent<CheckPoint>());
                 }

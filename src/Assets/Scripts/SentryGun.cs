@@ -193,7 +193,7 @@ public class SentryGun : MonoBehaviour {
 		if (!objectSync) {
 			return;
 		}
-		ObjectSync objSync = (Instantiate (objectSync) as GameObject).GetComponent<ObjectSync> ();
+		ObjectSync objSync = Instantiate (objectSync).GetComponent<ObjectSync> ();
 		NetworkServer.Spawn (objSync.gameObject);
 		objSync.CallRpcReciveServerType (objectSyncType, specialFireEffect.position);
 		objSync.startPos = specialFireEffect.position;

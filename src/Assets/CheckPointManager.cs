@@ -30,9 +30,9 @@ public class CheckPointManager : MonoBehaviour
             {
                 if (preSetTrans[i].gameObject != gameObject)
                 {
-                    GameObject index = Instantiate(checkPoint, preSetTrans[i].position, Quaternion.identity);
-                    NetworkServer.Spawn(index);
-                    checkPointList.Add(index.GetComponent<CheckPoint>());
+                    GameObject checkPointObj = Instantiate(checkPoint, preSetTrans[i].position, Quaternion.identity);
+                    NetworkServer.Spawn(checkPointObj);
+                    checkPointList.Add(checkPointObj.GetComponent<CheckPoint>());
                 }
             }
 

@@ -8,7 +8,7 @@ public class SkinnedMeshCombiner : MonoBehaviour
                 //获取孩子模型组件
                 SkinnedMeshRenderer[] allChildren = GetComponentsInChildren<SkinnedMeshRenderer>();
                 List<Transform> transforms = new List<Transform>();    //骨骼数组
-                List<BoneWeight> beightWeights = new List<BoneWeight>(); //绑定数组
+                List<BoneWeight> boneWeights = new List<BoneWeight>(); //绑定数组
                 List<CombineInstance> combineInstances = new List<CombineInstance>(); //模型数组
                 List<Texture2D> textures = new List<Texture2D>();  //贴图数组
 
@@ -30,7 +30,7 @@ public class SkinnedMeshCombiner : MonoBehaviour
                                 boneWeight.boneIndex2 += boneOffset;
                                 boneWeight.boneIndex3 += boneOffset;
 
-                                beightWeights.Add(boneWeight);
+                                boneWeights.Add(boneWeight);
                         }
 
                         boneOffset += smr.bones.Length;
@@ -92,7 +92,7 @@ public class SkinnedMeshCombiner : MonoBehaviour
                 r.sharedMesh.uv = newUvs;
                 r.sharedMaterial = m;
                 r.bones = transforms.ToArray();
-                r.sharedMesh.boneWeights = beightWeights.ToArray();
+                r.sharedMesh.boneWeights = boneWeights.ToArray();
                 r.sharedMesh.bindposes = bindposes.ToArray();  //添加绑定
                 r.sharedMesh.RecalculateBounds();
         }

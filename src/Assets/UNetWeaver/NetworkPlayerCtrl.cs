@@ -436,14 +436,14 @@ public class NetworkPlayerCtrl : NetworkBehaviour
         }
     }
     [Command]
-    public void CmdMoveGroup(string groupName1, Vector3 groupTargetPos)
+    public void CmdMoveGroup(string groupName, Vector3 groupTargetPos)
     {
-        serverGroups.Find(groupName1).GetComponent<GroupData>().targetPos = groupTargetPos;
+        serverGroups.Find(groupName).GetComponent<GroupData>().targetPos = groupTargetPos;
     }
     [Command]
-    public void CmdClientChangeGroupAI(string groupName2, bool isOn)
+    public void CmdClientChangeGroupAI(string groupName, bool isOn)
     {
-        GroupData groupInfo = serverGroups.Find(groupName2).GetComponent<GroupData>();
+        GroupData groupInfo = serverGroups.Find(groupName).GetComponent<GroupData>();
 
         if (isOn)
         {
@@ -1411,9 +1411,9 @@ public class NetworkPlayerCtrl : NetworkBehaviour
     }
     
 
-    public void CallCmdClientChangeGroupAI(string groupName2, bool isOn)
+    public void CallCmdClientChangeGroupAI(string groupName, bool isOn)
     {
-        CmdClientChangeGroupAI(groupName2, isOn);
+        CmdClientChangeGroupAI(groupName, isOn);
     }
 
     public void CallCmdClientPlayerFire(Vector3 cameraPos1, Vector3 cameraPos2, float shakeValue, byte roundType, NetworkInstanceId clientHitNetId, Vector3 clientHitLocalPoint)
@@ -1511,9 +1511,9 @@ public class NetworkPlayerCtrl : NetworkBehaviour
         CmdGetSoldierPosition(_netID);
     }
 
-    public void CallCmdMoveGroup(string groupName1, Vector3 groupTargetPos)
+    public void CallCmdMoveGroup(string groupName, Vector3 groupTargetPos)
     {
-        CmdMoveGroup(groupName1, groupTargetPos);
+        CmdMoveGroup(groupName, groupTargetPos);
     }
 
     public void CallCmdMvpPlaceObstacle(NetworkInstanceId _netID, Vector3 _pos, Quaternion _rot)

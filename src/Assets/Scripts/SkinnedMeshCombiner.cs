@@ -35,8 +35,7 @@ public class SkinnedMeshCombiner : MonoBehaviour
 
                         boneOffset += smr.bones.Length;
 
-                        Transform[] bone2 = smr.bones;
-                        foreach (Transform bone in bone2)
+                        foreach (Transform bone in smr.bones)
                         {
                                 transforms.Add(bone);
                         }

@@ -11,17 +11,17 @@ namespace Unity
     {
         public static int[] _ReadArrayInt32_None(NetworkReader reader)
         {
-            ushort num = reader.ReadUInt16();
-            if (num == 0)
+            ushort count = reader.ReadUInt16();
+            if (count == 0)
             {
                 return new int[0];
             }
-            int[] numArray = new int[num];
-            for (int i = 0; i < (int)num; i++)
+            int[] result = new int[count];
+            for (int i = 0; i < count; i++)
             {
-                numArray[i] = (int)reader.ReadPackedUInt32();
+                result[i] = (int)reader.ReadPackedUInt32();
             }
-            return numArray;
+            return result;
         }
 
         public static void _WriteArrayInt32_None(NetworkWriter writer, int[] value)
@@ -31,11 +31,11 @@ namespace Unity
                 writer.Write((ushort)0);
                 return;
             }
-            ushort num = (ushort)value.Length;
-            writer.Write(num);
-            for (ushort num2 = 0; num2 < (int)value.Length; num2++)
+            ushort count = (ushort)value.Length;
+            writer.Write(count);
+            for (ushort i = 0; i < value.Length; i++)
             {
-                writer.WritePackedUInt32((uint)value[num2]);
+                writer.WritePackedUInt32((uint)value[i]);
             }
         }
 
@@ -68,17 +68,17 @@ namespace Unity
 
         public static DataTemp.PlayerStats[] _ReadArrayPlayerStats_None(NetworkReader reader)
         {
-            ushort num = reader.ReadUInt16();
-            if (num == 0)
+            ushort count = reader.ReadUInt16();
+            if (count == 0)
             {
                 return new DataTemp.PlayerStats[0];
             }
-            DataTemp.PlayerStats[] scoreStatsArray = new DataTemp.PlayerStats[num];
-            for (int i = 0; i < (int)num; i++)
+            DataTemp.PlayerStats[] result = new DataTemp.PlayerStats[count];
+            for (int i = 0; i < count; i++)
             {
-                scoreStatsArray[i] = _ReadPlayerStats_DataTemp(reader);
+                result[i] = _ReadPlayerStats_DataTemp(reader);
             }
-            return scoreStatsArray;
+            return result;
         }
 
         public static void _WritePlayerStats_DataTemp(NetworkWriter writer, DataTemp.PlayerStats value)
@@ -111,27 +111,27 @@ namespace Unity
                 writer.Write((ushort)0);
                 return;
             }
-            ushort num = (ushort)value.Length;
-            writer.Write(num);
-            for (ushort num2 = 0; num2 < (int)value.Length; num2++)
+            ushort count = (ushort)value.Length;
+            writer.Write(count);
+            for (ushort i = 0; i < value.Length; i++)
             {
-                _WritePlayerStats_DataTemp(writer, value[num2]);
+                _WritePlayerStats_DataTemp(writer, value[i]);
             }
         }
 
         public static string[] _ReadArrayString_None(NetworkReader reader)
         {
-            ushort num = reader.ReadUInt16();
-            if (num == 0)
+            ushort count = reader.ReadUInt16();
+            if (count == 0)
             {
                 return new string[0];
             }
-            string[] strArray = new string[num];
-            for (int i = 0; i < (int)num; i++)
+            string[] result = new string[count];
+            for (int i = 0; i < count; i++)
             {
-                strArray[i] = reader.ReadString();
+                result[i] = reader.ReadString();
             }
-            return strArray;
+            return result;
         }
 
         public static void _WriteArrayString_None(NetworkWriter writer, string[] value)
@@ -141,11 +141,11 @@ namespace Unity
                 writer.Write((ushort)0);
                 return;
             }
-            ushort num = (ushort)value.Length;
-            writer.Write(num);
-            for (ushort num2 = 0; num2 < (int)value.Length; num2++)
+            ushort count = (ushort)value.Length;
+            writer.Write(count);
+            for (ushort i = 0; i < value.Length; i++)
             {
-                writer.Write(value[num2]);
+                writer.Write(value[i]);
             }
         }
 
@@ -156,11 +156,11 @@ namespace Unity
                 writer.Write((ushort)0);
                 return;
             }
-            ushort num = (ushort)value.Length;
-            writer.Write(num);
-            for (ushort num2 = 0; num2 < (int)value.Length; num2++)
+            ushort count = (ushort)value.Length;
+            writer.Write(count);
+            for (ushort i = 0; i < value.Length; i++)
             {
-                writer.WritePackedUInt32((uint)value[num2]);
+                writer.WritePackedUInt32((uint)value[i]);
             }
         }
 
@@ -171,11 +171,11 @@ namespace Unity
                 writer.Write((ushort)0);
                 return;
             }
-            ushort num = (ushort)value.Length;
-            writer.Write(num);
-            for (ushort num2 = 0; num2 < (int)value.Length; num2++)
+            ushort count = (ushort)value.Length;
+            writer.Write(count);
+            for (ushort i = 0; i < value.Length; i++)
             {
-                writer.WritePackedUInt32((uint)value[num2]);
+                writer.WritePackedUInt32((uint)value[i]);
             }
         }
 

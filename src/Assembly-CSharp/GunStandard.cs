@@ -193,39 +193,39 @@ public class GunStandard : NetworkBehaviour
             writer.Write(this.willDestroy);
             return true;
         }
-        bool flag = false;
+        bool wroteDirtyBits = false;
         if ((base.syncVarDirtyBits & 1u) != 0u)
         {
-            if (!flag)
+            if (!wroteDirtyBits)
             {
                 writer.WritePackedUInt32(base.syncVarDirtyBits);
-                flag = true;
+                wroteDirtyBits = true;
             }
             writer.Write(this.startPos);
         }
         if ((base.syncVarDirtyBits & 2u) != 0u)
         {
-            if (!flag)
+            if (!wroteDirtyBits)
             {
                 writer.WritePackedUInt32(base.syncVarDirtyBits);
-                flag = true;
+                wroteDirtyBits = true;
             }
             writer.Write(this.weaponName);
         }
         if ((base.syncVarDirtyBits & 4u) != 0u)
         {
-            if (!flag)
+            if (!wroteDirtyBits)
             {
                 writer.WritePackedUInt32(base.syncVarDirtyBits);
-                flag = true;
+                wroteDirtyBits = true;
             }
             writer.Write(this.willDestroy);
         }
-        if (!flag)
+        if (!wroteDirtyBits)
         {
             writer.WritePackedUInt32(base.syncVarDirtyBits);
         }
-        return flag;
+        return wroteDirtyBits;
     }
     public override void OnDeserialize(NetworkReader reader, bool initialState)
     {
@@ -236,16 +236,16 @@ public class GunStandard : NetworkBehaviour
             this.willDestroy = reader.ReadBoolean();
             return;
         }
-        int num = (int)reader.ReadPackedUInt32();
-        if ((num & 1) != 0)
+        int dirtyBits = (int)reader.ReadPackedUInt32();
+        if ((dirtyBits & 1) != 0)
         {
             this.startPos = reader.ReadVector3();
         }
-        if ((num & 2) != 0)
+        if ((dirtyBits & 2) != 0)
         {
             this.weaponName = reader.ReadString();
         }
-        if ((num & 4) != 0)
+        if ((dirtyBits & 4) != 0)
         {
             this.willDestroy = reader.ReadBoolean();
         }

@@ -79,7 +79,7 @@ public class AIGroup : NetworkBehaviour
 			
 			for(int i = 0; i < buildAmount; i++)
 			{
-				unitObj = (GameObject)Instantiate(unitSync);
+				unitObj = Instantiate(unitSync);
 				NetworkServer.Spawn(unitObj);
 				unitSyncScript = unitObj.GetComponent<UnitSync>();
 				unitSyncScript.startPos = transform.position;
@@ -116,14 +116,14 @@ public class AIGroup : NetworkBehaviour
 			group = new List<GameObject>();
 			for(int i = 0; i < buildAmount; i++)
 			{
-				unitObj = (GameObject)Instantiate(zombieSync);
+				unitObj = Instantiate(zombieSync);
 				NetworkServer.Spawn(unitObj);
 				unitSyncScript = unitObj.GetComponent<UnitSync>();
 				unitSyncScript.startPos = transform.position;
 				unitSyncScript.CallRpcSetStartPos(transform.position);
 				unitSyncScript.SendSpecificityInfo(specificity);
 				
-				int zbStrength = (int)((float)strength * (1 + RulesMenu.singleton.difficulty * WaveManager.waveManagerScript.wavesVictory));
+				int zbStrength = (int)(strength * (1 + RulesMenu.singleton.difficulty * WaveManager.waveManagerScript.wavesVictory));
 				unitSyncScript.SendZbSpawnData(reward, zbStrength, startRotation);
 				InvokeRepeating("SendZombieType", 1f, 1);
 				if(specificity == 0)
@@ -403,7 +403,7 @@ public class AIGroup : NetworkBehaviour
 				randomTargetPos = hit.point;
 			}
 			
-			if(NavMesh.Raycast(DataTemp.dataTemp.playerPos[_i], randomTargetPos, out navMeshHit, -1))
+			if(NavMesh.Raycast(DataTemp.dataTemp.playerPos[_i], randomTargetPos, out navMeshHit, NavMesh.AllAreas))
 			{
 				targetPos = navMeshHit.position;
 			}

@@ -600,7 +600,7 @@ namespace UnityEngine
         {
             if (s_timedDestroy.Count > 0)
             {
-                float now = Time.time + 1e-4f;
+                float now = Time.time + Scheduler.TimeEpsilon;
                 List<KeyValuePair<float, Object>> timed = s_timedDestroy;
                 s_timedDestroy = new List<KeyValuePair<float, Object>>();
                 foreach (KeyValuePair<float, Object> entry in timed)

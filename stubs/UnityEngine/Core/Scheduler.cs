@@ -21,7 +21,7 @@ namespace UnityEngine
     internal static class Scheduler
     {
         // Tolerance for comparing simulated float time against due times.
-        private const float TimeEpsilon = 1e-4f;
+        internal const float TimeEpsilon = 1e-4f;
 
         private static List<InvokeEntry> s_invokes = new List<InvokeEntry>();
         private static long s_invokeOrder;

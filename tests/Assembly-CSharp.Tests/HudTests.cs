@@ -8,7 +8,7 @@ using Xunit;
 
 namespace GameTests
 {
-    // J24 chat, J25 HUD layout, J26 match HUD, J27 anti-cheat, J28 the shot's sound, in a match as host.
+    // Chat, the HUD layout, the match HUD, anti-cheat and the shot's sound, in a match as host.
     public class HudTests : Play
     {
         const string SoldierUI = "/Player/Canvas/SoldierUI/";

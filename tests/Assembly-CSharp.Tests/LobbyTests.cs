@@ -6,7 +6,7 @@ using Xunit;
 
 namespace GameTests
 {
-    // J8 help (the menu's tabs, the match's help closing) and J9 the UNet lobby of the menu scene.
+    // Help (the menu's tabs, the match's help closing) and the UNet lobby of the menu scene.
     public class LobbyTests : Play
     {
         [Fact]

@@ -11,7 +11,7 @@ using Xunit;
 
 namespace GameTests
 {
-    // The menu jobs J1-J5, played from the menu scene as the start shows it.
+    // The main menu, local and LAN games, the regions and the settings, played from the menu scene as the start shows it.
     public class MenuTests : Play
     {
         static StartMenu Main => StartMenu.startMenuScript;

@@ -7,7 +7,7 @@ using Xunit;
 
 namespace GameTests
 {
-    // J20 checkpoint mode, J21 evacuation mode, J22 the end of a round and the next one, as the host plays them.
+    // Checkpoint mode, evacuation mode, the end of a round and the next one, as the host plays them.
     public class RoundTests : Play
     {
         const string Result = "/Player/Canvas/WaveCompleteUI/Text";

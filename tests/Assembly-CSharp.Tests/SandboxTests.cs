@@ -7,7 +7,7 @@ using Xunit;
 
 namespace GameTests
 {
-    // J16-J19 in a Sandbox match (mode 4) as host: the observer's spawn menu and C/X keys, the freeze button, weapon
+    // A Sandbox match (mode 4) as host: the observer's spawn menu and C/X keys, the freeze button, weapon
     // pickups, the frag grenade and the sentry gun, all placed where the player's crosshair (the screen centre) points.
     public class SandboxTests : Play
     {

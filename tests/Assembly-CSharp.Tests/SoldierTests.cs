@@ -5,7 +5,7 @@ using Xunit;
 
 namespace GameTests
 {
-    // J13 loadout and taking a soldier, J14 the soldier's controls, J15 the zombie player; and the rules they rest on.
+    // The loadout and taking a soldier, the soldier's controls, the zombie player; and the rules they rest on.
     public class SoldierTests : Play
     {
         static string Hud(string path)

@@ -10,7 +10,7 @@ using Xunit;
 
 namespace GameTests
 {
-    // J6 inventory (items by level, purchases, ad trials, the feature lock) and J7 weapon store, in the menu scene.
+    // The inventory (items by level, purchases, ad trials, the feature lock) and the weapon store, in the menu scene.
     public class StoreTests : Play
     {
         const string Character = "/StartMenu/InventoryMenu/CharacterPanel/";

@@ -8,7 +8,7 @@ using Xunit;
 
 namespace GameTests
 {
-    // The match jobs J10 (rules), J11 (zombie waves) and J12 (AI squads), played as host from the menu.
+    // The match's rules, zombie waves and AI squads, played as host from the menu.
     public class WaveTests : Play
     {
         // The AI's random picks (patrol points, group sizes, zombie types) the same on every run.

@@ -18,7 +18,7 @@ namespace Player
         public GameObject spawnAIGroup, spawnGroup, grenadeSync, obstacleSync, spawner, gunStandard, checkPoint, gate, observer, railGunLine;
         public GameObject[] weapons;
 
-        // Layers (MATCH.md D4) and the soldier bodies' pools, in specificity order (UnitSync.Start, AIGroup.Start).
+        // Layers and the soldier bodies' pools, in specificity order (UnitSync.Start, AIGroup.Start).
         const int SoldierLayer = 8, ZombieLayer = 9, HeadLayer = 10, WorldLayer = 11, BodyLayer = 15, ShieldLayer = 17, ObstacleLayer = 20, BoneLayer = 22;
         const int IgnoreRaycastLayer = 2;
 

@@ -19,7 +19,7 @@ namespace Player
         public GameObject[] weapons;
 
         // Layers and the soldier bodies' pools, in specificity order (UnitSync.Start, AIGroup.Start).
-        const int SoldierLayer = 8, ZombieLayer = 9, HeadLayer = 10, WorldLayer = 11, BodyLayer = 15, ShieldLayer = 17, ObstacleLayer = 20, BoneLayer = 22;
+        internal const int SoldierLayer = 8, ZombieLayer = 9, HeadLayer = 10, WorldLayer = 11, BodyLayer = 15, ShieldLayer = 17, ObstacleLayer = 20, BoneLayer = 22;
         const int IgnoreRaycastLayer = 2;
 
         static readonly string[] SoldierPools = { "Soldiers", "Military", "SWAT", "Mercenary", "North", "DeltaForce", "Elite" };

@@ -106,7 +106,7 @@ namespace Player
             return tunnel.transform;
         }
 
-        static GameObject Box(string name, Transform parent, Vector3 position, Vector3 size, string tag, int layer = 11)
+        static GameObject Box(string name, Transform parent, Vector3 position, Vector3 size, string tag, int layer = MapPrefabs.WorldLayer)
         {
             GameObject go = Kit.Go(name, parent, position, layer, tag);
             go.AddComponent<BoxCollider>().size = size;

@@ -209,7 +209,6 @@ namespace GameTests
         {
             Match(0);
             PlayerState soldier = TakeSoldier();
-            int ammo0 = soldier.gunScript.ammo;
             Do("axis Aim 1", "axis Aim 0", "axis Fire1 1", "wait 0.05", "axis Fire1 0");
             Assert.True(soldier.gunScript.GetComponent<AudioSource>().isPlaying);
 

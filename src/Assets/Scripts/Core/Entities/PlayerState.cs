@@ -39,7 +39,7 @@ public class PlayerState : MonoBehaviour
     [HideInInspector]
     public float speedCurrent;
 
-    private int n = 0;
+    private int nearestIndex = 0;
 
     private int animState = 0;
 
@@ -584,7 +584,7 @@ public class PlayerState : MonoBehaviour
                 {
                     distanceTemp = Vector3.Distance(shootRayOrigin.position, groupState.raycast.position);
 
-                    n = i;
+                    nearestIndex = i;
                 }
             }
         }
@@ -665,7 +665,7 @@ public class PlayerState : MonoBehaviour
 
             if (groupAIEnabled && (distanceTemp < 10 || darkSphereGroup.Length > 0))
             {
-                if (!NavMesh.Raycast(selfTransform.position, enemyGroup[n].transform.position, out navMeshHit, -1))
+                if (!NavMesh.Raycast(selfTransform.position, enemyGroup[nearestIndex].transform.position, out navMeshHit, NavMesh.AllAreas))
                 {
                     if (enableBack)
                     {
@@ -748,7 +748,7 @@ public class PlayerState : MonoBehaviour
                                                 }
                                             }
                                         }
-                                        else if (Vector3.Distance(enemyGroup[n].transform.position, selfTransform.position) < 3f)
+                                        else if (Vector3.Distance(enemyGroup[nearestIndex].transform.position, selfTransform.position) < 3f)
                                         {
                                             breakOut = true;
 
@@ -798,7 +798,7 @@ public class PlayerState : MonoBehaviour
 
             if (!groupAIEnabled)
             {
-                if (Vector3.Distance(enemyGroup[n].transform.position, selfTransform.position) < 3f)
+                if (Vector3.Distance(enemyGroup[nearestIndex].transform.position, selfTransform.position) < 3f)
                 {
                     closelyContact = true;
                 }
@@ -814,7 +814,7 @@ public class PlayerState : MonoBehaviour
 
             nav.angularSpeed = 0f;
 
-            finalRotation = Quaternion.LookRotation(enemyGroup[n].transform.position - selfTransform.position);
+            finalRotation = Quaternion.LookRotation(enemyGroup[nearestIndex].transform.position - selfTransform.position);
 
             if (finalRotation.eulerAngles.x <= 60)
             {
@@ -836,7 +836,7 @@ public class PlayerState : MonoBehaviour
             {
                 if (!meleeing && selectGunTemp != "Shield")
                 {
-                    gunScript.AIFire(shootRayOrigin.position, enemyGroup[n].GetComponent<EnemyState>().raycast.position);
+                    gunScript.AIFire(shootRayOrigin.position, enemyGroup[nearestIndex].GetComponent<EnemyState>().raycast.position);
                 }
             }
             else

@@ -259,13 +259,13 @@ public class AIMain : MonoBehaviour
     {
         for (int i = 0; i < AISystem.aiSystemSript.aiWayPoint.wayPointTrans.Length; i++)
         {
-            GameObject attPos = Instantiate(spawner, AISystem.aiSystemSript.aiWayPoint.wayPointTrans[i].position, Quaternion.identity);
-            NetworkServer.Spawn(attPos);
-            attPos.GetComponent<Spawner>().InitalizeSpawn(true);
-            spawnerList.Add(attPos.GetComponent<Spawner>());
+            GameObject spawnerObj = Instantiate(spawner, AISystem.aiSystemSript.aiWayPoint.wayPointTrans[i].position, Quaternion.identity);
+            NetworkServer.Spawn(spawnerObj);
+            spawnerObj.GetComponent<Spawner>().InitalizeSpawn(true);
+            spawnerList.Add(spawnerObj.GetComponent<Spawner>());
             if (i == 0)
             {
-                attPos.GetComponent<Spawner>().SetFirstSpawner = true;
+                spawnerObj.GetComponent<Spawner>().SetFirstSpawner = true;
             }
 
         }
